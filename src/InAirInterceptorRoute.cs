@@ -1,0 +1,43 @@
+using UnityEngine;
+
+/// <summary>
+/// Loops around a square of four points at radius distance, starting from the point given to Reset.
+/// </summary>
+public class InAirInterceptorRoute
+{
+    private int mStartPoint;
+    private float mRoutePointsTime;
+    private Vector3[] mPoints = new Vector3[4];
+
+    /// <summary>
+    /// Every side is taken to be as long as side 0–1, which holds for the square built by
+    /// UpdateRoute.
+    /// </summary>
+    public Vector3 GetPointOnRoute(float timeElapsed, float speed)
+    {
+        float num = Vector3.Distance(this.mPoints[0], this.mPoints[1]);
+        float num2 = num / speed;
+        // Example: side 100, speed 50 → 2 s per side; at t = 5 the plane is halfway along the
+        // third side after the start point.
+        int num3 = (int) (timeElapsed / num2);
+        float num4 = timeElapsed % num2;
+        float num5 = num4 / num2;
+        int index = (this.mStartPoint + num3) % 4;
+        int num7 = (index + 1) % 4;
+        Vector3 vector = this.mPoints[num7] - this.mPoints[index];
+        return (this.mPoints[index] + ((Vector3) (vector * num5)));
+    }
+
+    public void Reset(int id)
+    {
+        this.mStartPoint = id;
+    }
+
+    public void UpdateRoute(Vector3 pos, float radius)
+    {
+        this.mPoints[0] = pos + (Vector3.forward * radius);
+        this.mPoints[1] = pos + (Vector3.right * radius);
+        this.mPoints[2] = pos + (Vector3.back * radius);
+        this.mPoints[3] = pos + (Vector3.left * radius);
+    }
+}

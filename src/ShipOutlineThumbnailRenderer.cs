@@ -1,0 +1,58 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+public class ShipOutlineThumbnailRenderer : MonoBehaviour
+{
+	[SerializeField]
+	private RenderTexture mOutputTexture;
+
+	[SerializeField]
+	private Camera mRenderCamera;
+
+	private int mShipIndex;
+
+	private Ship mShip;
+
+	/// <summary>
+	/// This alternates frames: one frame spawns the next ship, the following frame renders and
+	/// destroys it. The gap gives the new instance a frame to initialise.
+	/// </summary>
+	private void Update()
+	{
+		if (this.mShipIndex >= Ships.sShipsName.Length)
+		{
+			return;
+		}
+		if (!this.mShip)
+		{
+			this.mShip = Ships.Instance.GetMenuInstance(Ships.sShipsName[this.mShipIndex]);
+			this.mShip.GetShipCustomization().SetFlag("Default");
+			this.mShip.GetShipCustomization().SetSignal("Default");
+			// The index advances when the ship spawns. Once it passes the last name, the final
+			// ship still renders on the next frame and then Update does nothing.
+			this.mShipIndex++;
+		}
+		else
+		{
+			this.Render(this.mShip.gameObject);
+			UnityEngine.Object.DestroyImmediate(this.mShip.gameObject);
+			this.mShip = null;
+		}
+	}
+
+	private void Render(GameObject instance)
+	{
+		instance.transform.SetParent(base.transform, false);
+		instance.transform.localPosition = Vector3.zero;
+		instance.transform.localRotation = Quaternion.identity;
+		instance.transform.localScale = Vector3.one;
+		this.mRenderCamera.Render();
+		// ReadPixels reads from the active RenderTexture, so it is set only around the read.
+		RenderTexture.active = this.mOutputTexture;
+		Texture2D texture2D = new Texture2D(this.mOutputTexture.width, this.mOutputTexture.height, TextureFormat.ARGB32, false);
+		texture2D.ReadPixels(new Rect(0f, 0f, (float)texture2D.width, (float)texture2D.height), 0, 0);
+		RenderTexture.active = null;
+		File.WriteAllBytes("C:\\BOW_Output\\Ships\\shipOutline_" + instance.name + ".png", texture2D.EncodeToPNG());
+	}
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Prefab is 0, the state a default-initialized value reports.
+/// </summary>
+public enum ShipState
+{
+	Prefab,
+	InPort,
+	Fighting,
+	Dead
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// All is a separate value 2, not Left combined with Right.
+/// </summary>
+public enum TorpedoSpotActiveSide
+{
+	Left,
+	Right,
+	All
+}
