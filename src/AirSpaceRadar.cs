@@ -123,7 +123,7 @@ public class AirSpaceRadar : MonoBehaviour {
 					float dist;
 
 
-					if (type == InAirWarplaneType.Bomber)
+					if (type == InAirWarplaneType.TorpedoBomber)
 					{
 					
 						dist = 800F;

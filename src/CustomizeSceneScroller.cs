@@ -57,7 +57,7 @@ public class CustomizeSceneScroller : MonoBehaviour {
             mOptions.Clear();
 
             foreach (RectTransform child in mButtonsPanel) {
-                if (!child.gameObject.GetActive()) {
+                if (!child.gameObject.activeSelf) {
                     continue;
                 }
                 // Destroy takes effect at the end of the frame, so the old children are still

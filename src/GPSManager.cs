@@ -213,7 +213,7 @@ public class GPSManager : MonoBehaviour, ISocial
     {
         switch (leaderboard)
         {
-            case LeaderboardType.ByWins:
+            case LeaderboardType.ByDamage:
                 return "LEADERBOARD_BY_WINS_ID";
 
             case LeaderboardType.ByKills:

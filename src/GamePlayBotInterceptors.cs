@@ -52,7 +52,7 @@ public class GamePlayBotInterceptors  {
 
 
 		//Init parameters
-		if (mBotLevel == GamePlayBotDifficultyLevel.Novice)
+		if (mBotLevel == GamePlayBotDifficultyLevel.Dumb)
 		{
 
 			mTargetCheckInterval = 2F;
@@ -131,7 +131,7 @@ public class GamePlayBotInterceptors  {
 	float GetNextStartTime()
 	{
 	
-		if (mBotLevel == GamePlayBotDifficultyLevel.Novice)
+		if (mBotLevel == GamePlayBotDifficultyLevel.Dumb)
 		{
 		
 			return Time.time + MyMath.GetRandomFloat(1.5F, 2F);

@@ -244,7 +244,7 @@ public class GamePlayCameraLook : MonoBehaviour
 	{
         // Only the first call from DEFAULT starts the intro move; later calls are ignored, so
         // calibration cannot be reset this way.
-        if (mState != CameraState.DEFAULT)
+        if (mState != CameraState.IN_START_POSITION)
         {
             return;
         }
@@ -573,7 +573,7 @@ public class GamePlayCameraLook : MonoBehaviour
             mStartLook = new Vector2(playerShip.transform.eulerAngles.y, 0f);
         }
 
-        if (mState == CameraState.DEFAULT)
+        if (mState == CameraState.IN_START_POSITION)
         {
             // While idle, the target and current look are held together so the intro starts from
             // the default angle with no lag.
@@ -596,7 +596,7 @@ public class GamePlayCameraLook : MonoBehaviour
         }
         else if (mState == CameraState.ORBITING)
         {
-            if (Application.isMobilePlatform && mControlType == ControlType.GYROSCOPE)
+            if (Application.isMobilePlatform && mControlType == ControlType.Accelerometer)
             {
                 // Apply tilt.
                 float xLook;
@@ -901,7 +901,7 @@ public class GamePlayCameraLook : MonoBehaviour
             towardsPoint += cameraBoardProjection;
             
             // Get camera position.
-            if (zoom == CameraZoom.DEFAULT)
+            if (zoom == CameraZoom.START)
             {
                 cameraBox = Vector3.Scale(cameraBox, new Vector3(1.44f, 0.6f, 1.32f));
             }
@@ -1014,7 +1014,7 @@ public class GamePlayCameraLook : MonoBehaviour
     /// </param>
     private Vector2 GetViewAngleConstraints(CameraZoom zoom)
     {
-        if (zoom == CameraZoom.DEFAULT)
+        if (zoom == CameraZoom.START)
         {
             return new Vector2(-80f, -0.001f);
         }

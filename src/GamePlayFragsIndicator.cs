@@ -35,7 +35,7 @@ public class GamePlayFragsIndicator : MonoBehaviour
     {
         GamePlayFragMessage fragMessage = Instantiate(mFragMessage) as GamePlayFragMessage;
         fragMessage.transform.SetParent(transform, false);
-        if (reason == ShipDieReason.LeaveBattle)
+        if (reason == ShipDieReason.Leave)
         {
             fragMessage.OnShipLeaveBattle(killed);
         }

@@ -163,7 +163,7 @@ public class GamePlayItem : MonoBehaviour
                 return;
             }
         }
-        else if (mItemType == ItemType.AutoPatch)
+        else if (mItemType == ItemType.ShipRepair)
         {
             if(ship.GetInfluenceManger().HasActiveInfluence(ShipInfluenceType.Flooding) == false && ship.GetCurrentHP() >= ship.GetTotalHP())
             {
@@ -171,7 +171,7 @@ public class GamePlayItem : MonoBehaviour
             }
         }
 
-        if(mItemType == ItemType.AutoPatch)
+        if(mItemType == ItemType.ShipRepair)
         {
             GamePlayVoiceManager.Instance.OnBoosterRepair();
         }

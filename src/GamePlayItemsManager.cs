@@ -93,7 +93,7 @@ public class GamePlayItemsManager : Photon.PunBehaviour {
 
 		GamePlayItemManager result = null;
 
-		if (itemType == ItemType.CompleteShipRepair)
+		if (itemType == ItemType.ShipRepair)
 		{
 		
 			result = InternalActivateShipRepair(shipID, startTime);

@@ -107,7 +107,7 @@ public class GamePlayMatchStateTableEntry : MonoBehaviour {
 
       Color bgColor = Color.black;
       ShipTeam team = this.mShip.GetShipGamePlayData().GetTeam();
-      if (team == ShipTeam.Team1) {
+      if (team == ShipTeam.PlayerTeam) {
         bgColor = this.mPlayerTeamColor;
       } else if (team == ShipTeam.EnemyTeam) {
         bgColor = this.mEnemyTeamColor;
@@ -146,7 +146,7 @@ public class GamePlayMatchStateTableEntry : MonoBehaviour {
       // The local player's HP bar uses the team colour, while name and class icon use the player
       // colour.
       this.mHPProgressFill.color = this.mPlayerTeamColor;
-    } else if (team == ShipTeam.Team1) {
+    } else if (team == ShipTeam.PlayerTeam) {
       this.mShipClass.color = this.mPlayerTeamColor;
       this.mPlayerName.color = this.mPlayerTeamColor;
       this.mHPProgressFill.color = this.mPlayerTeamColor;

@@ -90,7 +90,7 @@ public class GamePlayMinimapShip : MonoBehaviour {
     this.mImage.sprite = ShipTypeMethods.GetIcon(shipData.GetShipType());
     if (this.mShip.GetShipGamePlayData().IsLocalPlayer()) {
       this.mImage.color = this.mPlayerColor;
-    } else if (this.mShip.GetShipGamePlayData().GetTeam() == ShipTeam.Team1) {
+    } else if (this.mShip.GetShipGamePlayData().GetTeam() == ShipTeam.PlayerTeam) {
       this.mImage.color = this.mPlayerTeamColor;
     } else if (this.mShip.GetShipGamePlayData().GetTeam() == ShipTeam.EnemyTeam) {
       this.mImage.color = this.mEnemyTeamColor;

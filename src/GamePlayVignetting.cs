@@ -37,7 +37,7 @@ public class GamePlayVignetting : MonoBehaviour
 
 	private void Start()
 	{
-		if (GameData.Instance.GetSettings().CurrentGraphicsLevel() == GraphicsLevel.Screw)
+		if (GameData.Instance.GetSettings().CurrentGraphicsLevel() == GraphicsLevel.Low)
 		{
 			gameObject.SetActive(false);
 		}

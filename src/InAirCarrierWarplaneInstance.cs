@@ -270,7 +270,7 @@ public class InAirCarrierWarplaneInstance : InAirWarplaneInstance
     {
         // If the carrier is killed every plane dies; for other reasons only planes returning to it
         // or landing die, while outbound ones finish their attack.
-        if(reason == ShipDieReason.Killed || mState == CarrierWarplaneState.FlyingToCarrier || mState == CarrierWarplaneState.Landing)
+        if(reason != ShipDieReason.Leave || mState == CarrierWarplaneState.FlyingToCarrier || mState == CarrierWarplaneState.Landing)
         {
             LocalKill();
         }
@@ -293,7 +293,7 @@ public class InAirCarrierWarplaneInstance : InAirWarplaneInstance
         // plane locally.
         if(mShip.MustSendData())
         {
-            if(killedBy == InAirWarplaneDamagedBy.ByAntiAircrafts)
+            if(killedBy == InAirWarplaneDamagedBy.ByAntiAircraftGun)
             {
                 mShip.GetPhotonShipLogic().OnCarrierWarplaneDieByAntiAircraft(mID, killer);
             }
@@ -308,7 +308,7 @@ public class InAirCarrierWarplaneInstance : InAirWarplaneInstance
         }
         if(killer.GetShipGamePlayData().IsLocalPlayer())
         {
-            if(killedBy == InAirWarplaneDamagedBy.ByAntiAircrafts)
+            if(killedBy == InAirWarplaneDamagedBy.ByAntiAircraftGun)
             {
                 StatisticsAntiAircraftGuns stat = GamePlayStatistics.Instance.GetStatisticsAntiAircraftGuns();
                 stat.mKills = (int) stat.mKills + 1;

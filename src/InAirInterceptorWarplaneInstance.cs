@@ -157,7 +157,7 @@ public class InAirInterceptorWarplaneInstance : InAirWarplaneInstance
 
                             float detectionRadius = 0.0f;
 
-                            if (type == InAirWarplaneType.Torpedo)
+                            if (type == InAirWarplaneType.TorpedoBomber)
                             {
                                 detectionRadius = 800.0f;
                             }
@@ -392,7 +392,7 @@ public class InAirInterceptorWarplaneInstance : InAirWarplaneInstance
 
         // A retreating ship takes its fighters with it; on any other death they keep fighting
         // until their time runs out.
-        if(reason == ShipDieReason.Retreat)
+        if(reason == ShipDieReason.Leave)
         {
             LocalKill();
         }
@@ -417,7 +417,7 @@ public class InAirInterceptorWarplaneInstance : InAirWarplaneInstance
         // runs for everyone.
         if (mShip.MustSendData() == true)
         {
-            if(killedBy == InAirWarplaneDamagedBy.ByAntiAircraft)
+            if(killedBy == InAirWarplaneDamagedBy.ByAntiAircraftGun)
             {
                 mShip.GetPhotonShipLogic().OnInterceptorWarplaneDieByAntiAircraft(mID, killer);
             }
@@ -433,7 +433,7 @@ public class InAirInterceptorWarplaneInstance : InAirWarplaneInstance
 
         if(killer.GetShipGamePlayData().IsLocalPlayer() == true)
         {
-            if (killedBy == InAirWarplaneDamagedBy.ByAntiAircraft)
+            if (killedBy == InAirWarplaneDamagedBy.ByAntiAircraftGun)
             {
                 StatisticsAntiAircraftGuns stats = GamePlayStatistics.Instance.GetStatisticsAntiAircraftGuns();
 

@@ -138,7 +138,7 @@ public abstract class InAirWarplaneInstance : UnityEngine.MonoBehaviour {
 
             mDamageTaken += damage;
             if (otherShip.GetShipGamePlayData().IsLocalPlayer()) {
-                if (damagedBy == InAirWarplaneDamagedBy.ByAntiAircraftGuns) {
+                if (damagedBy == InAirWarplaneDamagedBy.ByAntiAircraftGun) {
                     // If warplane was damaged by AAG,antiaircraft guns ,then it must belong to enemy
                     StatisticsAntiAircraftGuns aag = GamePlayStatistics.Instance.GetStatisticsAntiAircraftGuns();
                     aag.mDamage += UnityEngine.Mathf.RoundToInt(damage);

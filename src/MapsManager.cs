@@ -74,7 +74,7 @@ public class MapsManager : MonoBehaviour
 	{
 		switch (map)
 		{
-			case Map.Tutorial:			return Weather.Evening;
+			case Map.GreenHills:		return Weather.Evening;
 			case Map.Islands:			return Weather.Sunny;
 			case Map.ForgottenIslands:	return Weather.Rain;
 			case Map.Icebergs:			return Weather.Evening;

@@ -26,7 +26,7 @@ public class MarketItemsPackageController : MonoBehaviour
 	{
 		// Only these three item types have a title. Any other type is reported through
 		// CSLog.ThrowException.
-		if(mItemType == ItemType.Repair)
+		if(mItemType == ItemType.ShipRepair)
 		{
 			mTitleText.text = LanguageManager.Instance.GetTextValue("MarketItemRepairTitle").ToUpper() + "\n+" + 15 + "%";
 		}

@@ -61,7 +61,7 @@ public class Settings
 	
 	public GraphicsLevel CurrentGraphicsLevel()
 	{
-		return (GraphicsLevel)SavedData.Instance.GetInt(SaveKeys.GetGraphicsLevelKey(), (int)GraphicsLevel.VERY_HIGH);
+		return (GraphicsLevel)SavedData.Instance.GetInt(SaveKeys.GetGraphicsLevelKey(), (int)GraphicsLevel.Max);
 	}
 	
 	/// <summary>
@@ -90,17 +90,17 @@ public class Settings
 	
 	public WaterQuality CurrentWaterQuality()
 	{
-		return (WaterQuality)SavedData.Instance.GetInt(SaveKeys.GetWaterQualityKey(), (int)WaterQuality.MEDIUM);
+		return (WaterQuality)SavedData.Instance.GetInt(SaveKeys.GetWaterQualityKey(), (int)WaterQuality.Medium);
 	}
 
 	public Reflections CurrentReflections()
 	{
-		return (Reflections)SavedData.Instance.GetInt(SaveKeys.GetReflectionsKey(), (int)Reflections.SIMPLE);
+		return (Reflections)SavedData.Instance.GetInt(SaveKeys.GetReflectionsKey(), (int)Reflections.Enabled);
 	}
 	
 	public PostProcessing CurrentPostProcessing()
 	{
-		return (PostProcessing)SavedData.Instance.GetInt(SaveKeys.GetPostProcessingKey(), (int)PostProcessing.MEDIUM);
+		return (PostProcessing)SavedData.Instance.GetInt(SaveKeys.GetPostProcessingKey(), (int)PostProcessing.Enabled);
 	}
 	
 	public void SetFogEnabled(bool state)
@@ -173,6 +173,6 @@ public class Settings
 	
 	public ControlType CurrentControlType()
 	{
-		return (ControlType)SavedData.Instance.GetInt(SaveKeys.GetControlTypeKey(), (int)ControlType.ONE_TOUCH);
+		return (ControlType)SavedData.Instance.GetInt(SaveKeys.GetControlTypeKey(), (int)ControlType.Swipe);
 	}
 }

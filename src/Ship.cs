@@ -531,7 +531,7 @@ public class Ship : MonoBehaviour
 		ShipWeaponClassOptions weaponClassOptions = ownerShip.GetShipData().GetWeaponClassOptions(weaponType, classIndex);
 		ShipWeaponSpot spot = weaponClassOptions.GetSpot(turretIndex);
 		TurretInstance turretInstance = (TurretInstance)spot.GetCurretWeapon();
-		ShipDieReason reason = (weaponType != ShipWeaponType.MainGun) ? ShipDieReason.GunsSecondary : ShipDieReason.GunsMain;
+		ShipDieReason reason = (weaponType != ShipWeaponType.MainGun) ? ShipDieReason.AntiShipGuns : ShipDieReason.MainGuns;
 		int num = turretInstance.GetDamage();
 		if (weaponType == ShipWeaponType.MainGun)
 		{

@@ -53,7 +53,7 @@ public class ShipShellsManager {
 
     public void ReloadTurrets(ShipWeaponType weaponType) {
         // Only guns have turrets to reload; any other weapon type raises an exception.
-        if(weaponType == ShipWeaponType.Guns) {
+        if(weaponType == ShipWeaponType.MainGun) {
             ShipData sd = mShip.GetShipData();
             for(int i = 0; i < sd.WeaponClassOptionsCount(weaponType); i++) {
                 ShipWeaponClassOptions weaponClass = sd.GetWeaponClassOptions(weaponType, i);
@@ -71,7 +71,7 @@ public class ShipShellsManager {
     }
 
     public void SetTurretsReloadActive(ShipWeaponType weaponType, bool state) {
-        if(weaponType == ShipWeaponType.Guns) {
+        if(weaponType == ShipWeaponType.MainGun) {
             ShipData sd = mShip.GetShipData();
             for(int i = 0; i < sd.WeaponClassOptionsCount(weaponType); i++) {
                 ShipWeaponClassOptions weaponClass = sd.GetWeaponClassOptions(weaponType, i);

@@ -261,7 +261,7 @@ public class ShipSounds : MonoBehaviour
 		{
 			// Reload sound only plays for the weapon currently selected, when the weapons
 			// controller exists.
-			if ((weaponType == ShipWeaponType.MainGun && weapons.GetActiveWeapon() != GamePlayArmedShipActiveWeapon.MainGun) ||
+			if ((weaponType == ShipWeaponType.MainGun && weapons.GetActiveWeapon() != GamePlayArmedShipActiveWeapon.MainGuns) ||
 				(weaponType == ShipWeaponType.Torpedo && weapons.GetActiveWeapon() != GamePlayArmedShipActiveWeapon.Torpedoes))
             {
 				return;

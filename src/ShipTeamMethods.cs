@@ -6,16 +6,16 @@ public static class ShipTeamMethods
 	public static ShipTeam GetOther(this ShipTeam team)
 	{
 
-		if (team == ShipTeam.Blue)
+		if (team == ShipTeam.PlayerTeam)
 		{
 		
-			return ShipTeam.Red;
+			return ShipTeam.EnemyTeam;
 		
 		}
 		else
 		{
 		
-			return ShipTeam.Blue;
+			return ShipTeam.PlayerTeam;
 		
 		}
 

@@ -327,7 +327,7 @@ public class Ships : MonoBehaviour
         ShipSpecificationsLevel specifications = PhotonPlayerPropertiesHelper.GetSpecificationsLevel(hashtable);
         string shipName = PhotonPlayerPropertiesHelper.GetShipName(hashtable);
         int playerLevel = PhotonPlayerPropertiesHelper.GetPlayerLevel(hashtable);
-        ShipTeam team = player.GetTeam() == PhotonNetwork.player.GetTeam() ? ShipTeam.PlayerTeam : ShipTeam.EnemieTeam;
+        ShipTeam team = player.GetTeam() == PhotonNetwork.player.GetTeam() ? ShipTeam.PlayerTeam : ShipTeam.EnemyTeam;
         int inTeamID = PhotonPlayerPropertiesHelper.GetPlayerInTeamID(hashtable);
         int inGameID = PhotonPlayerPropertiesHelper.GetPlayerInGameID(hashtable);
         

@@ -28,7 +28,7 @@ public class StoreShipState : MonoBehaviour {
 		if (PlayerShipsState.Instance.IsAcquired(ship)) {
 			showPurchased = true;
 			showTimer = PlayerShipsState.Instance.IsRented(ship);
-		} else if (shipData.GetShipWeekInDailyReward() != DayOfWeek.Unknown) {
+		} else if (shipData.GetShipWeekInDailyReward() != ShipWeekInDailyReward.NotDailyRewardPrize) {
 			showGetItInDailyReward = true;
 		} else if (shipData.IsChestOnly() == true) {
 			showGetFromChest = true;

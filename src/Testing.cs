@@ -468,7 +468,7 @@ public class Testing
 		for (int index = 0; index < weapon.LevelsCount (); ++index)
 		{
 			// The result is discarded; the call only reads every level's price once.
-			NetworkValue value = weapon.GetLevelPrice (index);
+			Price value = weapon.GetLevelPrice (index);
 			value.GetValue ();
 		}
 

@@ -41,7 +41,7 @@ public class TurretShotFXInstantiator : MonoBehaviour
                     // shot.
                     if (controller.IsDone())
                     {
-                        if (this.mInstantiateType == ShotFxInstantiationType.Pooling)
+                        if (this.mInstantiateType == ShotFxInstantiationType.Pool)
                         {
                             controller.OnRespwaned(position, base.transform.rotation, base.transform.localScale);
                         }
@@ -55,7 +55,7 @@ public class TurretShotFXInstantiator : MonoBehaviour
                 // Reached only when no instance is done, so in Pooling mode the list grows until
                 // enough flashes are idle.
                 int index = MyMath.GetRandomInt(0, this.mTurretShotsFXs.Length - 1);
-                if (this.mInstantiateType == ShotFxInstantiationType.Pooling)
+                if (this.mInstantiateType == ShotFxInstantiationType.Pool)
                 {
                     TurretShotFXController item = UnityEngine.Object.Instantiate<TurretShotFXController>(this.mTurretShotsFXs[index]);
                     this.mInstances.Add(item);

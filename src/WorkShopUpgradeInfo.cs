@@ -102,7 +102,7 @@ public class WorkShopUpgradeInfo : MonoBehaviour
 					
 					if(weaponType == ShipWeaponType.SecondGun)
 					{
-                        string key = ((ShipSecondGunData)shipWeaponData).GetGunType() == SecondGunType.AntiAircraft ? "SecondGunsAntiAircraft" : "SecondGunsAntiShip";
+                        string key = ((ShipSecondGunData)shipWeaponData).GetGunType() == ShipSecondGunType.AntiAircraft ? "SecondGunsAntiAircraft" : "SecondGunsAntiShip";
 						typeName = LanguageManager.Instance.GetTextValue(key).ToUpper();
 					}
 

@@ -1,0 +1,123 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+
+/// <summary>
+/// The start: does the Unity host's part as Unity would on the phone. It loads the INIT scene and runs the
+/// player loop, frame by frame, on typed commands read one a line from a file or standard input:
+/// frames N, click Type.Method [args], key KeyName, texts, scene, quit.
+/// The data folder (persistentDataPath) is the setting GAME_DATA_PATH, or the option --data DIR.
+/// </summary>
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        string file = null;
+        for (int i = 0; i < args.Length; i++)
+        {
+            if (args[i] == "--data" && i + 1 < args.Length)
+            {
+                Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.GetFullPath(args[++i]));
+            }
+            else
+            {
+                file = args[i];
+            }
+        }
+
+        Start();
+        TextReader input = file != null ? new StreamReader(file) : Console.In;
+        string line;
+        while ((line = input.ReadLine()) != null)
+        {
+            if (!Run(line, Console.Out))
+            {
+                break;
+            }
+        }
+        Engine.Quit();
+        return 0;
+    }
+
+    /// <summary>Loads the first scene, as Unity does at the start of the player.</summary>
+    public static void Start()
+    {
+        Engine.SceneBuilder = HostScenes.Build;
+        SceneManager.LoadScene(Scenes.INIT_SCENE.ToString());
+    }
+
+    /// <summary>Runs one typed command; false on quit.</summary>
+    public static bool Run(string line, TextWriter output)
+    {
+        string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0 || words[0].StartsWith("#"))
+        {
+            return true;
+        }
+        switch (words[0])
+        {
+            case "frames":
+                Frames(int.Parse(words[1]));
+                break;
+            case "click":
+                Click(words[1], words.Skip(2).ToArray());
+                break;
+            case "key":
+                Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+                Engine.Frame();
+                break;
+            case "texts":
+                foreach (Text text in Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<Text>()))
+                {
+                    if (text.enabled && !string.IsNullOrEmpty(text.text))
+                    {
+                        output.WriteLine(text.gameObject.name + ": " + text.text);
+                    }
+                }
+                break;
+            case "scene":
+                output.WriteLine(SceneManager.GetActiveScene().name);
+                break;
+            case "quit":
+                return false;
+            default:
+                output.WriteLine("Unknown command: " + words[0]);
+                break;
+        }
+        return !Engine.QuitRequested;
+    }
+
+    public static void Frames(int count)
+    {
+        for (int i = 0; i < count && !Engine.QuitRequested; i++)
+        {
+            Engine.Frame();
+        }
+    }
+
+    /// <summary>Does what a button wired to Type.Method does: calls it on the scene's component.</summary>
+    public static object Click(string handler, params string[] args)
+    {
+        int dot = handler.LastIndexOf('.');
+        string typeName = handler.Substring(0, dot);
+        string methodName = handler.Substring(dot + 1);
+        MonoBehaviour target = Engine.Objects.Where(o => o.activeInHierarchy)
+            .SelectMany(o => o.GetComponents<MonoBehaviour>())
+            .FirstOrDefault(c => c.GetType().Name == typeName);
+        if (target == null)
+        {
+            throw new InvalidOperationException("No active " + typeName + " in the scene");
+        }
+        MethodInfo method = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+            .First(m => m.Name == methodName && m.GetParameters().Length == args.Length);
+        object[] values = method.GetParameters()
+            .Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i]) : Convert.ChangeType(args[i], p.ParameterType))
+            .ToArray();
+        return method.Invoke(target, values);
+    }
+}
