@@ -19,6 +19,9 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredInt(int value) { return new ObscuredInt(value); }
         public static implicit operator int(ObscuredInt value) { return value.GetDecrypted(); }
+        // Explicit casts the game makes; (uint) alone would make (float) ambiguous.
+        public static explicit operator uint(ObscuredInt value) { return (uint)value.GetDecrypted(); }
+        public static explicit operator float(ObscuredInt value) { return value.GetDecrypted(); }
         public static ObscuredInt operator ++(ObscuredInt value) { return value.GetDecrypted() + 1; }
         public static ObscuredInt operator --(ObscuredInt value) { return value.GetDecrypted() - 1; }
 
