@@ -75,6 +75,12 @@ public static class HostScenes
 
         List<GameObject> objects = new List<GameObject>();
         List<Component> components = new List<Component>();
+        // Every scene has its camera.
+        GameObject camera = new GameObject("Main Camera");
+        camera.tag = "MainCamera";
+        camera.SetActive(false);
+        components.Add(camera.AddComponent<Camera>());
+        objects.Add(camera);
         foreach (Type type in types)
         {
             GameObject go = new GameObject(type.Name);

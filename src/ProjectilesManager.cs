@@ -177,53 +177,50 @@ public class ProjectilesManager : MonoBehaviour
             pos += projectile.mStart;
 
             Vector3 segment = pos - projectile.mLast;
-            bool dead = false;
-            if (segment.magnitude > 0f)
-            {
-                dead = CheckHit(projectile, segment, layerMask);
-            }
-
+            int hit = segment.magnitude > 0f ? FindHit(projectile, segment, layerMask) : -1;
             // The sea surface is at height 0.
-            if (!dead && pos.y <= 0f)
+            bool inWater = hit < 0 && pos.y <= 0f;
+            Vector3 impact = pos;
+            if (inWater && projectile.mLast.y > 0f)
             {
-                Vector3 impact = pos;
-                if (projectile.mLast.y > 0f)
-                {
-                    impact = Vector3.Lerp(projectile.mLast, pos, projectile.mLast.y / (projectile.mLast.y - pos.y));
-                }
-                TurretProjectileData projectileData = GetProjectileData(projectile);
-                GamePlayWaterImpactManager.Instance.InstantiateWaterImpact(impact, projectileData ? projectileData.GetScale() : 1f);
-                dead = true;
-            }
-
-            if (!dead && t > sMaxFlightTime)
-            {
-                dead = true;
+                impact = Vector3.Lerp(projectile.mLast, pos, projectile.mLast.y / (projectile.mLast.y - pos.y));
             }
 
             projectile.mDistanceTraveled += segment.magnitude;
             projectile.mLast = pos;
 
-            if (dead)
+            if (hit < 0 && !inWater && t <= sMaxFlightTime)
             {
-                if (projectile.mTrail != null)
-                {
-                    projectile.mTrail.OnProjectileDestroyed();
-                    projectile.mTrail = null;
-                }
-                projectile.mOwnerShip = null;
-                mPool.Add(projectile);
-                mProjectiles.RemoveAt(i);
-                i--;
+                continue;
             }
+
+            // The shell is gone before its effects run, so it ends even if an effect fails.
+            mProjectiles.RemoveAt(i);
+            i--;
+            if (projectile.mTrail != null)
+            {
+                projectile.mTrail.OnProjectileDestroyed();
+                projectile.mTrail = null;
+            }
+            if (hit >= 0)
+            {
+                OnHit(projectile, hit);
+            }
+            else if (inWater)
+            {
+                TurretProjectileData projectileData = GetProjectileData(projectile);
+                GamePlayWaterImpactManager.Instance.InstantiateWaterImpact(impact, projectileData ? projectileData.GetScale() : 1f);
+            }
+            projectile.mOwnerShip = null;
+            mPool.Add(projectile);
         }
     }
 
     /// <summary>
-    /// Casts the segment flown this frame and handles the nearest hit that is not the firing
-    /// ship itself. Returns true when the shell hit something.
+    /// Casts the segment flown this frame; the index of the nearest hit that is not the firing
+    /// ship itself, or -1.
     /// </summary>
-    private bool CheckHit(Projectile projectile, Vector3 segment, int layerMask)
+    private int FindHit(Projectile projectile, Vector3 segment, int layerMask)
     {
         int count = Physics.RaycastNonAlloc(projectile.mLast, segment.normalized, mRayCastHits, segment.magnitude,
                                             layerMask, QueryTriggerInteraction.Ignore);
@@ -243,13 +240,16 @@ public class ProjectilesManager : MonoBehaviour
                 nearest = k;
             }
         }
-        if (nearest < 0)
-        {
-            return false;
-        }
+        return nearest;
+    }
 
-        Vector3 hitPoint = mRayCastHits[nearest].point;
-        ShipHullCollider hullCollider = mRayCastHits[nearest].transform.GetComponent<ShipHullCollider>();
+    /// <summary>
+    /// A ship's hull, deck or tower takes the hit through its collider; terrain only explodes.
+    /// </summary>
+    private void OnHit(Projectile projectile, int hit)
+    {
+        Vector3 hitPoint = mRayCastHits[hit].point;
+        ShipHullCollider hullCollider = mRayCastHits[hit].transform.GetComponent<ShipHullCollider>();
         if (hullCollider)
         {
             hullCollider.OnProjectileHit(projectile.mOwnerShip, projectile.mShellType, projectile.mDamageMultiplier,
@@ -257,7 +257,7 @@ public class ProjectilesManager : MonoBehaviour
         }
         else
         {
-            ShipDeckAndTowerCollider deckCollider = mRayCastHits[nearest].transform.GetComponent<ShipDeckAndTowerCollider>();
+            ShipDeckAndTowerCollider deckCollider = mRayCastHits[hit].transform.GetComponent<ShipDeckAndTowerCollider>();
             if (deckCollider)
             {
                 deckCollider.OnProjectileHit(projectile.mOwnerShip, projectile.mShellType, projectile.mDamageMultiplier,
@@ -265,7 +265,6 @@ public class ProjectilesManager : MonoBehaviour
             }
         }
         GamePlayProjectileHitFXManager.Instance.InstantiateExplosion(hitPoint);
-        return true;
     }
 
     /// <summary>

@@ -41,6 +41,17 @@ public class ShipPhysics : MonoBehaviour
     private float mSinkSpeed;
     private bool mStopped;
 
+    void Awake()
+    {
+        // The ship is moved here, not by the physics engine: its body only follows.
+        Rigidbody body = GetComponent<Rigidbody>();
+        if (body)
+        {
+            body.isKinematic = true;
+            body.useGravity = false;
+        }
+    }
+
     void Start()
     {
         // Ships shown in the menus stay where they are placed.

@@ -84,18 +84,36 @@ namespace UnityEngine.StandIn
             return g;
         }
 
+        // A script's own fields: public or [SerializeField]; inside a [Serializable] value: every field of a serializable type.
+        static bool Copied(FieldInfo f, bool top)
+        {
+            if (f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) return false;
+            if (f.DeclaringType.Assembly == sEngine) return true;
+            return !f.IsInitOnly && (!top || f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && Serializable(f.FieldType);
+        }
+
         static void CopyFields(object src, object dst, Type type, Dictionary<object, object> map, int depth)
         {
             for (Type t = type; !ReferenceEquals(t, null) && t != typeof(object); t = t.BaseType)
-            {
-                bool engine = t.Assembly == sEngine;
                 foreach (FieldInfo f in t.GetFields(cFields))
-                {
-                    if (f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-                    if (!engine && (f.IsInitOnly || !((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && Serializable(f.FieldType)))) continue;
-                    f.SetValue(dst, Copy(f.GetValue(src), f.FieldType, map, depth + 1, !engine));
-                }
-            }
+                    if (Copied(f, depth == 0))
+                        f.SetValue(dst, Copy(f.GetValue(src), f.FieldType, map, depth + 1, t.Assembly != sEngine));
+        }
+
+        // Unity never leaves a serialized array, list or [Serializable] object null; the prefab loader does the same.
+        internal static void FillNulls(Component c)
+        {
+            for (Type t = c.GetType(); t.Assembly != sEngine; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(cFields))
+                    if (Copied(f, true) && f.GetValue(c) == null) f.SetValue(c, Empty(f.FieldType));
+        }
+
+        static object Empty(Type declared)
+        {
+            if (declared.IsArray) return Array.CreateInstance(declared.GetElementType(), 0);
+            if (declared == typeof(string) || typeof(Object).IsAssignableFrom(declared) || declared.IsAbstract) return null;
+            if (declared.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) return null;
+            return Activator.CreateInstance(declared, true);
         }
 
         static bool IsBcl(Type t) { return t.Assembly == typeof(object).Assembly || t.Namespace != null && t.Namespace.StartsWith("System"); }
@@ -114,10 +132,7 @@ namespace UnityEngine.StandIn
         {
             if (v == null)
             {
-                if (!unityRules || depth > 7) return null;
-                if (declared.IsArray) return Array.CreateInstance(declared.GetElementType(), 0);
-                if (declared == typeof(string) || typeof(Object).IsAssignableFrom(declared) || declared.IsAbstract) return null;
-                return New(declared);
+                return !unityRules || depth > 7 ? null : Empty(declared);
             }
             Object o = v as Object;
             if (!ReferenceEquals(o, null))

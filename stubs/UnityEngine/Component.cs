@@ -33,8 +33,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() { return mGameObject.GetComponentsInChildren<T>(); }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return mGameObject.GetComponentsInChildren<T>(includeInactive); }
-
-        public T GetComponentInParent<T>() { return mGameObject.GetComponentInParent<T>(); }
     }
 
     public class Behaviour : Component
@@ -58,6 +56,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         [NonSerialized] internal bool mAwoken, mOnEnabled, mStarted, mStartQueued;
+        [NonSerialized] internal Delegate[] mCalls;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Coroutines.Start(this, routine); }
 

@@ -137,7 +137,28 @@ namespace UnityEngine.StandIn
             catch (Exception e) { Engine.LogException(e); return null; }
         }
 
-        static void Call(MonoBehaviour mb, Msg msg) { Call(mb, MessagesOf(mb.GetType())[(int)msg], null); }
+        // Messages are bound once per behaviour as delegates (a thrown exception then keeps the game's own stack).
+        static object Call(MonoBehaviour mb, Msg msg)
+        {
+            MethodInfo m = MessagesOf(mb.GetType())[(int)msg];
+            if (m == null) return null;
+            if (mb.mCalls == null) mb.mCalls = new Delegate[Enum.GetValues(typeof(Msg)).Length];
+            Delegate d = mb.mCalls[(int)msg];
+            if (d == null)
+            {
+                if (m.ReturnType == typeof(void)) d = Delegate.CreateDelegate(typeof(Action), mb, m);
+                else if (m.ReturnType == typeof(System.Collections.IEnumerator)) d = Delegate.CreateDelegate(typeof(Func<System.Collections.IEnumerator>), mb, m);
+                else return Call(mb, m, null);
+                mb.mCalls[(int)msg] = d;
+            }
+            try
+            {
+                Action a = d as Action;
+                if (a != null) { a(); return null; }
+                return ((Func<System.Collections.IEnumerator>)d)();
+            }
+            catch (Exception e) { Engine.LogException(e); return null; }
+        }
 
         internal static void SendAll(string name, object[] args)
         {
@@ -163,7 +184,7 @@ namespace UnityEngine.StandIn
                     mb.mStartQueued = false;
                     if (!mb.mOnEnabled || mb.mStarted) continue;
                     mb.mStarted = true;
-                    object r = Call(mb, MessagesOf(mb.GetType())[(int)Msg.Start], null);
+                    object r = Call(mb, Msg.Start);
                     if (r is System.Collections.IEnumerator) mb.StartCoroutine((System.Collections.IEnumerator)r);
                 }
             }

@@ -22,11 +22,6 @@ namespace UnityEngine
 
         public GameObject(string name) : this(name, false) { }
 
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
-
         internal GameObject(string name, bool asset)
         {
             this.name = name;
@@ -80,7 +75,7 @@ namespace UnityEngine
                 return mTransform;
             }
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type rt in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                foreach (Type rt in new[] { req.m_Type0, req.m_Type1 })
                     if (rt != null && GetComponent(rt) == null) AddComponent(rt);
             Component c = (Component)Activator.CreateInstance(type, true);
             c.mGameObject = this;
@@ -129,17 +124,6 @@ namespace UnityEngine
             foreach (Component c in t.mGameObject.mComponents)
                 if (c is T && !c.mDestroyed) list.Add((T)(object)c);
             foreach (Transform child in t.mChildren) Collect(child, includeInactive, list);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = mTransform; !ReferenceEquals(t, null); t = t.mParent)
-            {
-                if (!t.mGameObject.activeInHierarchy) continue;
-                T c = t.mGameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
         }
 
         public static GameObject[] FindGameObjectsWithTag(string tag)

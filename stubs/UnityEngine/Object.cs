@@ -14,8 +14,6 @@ namespace UnityEngine
 
         public virtual string name { get { return mName; } set { mName = value; } }
 
-        public int GetInstanceID() { return mId; }
-
         internal static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.mDestroyed; }
 
         public static bool operator ==(Object a, Object b)
@@ -52,25 +50,15 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Instantiate(original, parent, false, null, null); }
 
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Cloner.Instantiate(original, parent, worldPositionStays, null, null); }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Instantiate(original, null, false, position, rotation); }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Cloner.Instantiate(original, parent, false, position, rotation); }
-
         public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, false, null, null); }
-
-        public static Object Instantiate(Object original, Transform parent) { return Cloner.Instantiate(original, parent, false, null, null); }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Instantiate(original, null, false, position, rotation); }
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
 
         public static void Destroy(Object obj, float t) { Loop.QueueDestroy(obj, t); }
 
         public static void DestroyImmediate(Object obj) { Loop.DestroyNow(obj); }
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Loop.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -79,7 +67,11 @@ namespace UnityEngine
             go.transform.root.gameObject.mKeepOnLoad = true;
         }
 
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            foreach (Object o in Find(typeof(T))) return (T)o;
+            return null;
+        }
 
         public static T[] FindObjectsOfType<T>() where T : Object
         {
@@ -87,14 +79,6 @@ namespace UnityEngine
             foreach (Object o in Find(typeof(T))) list.Add((T)o);
             return list.ToArray();
         }
-
-        public static Object FindObjectOfType(Type type)
-        {
-            foreach (Object o in Find(type)) return o;
-            return null;
-        }
-
-        public static Object[] FindObjectsOfType(Type type) { return new List<Object>(Find(type)).ToArray(); }
 
         static IEnumerable<Object> Find(Type type)
         {

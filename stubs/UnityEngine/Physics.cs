@@ -19,7 +19,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
     }
 
     public class BoxCollider : Collider
@@ -108,7 +107,6 @@ namespace UnityEngine
                 if (n >= results.Length) break;
                 GameObject go = c.gameObject;
                 if (go == null || go.mAsset || !c.enabled || !go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) continue;
-                if (c.isTrigger && queryTriggerInteraction == QueryTriggerInteraction.Ignore) continue;
                 RaycastHit hit;
                 if (c.Raycast(origin, dir, maxDistance, out hit)) results[n++] = hit;
             }

@@ -21,6 +21,7 @@ namespace UnityEngine.StandIn
             public string File;
             public GameObject Root;
             public List<Pending> Fields = new List<Pending>();
+            public List<Component> Components = new List<Component>();
         }
 
         internal static GameObject Load(string file, string defaultName)
@@ -28,6 +29,7 @@ namespace UnityEngine.StandIn
             Context ctx = new Context { File = file };
             ctx.Root = Build(JObject.Parse(System.IO.File.ReadAllText(file)), defaultName, ctx);
             foreach (Pending p in ctx.Fields) SetFields(p.Target, p.Fields, ctx);
+            foreach (Component c in ctx.Components) Cloner.FillNulls(c);
             return ctx.Root;
         }
 
@@ -57,6 +59,7 @@ namespace UnityEngine.StandIn
                     if (have.GetType() == type && !claimed.Contains(have)) { comp = have; break; }
                 if (comp == null) comp = go.AddComponent(type);
                 claimed.Add(comp);
+                ctx.Components.Add(comp);
                 if (c["enabled"] != null)
                 {
                     PropertyInfo en = type.GetProperty("enabled");

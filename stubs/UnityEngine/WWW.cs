@@ -3,13 +3,10 @@ namespace UnityEngine
 {
     public class WWW
     {
-        public WWW(string url) { this.url = url; }
+        public WWW(string url) { }
 
-        public string url { get; private set; }
         public bool isDone { get { return true; } }
         public string error { get { return "offline"; } }
         public string text { get { return ""; } }
-        public byte[] bytes { get { return new byte[0]; } }
-        public float progress { get { return 1f; } }
     }
 }
