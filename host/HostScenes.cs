@@ -24,14 +24,14 @@ public static class HostScenes
             typeof(MainMenuSceneController), typeof(MainMenuShipChooser), typeof(MainMenuShipInfo),
             typeof(MainMenuWorkShopButton), typeof(MainMenuCurrency), typeof(MainMenuBeginnerOffer),
             typeof(MainMenuCaptainPackage), typeof(MainMenuAdmiralPackage), typeof(MainMenuFleetAdmiralPackage),
-            typeof(MainMenuSupremeCommanderPackage) } },
+            typeof(MainMenuSupremeCommanderPackage), typeof(iOSMusicButton) } },
         { Scenes.WORK_SHOP_SCENE, new[] {
             typeof(WorkShopSceneController), typeof(MainMenuCurrency), typeof(WorkShopSpecificationButton),
-            typeof(WorkShopWeaponButton), typeof(WorkShopShellButton), typeof(WorkShopScroller),
+            typeof(WorkShopWeaponButton), typeof(WorkShopWeaponButton), typeof(WorkShopShellButton), typeof(WorkShopScroller),
             typeof(WorkShopUpgradeInfo), typeof(WorkShopUpgradeButton), typeof(WorkShopUpgradingButton),
-            typeof(WorkShopBuyForeverButton), typeof(WorkShopBuyShellsButton), typeof(WorkShopMaxedButton),
-            typeof(WorkShopProgresses), typeof(WorkShopShellsInfo), typeof(WorkShopShellsDescription),
-            typeof(WorkShopWeaponUnavailableButton) } },
+            typeof(WorkShopBuyForeverButton), typeof(WorkShopBuyShellsButton), typeof(WorkShopBuyShellsButton),
+            typeof(WorkShopMaxedButton), typeof(WorkShopProgresses), typeof(WorkShopProgress), typeof(WorkShopShellsInfo),
+            typeof(WorkShopShellsDescription), typeof(WorkShopWeaponUnavailableButton) } },
         { Scenes.STORE_SCENE, new[] {
             typeof(StoreSceneController), typeof(MainMenuCurrency), typeof(StoreShipsScroller), typeof(StoreShipInfo),
             typeof(StoreShipState), typeof(StoreBuyForeverButton), typeof(StoreRentingButtons),
@@ -39,13 +39,24 @@ public static class HostScenes
             typeof(StoreGetItInDailyRewardButton), typeof(StoreRentTimer) } },
         { Scenes.CUSTOMIZE_SCENE, new[] {
             typeof(CustomizeSceneController), typeof(MainMenuCurrency), typeof(CustomizeSceneScroller),
+            typeof(CustomizeSpecificationButton), typeof(CustomizeSpecificationButton), typeof(CustomizeSpecificationButton),
             typeof(CustomizeSceneUpgradeInfo), typeof(CustomizeBuyForeverButton),
-            typeof(CustomizeSceneAlreadyPurchasedButton), typeof(CustomizeSceneProgresses) } },
-        { Scenes.MARKET_SCENE, new[] { typeof(MarketSceneController), typeof(MainMenuCurrency), typeof(MarketTabs) } },
+            typeof(CustomizeSceneAlreadyPurchasedButton), typeof(CustomizeSceneProgresses), typeof(WorkShopProgress) } },
+        { Scenes.MARKET_SCENE, new[] {
+            typeof(ChestsPage), typeof(MarketSceneController), typeof(MainMenuCurrency), typeof(MarketTabs),
+            typeof(MarketDollarsPackageController), typeof(MarketItemsPackageController),
+            typeof(MarketGoldPackageController), typeof(MarketPlatinumPackageController),
+            typeof(ChestViewWindow), typeof(ChestReelWindow), typeof(ChestReelItem), typeof(ChestBonusSlider),
+            typeof(PremiumShopDailySale), typeof(PremiumShopShipSale), typeof(PremiumShopCurrencySale),
+            typeof(PremiumShopUiOffer), typeof(PremiumShopUiOffer), typeof(PremiumShopUiOffer),
+            typeof(PremiumShopOfferTimer), typeof(PremiumShopUiOfferPopup), typeof(PremiumShopItemDetailsWidget) } },
         { Scenes.SETTINGS_SCENE, new[] { typeof(SettingsSceneController) } },
         { Scenes.ADMIRAL_SCENE, new[] {
-            typeof(AdmiralSceneLeaderboardsButtons), typeof(AdmiralStatisticsPlayer), typeof(AdmiralStatisticsRank),
-            typeof(AdmiralStatisticsSkill) } },
+            typeof(AdmiralSceneLeaderboardsButtons), typeof(AdmiralSceneLeaderboardList), typeof(AdmiralStatisticsPlayer),
+            typeof(AdmiralStatisticsRank), typeof(AdmiralStatisticsSkill), typeof(AdmiralStatisticsTeamPlay),
+            typeof(AdmiralStatisticsMainGuns), typeof(AdmiralStatisticsAntiShipGuns), typeof(AdmiralStatisticsAntiAircraftsGuns),
+            typeof(AdmiralStatisticsTorpedoes), typeof(AdmiralStatisticsInterceptors), typeof(AdmiralStatisticsTorpedoBombers),
+            typeof(AdmiralStatisticsDiveBombers) } },
         { Scenes.WAITING_ROOM, new[] { typeof(WaitingRoomSceneController), typeof(WaitingRoomMap) } },
         { Scenes.GAME_PLAY_SCENE, new[] {
             typeof(GamePlaySceneController), typeof(GamePlayShipsManager), typeof(GamePlayGlobalData),
@@ -62,7 +73,62 @@ public static class HostScenes
     {
         { "LoadingScreenSceneController.mSplashes", new[] { "Splash" } },
         { "WaitingRoomSceneController.mSplashes", new[] { "Splash" } },
+        // A Type value: the object of the scene's component of that type (the panels StoreShipState switches).
+        { "StoreShipState.mRentTimer", typeof(StoreRentTimer) },
+        { "StoreShipState.mRentingButtons", typeof(StoreRentingButtons) },
+        { "StoreShipState.mBuyForeverButton", typeof(StoreBuyForeverButton) },
+        { "StoreShipState.mGetFromChestButton", typeof(StoreGetFromChestButton) },
+        { "StoreShipState.mPurchasedButton", typeof(StoreUseThisShipButton) },
+        { "StoreShipState.mLevelNeededButton", typeof(StoreLevelNeededButton) },
+        { "StoreShipState.mGetItInDailyRewardButton", typeof(StoreGetItInDailyRewardButton) },
+        // "Type#n.mField": the n-th (from 0) object of a type that the scene lists more than once.
+        { "CustomizeSceneScroller.mScrollRect", typeof(ScrollRect) },
+        { "CustomizeSpecificationButton#1.mSpecificationType", ShipCustomizationType.Signals },
+        { "CustomizeSpecificationButton#2.mSpecificationType", ShipCustomizationType.Camouflage },
+        { "WorkShopWeaponButton#1.mWeapon", ShipWeaponType.Torpedo },
+        { "WorkShopBuyShellsButton#1.mCurrency", PriceCurrency.Gold },
+        { "MarketTabs.mChestsPage", typeof(ChestsPage) },
+        // A string[] for a List of components: the scene's objects of those names, each sale its own offer slots.
+        { "PremiumShopDailySale.mShopOffer", typeof(PremiumShopUiOffer) },
+        { "PremiumShopShipSale.mShopOffers", new[] { "PremiumShopUiOffer#1" } },
+        { "PremiumShopCurrencySale.mShopOffers", new[] { "PremiumShopUiOffer#2" } },
+        { "PremiumShopCurrencySale.mProductsForSell", new List<string> { "OfferStandartgold", "OfferConsumables" } },
+        { "PremiumShopDailySale.mSaleCalendar", new List<PremiumShopDailySaleDay> { SaleDay("OfferStandartdollars") } },
     };
+
+    /// <summary>Child objects (each with an Image) that a scene keeps under a field's object: "Type.mField" -> count.</summary>
+    public static readonly Dictionary<string, int> sChildren = new Dictionary<string, int>
+    {
+        { "MainMenuShipInfo.mShipStars", 5 },
+        { "WorkShopUpgradeInfo.mLevelsTransform", 1 },
+    };
+
+    /// <summary>Components that the scene keeps on the same object as a listed type.</summary>
+    public static readonly Dictionary<Type, Type[]> sSameObject = new Dictionary<Type, Type[]>
+    {
+        { typeof(StoreShipsScroller), new[] { typeof(RectTransform), typeof(ScrollRect) } },
+        { typeof(CustomizeSceneScroller), new[] { typeof(RectTransform), typeof(ScrollRect) } },
+        { typeof(CustomizeSpecificationButton), new[] { typeof(Button) } },
+        { typeof(WorkShopSpecificationButton), new[] { typeof(Button) } },
+        { typeof(WorkShopWeaponButton), new[] { typeof(Button) } },
+        { typeof(WorkShopProgress), new[] { typeof(CanvasGroup) } },
+        { typeof(PremiumShopOfferTimer), new[] { typeof(CanvasGroup) } },
+    };
+
+    /// <summary>Windows that the scene keeps closed until the player opens them.</summary>
+    public static readonly HashSet<Type> sStartInactive = new HashSet<Type>
+    {
+        typeof(ChestViewWindow), typeof(ChestReelWindow), typeof(PremiumShopUiOfferPopup),
+        // The market tabs open it (it is built first, so that on leaving it goes before the currency it reads).
+        typeof(ChestsPage),
+    };
+
+    private static PremiumShopDailySaleDay SaleDay(params string[] offers)
+    {
+        PremiumShopDailySaleDay day = new PremiumShopDailySaleDay();
+        typeof(PremiumShopDailySaleDay).GetField("mOfferList", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(day, offers.ToList());
+        return day;
+    }
 
     public static void Build(string sceneName)
     {
@@ -83,9 +149,18 @@ public static class HostScenes
         objects.Add(camera);
         foreach (Type type in types)
         {
-            GameObject go = new GameObject(type.Name);
+            int copy = objects.Count(o => o.name == type.Name || o.name.StartsWith(type.Name + "#"));
+            GameObject go = new GameObject(copy == 0 ? type.Name : type.Name + "#" + copy);
             go.SetActive(false);
             components.Add(go.AddComponent(type));
+            Type[] same;
+            if (sSameObject.TryGetValue(type, out same))
+            {
+                foreach (Type other in same)
+                {
+                    go.AddComponent(other);
+                }
+            }
             objects.Add(go);
         }
         foreach (Component component in components)
@@ -94,7 +169,7 @@ public static class HostScenes
         }
         foreach (GameObject go in objects)
         {
-            go.SetActive(true);
+            go.SetActive(!go.GetComponents<Component>().Any(c => sStartInactive.Contains(c.GetType())));
         }
     }
 
@@ -109,8 +184,24 @@ public static class HostScenes
                     continue;
                 }
                 object value;
-                if (sValues.TryGetValue(t.Name + "." + field.Name, out value))
+                if (sValues.TryGetValue(component.name + "." + field.Name, out value) || sValues.TryGetValue(t.Name + "." + field.Name, out value))
                 {
+                    string[] names = value as string[];
+                    if (names != null && field.FieldType.IsGenericType && typeof(Component).IsAssignableFrom(field.FieldType.GetGenericArguments()[0]))
+                    {
+                        IList list = (IList)Activator.CreateInstance(field.FieldType);
+                        foreach (string objectName in names)
+                        {
+                            list.Add(scene.First(c => c.name == objectName && field.FieldType.GetGenericArguments()[0].IsInstanceOfType(c)));
+                        }
+                        value = list;
+                    }
+                    Type sceneType = value as Type;
+                    if (sceneType != null && field.FieldType != typeof(Type))
+                    {
+                        Component own = scene.Select(c => c.GetComponent(sceneType)).First(c => c != null);
+                        value = field.FieldType == typeof(GameObject) ? (object)own.gameObject : own;
+                    }
                     field.SetValue(component, value);
                     continue;
                 }
@@ -123,6 +214,16 @@ public static class HostScenes
                 if (value != null)
                 {
                     field.SetValue(component, value);
+                }
+                int children;
+                if (value is Component && sChildren.TryGetValue(t.Name + "." + field.Name, out children))
+                {
+                    for (int i = 0; i < children; i++)
+                    {
+                        GameObject child = new GameObject(field.Name.Substring(1) + i);
+                        child.AddComponent<Image>();
+                        child.transform.SetParent(((Component)value).transform, false);
+                    }
                 }
             }
         }

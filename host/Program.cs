@@ -100,15 +100,24 @@ public static class Program
         }
     }
 
+    /// <summary>The scene's component named Type or Type#n (a button that passes itself to its handler).</summary>
+    private static MonoBehaviour Find(string name)
+    {
+        int hash = name.IndexOf('#');
+        int index = hash < 0 ? 0 : int.Parse(name.Substring(hash + 1));
+        string typeName = hash < 0 ? name : name.Substring(0, hash);
+        return Engine.Objects.Where(o => o.activeInHierarchy)
+            .SelectMany(o => o.GetComponents<MonoBehaviour>())
+            .Where(c => c.GetType().Name == typeName).Skip(index).FirstOrDefault();
+    }
+
     /// <summary>Does what a button wired to Type.Method does: calls it on the scene's component.</summary>
     public static object Click(string handler, params string[] args)
     {
         int dot = handler.LastIndexOf('.');
         string typeName = handler.Substring(0, dot);
         string methodName = handler.Substring(dot + 1);
-        MonoBehaviour target = Engine.Objects.Where(o => o.activeInHierarchy)
-            .SelectMany(o => o.GetComponents<MonoBehaviour>())
-            .FirstOrDefault(c => c.GetType().Name == typeName);
+        MonoBehaviour target = Find(typeName);
         if (target == null)
         {
             throw new InvalidOperationException("No active " + typeName + " in the scene");
@@ -116,7 +125,9 @@ public static class Program
         MethodInfo method = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
             .First(m => m.Name == methodName && m.GetParameters().Length == args.Length);
         object[] values = method.GetParameters()
-            .Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i]) : Convert.ChangeType(args[i], p.ParameterType))
+            .Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i])
+                : typeof(Component).IsAssignableFrom(p.ParameterType) ? Find(args[i])
+                : Convert.ChangeType(args[i], p.ParameterType))
             .ToArray();
         return method.Invoke(target, values);
     }

@@ -1,3 +1,9 @@
+using System;
+using System.IO;
+using System.Linq;
+using SmartLocalization;
+using UnityEngine;
+using UnityEngine.StandIn;
 using Xunit;
 
 public class StartupTests : GameTest
@@ -14,5 +20,163 @@ public class StartupTests : GameTest
         Assert.Contains("HMS ROYAL SOVEREIGN", texts);
         Run("click MainMenuSceneController.OnWorkShopTriggered", "frames 120");
         Assert.Equal("WORK_SHOP_SCENE", Run("scene").Trim());
+    }
+
+    /// <summary>Runs the action with the game's log (analytics events included) captured.</summary>
+    private static string Log(Action action)
+    {
+        TextWriter old = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try { action(); } finally { Console.SetOut(old); }
+        return log.ToString();
+    }
+
+    private static string Text(string key)
+    {
+        return LanguageManager.Instance.GetTextValue(key).ToUpper();
+    }
+
+    // A1: until the expansion content (OBBCheck) loads, the init scene keeps polling and does not go on.
+    [Fact]
+    public void InitWaitsForTheObbContentBeforeLoading()
+    {
+        string root = Resources.Root;
+        Resources.Root = mDataPath;
+        Program.Start();
+        Program.Frames(30);
+        Assert.Equal("INIT_SCENE", Scene);
+        Resources.Root = root;
+        RunUntil(() => Scene == "MAIN_MENU_SCENE", 900);
+    }
+
+    // A2: the first loading screen starts each service once, preloads the menu's ship and port, then loads the menu.
+    [Fact]
+    public void TheLoadingScreenStartsTheServicesAndPreloadsTheMenu()
+    {
+        string log = Log(() =>
+        {
+            Program.Start();
+            RunUntil(() => Scene == "MAIN_MENU_SCENE", 900);
+        });
+        Assert.Empty(Engine.Exceptions);
+        Assert.DoesNotContain("asset_null", log);
+        string[] names = Engine.Objects.Select(o => o.name).ToArray();
+        foreach (string service in new[] { "HackChecker", "SavedData", "InAppManager", "AdsManager", "FPSCalculator",
+            "SocialBridge", "GPSManager", "PopupsManager", "LoadingScreenAssetsHolder" })
+        {
+            Assert.Equal(1, names.Count(n => n == service));
+        }
+        Assert.True(InAppManager.Instance.IsInited());
+        Assert.True(File.Exists(Path.Combine(FenneRoNative.GetDirectory("storage"), "rtti_routines.dat")));
+    }
+
+    // A3: offline the store page cannot be read: the version stays unknown and no update is offered.
+    [Fact]
+    public void OfflineTheStoreVersionIsUnknownAndNoUpdateIsOffered()
+    {
+        string log = Log(StartToMainMenu);
+        Assert.Contains("Analytics event: cant_get_app_ver", log);
+        Assert.Null(LoadingScreenSceneController.sStoreVersionName);
+        Assert.DoesNotContain(Text("NewVersionPopupTitle"), Run("texts"));
+    }
+
+    // A3: a store version other than the app's shows the update popup on the first menu entry; OK opens the store.
+    [Fact]
+    public void AnotherStoreVersionShowsTheUpdatePopup()
+    {
+        Program.Start();
+        RunUntil(() => Scene == "LOADING_SCREEN_SCENE", 300);
+        LoadingScreenSceneController.sStoreVersionName = "9.9";
+        RunUntil(() => Scene == "MAIN_MENU_SCENE", 900);
+        Program.Frames(5);
+        Assert.Contains(Text("NewVersionPopupMessage"), Run("texts"));
+        PressPopupButton(Text("NewVersionPopupTitle"), "OkButton");
+        Assert.Equal("market://details?id=com.FenneRo.BattleOfWarships", Application.LastOpenedURL);
+    }
+
+    private static void PressPopupButton(string title, string button)
+    {
+        UnityEngine.UI.Text titleText = Engine.Objects.SelectMany(o => o.GetComponents<UnityEngine.UI.Text>())
+            .First(t => t.gameObject.name == "Title" && t.text == title);
+        titleText.transform.parent.Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+    }
+
+    // A4: each launch counts one session, however often the loading screen comes back.
+    [Fact]
+    public void EachLaunchCountsOneSession()
+    {
+        PlayerPrefs.SetInt(SaveKeys.GetSessionsCountKey(), 3);
+        StartToMainMenu();
+        Assert.Equal(4, PlayerPrefs.GetInt(SaveKeys.GetSessionsCountKey()));
+        MySceneManager.InstantPushScene(Scenes.LOADING_SCREEN_SCENE);
+        Program.Frames(1);
+        RunUntil(() => Scene == "MAIN_MENU_SCENE", 900);
+        Assert.Equal(4, PlayerPrefs.GetInt(SaveKeys.GetSessionsCountKey()));
+    }
+
+    // A5: the attribution SDK's receipt callback reports the purchase with the store's price for the product.
+    [Fact]
+    public void AValidatedReceiptIsReportedWithTheStorePrice()
+    {
+        StartToMainMenu();
+        AppsFlyerTrackerCallbacks.Init();
+        AppsFlyerTrackerCallbacks callbacks = Find<AppsFlyerTrackerCallbacks>();
+        string log = Log(() =>
+        {
+            callbacks.didFinishValidateReceipt("{\"product_id\":\"gold_package_1\"}");
+            callbacks.didFinishValidateReceipt("{\"product_id\":\"unknown\"}");
+        });
+        Assert.Contains("AppsFlyer event: af_purchase {af_product=gold_package_1, af_currency=USD, af_revenue=0.99, af_quantity=1}", log);
+        Assert.Contains("AppsFlyer event: af_purchase {af_product=unknown, af_currency=, af_revenue=-1, af_quantity=1}", log);
+    }
+
+    // A6: scheduling a notification does nothing but keep the manager, which the first run's daily reward made.
+    [Fact]
+    public void NotificationsScheduleNothing()
+    {
+        StartToMainMenu();
+        LocalNotificationsManager manager = Find<LocalNotificationsManager>();
+        Assert.NotNull(manager);
+        string log = Log(() => manager.RegisterFreeGoldAvailableNotification(60));
+        Assert.Equal(string.Empty, log);
+        Run("click MainMenuSceneController.OnWorkShopTriggered", "frames 60");
+        Assert.Same(manager, Find<LocalNotificationsManager>());
+    }
+
+    // A7: after a battle the menu asks for a skippable ad: none is ready, so none plays (first session: not even asked).
+    [Fact]
+    public void NoAdIsEverShown()
+    {
+        MainMenuSceneController.sNeedToShowAds = true;
+        string log = Log(StartToMainMenu);
+        Assert.Contains("Analytics event: skipable_ads_session", log);
+        Assert.False(MainMenuSceneController.sNeedToShowAds);
+
+        PlayerPrefs.SetInt(SaveKeys.GetSessionsCountKey(), 2);
+        bool rewarded = false;
+        log = Log(() =>
+        {
+            AdsManager.Instance.ShowSkipable();
+            Assert.False(AdsManager.Instance.ShowRewarded(() => rewarded = true));
+        });
+        Assert.Contains("Analytics event: no_skipable_ads", log);
+        Assert.Contains("Analytics event: no_rewarding_ads", log);
+        Assert.False(rewarded);
+        Assert.False(AdsManager.Instance.IsPlayingRewardingAds());
+    }
+
+    // A7: with ads disabled (bought) the menu does not ask for one.
+    [Fact]
+    public void NoAdIsAskedForWhenAdsAreDisabled()
+    {
+        Program.Start();
+        RunUntil(() => Scene == "LOADING_SCREEN_SCENE", 300);
+        SavedData.Instance.SetBool(SaveKeys.GetAdsDisabledKey(), true);
+        MainMenuSceneController.sNeedToShowAds = true;
+        string log = Log(() => RunUntil(() => Scene == "MAIN_MENU_SCENE", 900));
+        log += Log(() => Program.Frames(5));
+        Assert.DoesNotContain("skipable_ads", log);
+        Assert.True(MainMenuSceneController.sNeedToShowAds);
     }
 }

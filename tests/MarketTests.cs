@@ -1,0 +1,212 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.StandIn;
+using Xunit;
+
+/// <summary>Market (jobs F1-F9): reached from the "not enough money" flows, as StoreGetFromChestButton pushes it.</summary>
+public class MarketTests : GameTest
+{
+    private void OpenMarket()
+    {
+        StartToMainMenu();
+        MySceneManager.PushScene(Scenes.MARKET_SCENE);
+        RunUntil(() => Scene == "MARKET_SCENE", 300);
+        Program.Frames(5);
+    }
+
+    private static GameObject Object(string name)
+    {
+        return Engine.Objects.First(o => o.name == name);
+    }
+
+    private static T Field<T>(object owner, string name)
+    {
+        return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+    }
+
+    private static int Bonus { get { return GameData.Instance.GetChestBonus().Bonus(); } }
+
+    /// <summary>Opens a chest's view as the chests page's chest button does.</summary>
+    private static ChestViewWindow ShowChest(string chest)
+    {
+        Run("click MarketTabs.OnChestsTriggered", "frames 2");
+        ChestViewWindow view = Find<ChestsPage>().GetViewPage();
+        view.ShowMessage(Chests.Instance.GetChestReference(chest));
+        view.gameObject.SetActive(true);
+        Program.Frames(2);
+        return view;
+    }
+
+    [Fact]
+    public void TabsShowTheChosenPageAndBackLeaves()
+    {
+        OpenMarket();
+        Run("click MarketTabs.OnGoldTriggered", "frames 2");
+        Assert.True(Object("GoldPage").activeSelf);
+        Assert.False(Object("MarketPage").activeSelf);
+        Run("click MarketTabs.OnChestsTriggered", "frames 2");
+        Assert.NotNull(Find<ChestsPage>());
+        Assert.False(Object("GoldPage").activeSelf);
+        // The chests page shows only the platinum balance.
+        Assert.False(Object("Gold").activeSelf);
+        Assert.True(Object("Platinum").activeSelf);
+        Run("click MarketSceneController.OnBackTriggered");
+        RunUntil(() => Scene == "MAIN_MENU_SCENE", 300);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void DollarsAreBoughtWithGoldAndShortGoldSwitchesToTheGoldTab()
+    {
+        OpenMarket();
+        Money.EarnGold(300);
+        Run("click MarketDollarsPackageController.OnTriggered", "frames 2");
+        Assert.Equal(50, Money.Gold());
+        Assert.Equal(500000, Money.Dollars());
+
+        Run("click MarketDollarsPackageController.OnTriggered", "frames 2");
+        Assert.Equal(50, Money.Gold());
+        Assert.Equal(500000, Money.Dollars());
+        Assert.True(Object("GoldPage").activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void AnItemIsBoughtWithGoldAndNotWithoutIt()
+    {
+        OpenMarket();
+        Items items = GameData.Instance.GetItems();
+        int owned = items.ItemsCount(ItemType.ShipRepair);
+        Money.EarnGold(50);
+        Run("click MarketItemsPackageController.OnTriggered", "frames 1");
+        Assert.Equal(10, Money.Gold());
+        Assert.Equal(owned + 1, items.ItemsCount(ItemType.ShipRepair));
+        Assert.Contains("OwnedText: OWNED:" + (owned + 1), Run("texts"));
+
+        Run("click MarketItemsPackageController.OnTriggered", "frames 1");
+        Assert.Equal(10, Money.Gold());
+        Assert.Equal(owned + 1, items.ItemsCount(ItemType.ShipRepair));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void GoldAndPlatinumPackagesForRealMoneyGrantNothing()
+    {
+        OpenMarket();
+        Assert.Contains("PriceText: $0.99", Run("texts"));
+        // Even a store that answers "paid" meets the game's own purchase checks.
+        AndroidInAppPurchaseManager.TestAnswersPaid = true;
+        Run("click MarketGoldPackageController.OnTriggered", "click MarketPlatinumPackageController.OnTriggered", "frames 5");
+        Assert.Equal(0, Money.Gold());
+        Assert.Equal(0, Money.Platinum());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void AChestIsPaidItsPrizeGrantedAndShownAfterTheReel()
+    {
+        OpenMarket();
+        Money.EarnGold(150);
+        ShowChest("ChestPremium");
+        Assert.Contains("SpinButtonText: Open - 150 <color=#ffa500ff>GOLD</color>", Run("texts"));
+        int repairs = GameData.Instance.GetItems().ItemsCount(ItemType.ShipRepair);
+        Run("click ChestViewWindow.OnSpinClick", "frames 1");
+        Assert.Equal(300, Bonus);
+        bool granted = Money.Dollars() > 0 || Money.Gold() > 0 || Money.Platinum() > 0
+            || GameData.Instance.GetPremium().IsActive() || GameData.Instance.GetItems().ItemsCount(ItemType.ShipRepair) > repairs;
+        Assert.True(granted);
+        Assert.True(Money.Gold() == 0 || Money.Gold() == 200, "paid 150 gold");
+        Program.Frames(120);
+        ChestReelWindow reel = Find<ChestReelWindow>();
+        Assert.True(Field<GameObject>(reel, "mCloseButton").activeSelf);
+        Assert.Single(Field<System.Collections.IList>(reel, "mPrizeItems"));
+        Run("click ChestReelWindow.OnCloseTriggered", "frames 1");
+        Assert.Null(Find<ChestReelWindow>());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ShortGoldOpensNoChestAndX10OpensOnlyWhatCanBePaid()
+    {
+        OpenMarket();
+        Money.EarnGold(100);
+        ShowChest("ChestPremium");
+        Run("click ChestViewWindow.OnSpinClick", "frames 1");
+        Assert.Equal(100, Money.Gold());
+        Assert.Equal(0, Bonus);
+
+        Money.EarnGold(350);
+        ShowChest("ChestPremium");
+        Run("click ChestViewWindow.OnSpinX10Click", "frames 1");
+        int opened = Bonus / 300;
+        Assert.InRange(opened, 3, 10);
+        Assert.True(opened == 10 || Money.Gold() < 150);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void TheEpicChestOpensOnlyWithAFullBonusAndUsesIt()
+    {
+        OpenMarket();
+        SavedData.Instance.SetInt(SaveKeys.GetChestBonusKey(), 2499);
+        Run("click MarketTabs.OnChestsTriggered", "frames 2", "click ChestBonusSlider.OnTriggerClick", "frames 2");
+        Assert.Contains("ValueText: 2499/2500", Run("texts"));
+        Assert.False(Field<Button>(Find<ChestViewWindow>(), "mSpinButton").interactable);
+        Run("click ChestViewWindow.OnSpinClick", "frames 1");
+        Assert.Equal(2499, Bonus);
+        Assert.Equal(0, Money.Gold() + Money.Platinum());
+
+        SavedData.Instance.SetInt(SaveKeys.GetChestBonusKey(), 2500);
+        Run("frames 2");
+        Assert.Contains("ProcentText: 100 <color=orange>%</color>", Run("texts"));
+        Run("click ChestBonusSlider.OnTriggerClick", "frames 2", "click ChestViewWindow.OnSpinClick", "frames 1");
+        Assert.Equal(0, Bonus);
+        Assert.True(Money.Gold() == 500 || Money.Platinum() == 100 || GameData.Instance.GetPremium().IsActive()
+            || PlayerShipsState.Instance.IsPurchased("Musashi"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void APremiumShopOfferShowsItsDetailsAndItsPurchaseIsRefused()
+    {
+        OpenMarket();
+        string texts = Run("texts");
+        Assert.Contains("OfferName: STANDARD GOLD", texts);
+        Assert.Contains("OfferPrice: $4.99", texts);
+        Run("click PremiumShopUiOffer#2.OnClick", "frames 1");
+        PremiumShopUiOfferPopup popup = Find<PremiumShopUiOfferPopup>();
+        Assert.NotNull(popup);
+        Assert.Contains("Text: GOLD\n <color=orange>+500</color>", Run("texts"));
+
+        AndroidInAppPurchaseManager.TestAnswersPaid = true;
+        Run("click PremiumShopUiOfferPopup.BuyClick", "frames 5");
+        Assert.Equal(0, Money.Gold());
+        Assert.True(popup.gameObject.activeSelf);
+        Assert.False(SavedData.Instance.GetBool(SaveKeys.GetPremiumShopOfferAquireKey("OfferStandartgold"), false));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void AnExpiredOfferTimerStartsANewRound()
+    {
+        StartToMainMenu();
+        DateTime almostOver = DateTime.Now.AddSeconds(-86399.5);
+        foreach (PremiumShopOffer offer in PremiumShop.Instance.GetOfferList())
+        {
+            SavedData.Instance.SetDateTime(SaveKeys.GetPremiumShopTimerStampKey(offer.GetName()), almostOver);
+        }
+        MySceneManager.PushScene(Scenes.MARKET_SCENE);
+        RunUntil(() => Scene == "MARKET_SCENE", 300);
+        Program.Frames(2);
+        // The offer clock is the real one.
+        System.Threading.Thread.Sleep(1200);
+        Program.Frames(2);
+        DateTime stamp = SavedData.Instance.GetDateTime(SaveKeys.GetPremiumShopTimerStampKey("OfferStandartgold"));
+        Assert.True(stamp > DateTime.Now.AddMinutes(-1), "a new round started");
+        Assert.Contains("Time: 23:59:5", Run("texts"));
+        Assert.Empty(Engine.Exceptions);
+    }
+}

@@ -1,0 +1,90 @@
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.StandIn;
+using Xunit;
+
+/// <summary>Settings (jobs H1-H7); nothing in the menu pushes the scene, so the test pushes it as the other menus do.</summary>
+public class SettingsTests : GameTest
+{
+    private SettingsSceneController OpenSettings()
+    {
+        StartToMainMenu();
+        MySceneManager.PushScene(Scenes.SETTINGS_SCENE);
+        RunUntil(() => Scene == "SETTINGS_SCENE", 300);
+        Program.Frames(3);
+        return Find<SettingsSceneController>();
+    }
+
+    private static T Field<T>(object owner, string name)
+    {
+        return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+    }
+
+    private static Settings Settings { get { return GameData.Instance.GetSettings(); } }
+
+    [Fact]
+    public void SlidersAreSavedWithTheirPercentText()
+    {
+        SettingsSceneController settings = OpenSettings();
+        Field<Slider>(settings, "mSoundsVolume").value = 0.3f;
+        Field<Slider>(settings, "mSensitivity").value = 0.5f;
+        string texts = Run("frames 1", "texts");
+        Assert.Contains("SoundsVolumeText: 30%", texts);
+        Assert.Contains("SensitivityText: 1.10", texts);
+        Assert.Equal(0.3f, Settings.CurrentSFXVolume(), 3);
+        Assert.Equal(1.1f, Settings.CurrentSensitivity(), 3);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void GraphicsAndControlOptionsAreSavedAndApplied()
+    {
+        SettingsSceneController settings = OpenSettings();
+        Field<Dropdown>(settings, "mGraphicsLevel").value = (int)GraphicsLevel.Low;
+        Field<Dropdown>(settings, "mPostProcessing").value = (int)PostProcessing.Disabled;
+        Field<Dropdown>(settings, "mControlType").value = (int)ControlType.Swipe;
+        Field<Toggle>(settings, "mFogEnabled").isOn = false;
+        Run("click SettingsSceneController.OnGraphicsLevelChanged", "click SettingsSceneController.OnPostprocessingChanged",
+            "click SettingsSceneController.OnControlTypeChanged", "click SettingsSceneController.OnFogChanged", "frames 1");
+        Assert.Equal(GraphicsLevel.Low, Settings.CurrentGraphicsLevel());
+        Assert.Equal(0, QualitySettings.GetQualityLevel());
+        Assert.Equal(PostProcessing.Disabled, Settings.CurrentPostProcessing());
+        Assert.Equal(ControlType.Swipe, Settings.CurrentControlType());
+        Assert.False(Settings.IsFogEnabled());
+        Assert.False(RenderSettings.fog);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ALanguageChangeIsSavedAndShownInTheTexts()
+    {
+        SettingsSceneController settings = OpenSettings();
+        Assert.Contains("GPSStateText: CONNECT", Run("texts"));
+        Run("click SettingsSceneController.OnLanguageChanged de", "frames 1");
+        Assert.Equal(Language.DE, Settings.CurrentLanguage());
+        Assert.Contains("GPSStateText: VERBINDEN", Run("texts"));
+        Assert.Equal("MAXIMAL", Field<Dropdown>(settings, "mGraphicsLevel").captionText.text);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void SignInFailsWithoutAnAccountAndTheOtherButtonsChangeNothing()
+    {
+        SettingsSceneController settings = OpenSettings();
+        Assert.False(Field<GameObject>(settings, "mRestorePurchaseButton").activeSelf);
+        int popups = PopupsManager.Instance.ActivePopups();
+        Run("click SettingsSceneController.OnGPSTriggered", "frames 2");
+        Assert.False(SocialBridge.Instance.IsConnected());
+        Assert.Equal(popups + 1, PopupsManager.Instance.ActivePopups());
+        Assert.Contains("GPSStateText: CONNECT", Run("texts"));
+        Run("click SettingsSceneController.OnRateUsTriggered", "click SettingsSceneController.OnPrivacyPolicyTriggered",
+            "click SettingsSceneController.OnFacebookTriggered", "click SettingsSceneController.OnVKTriggered",
+            "click SettingsSceneController.OnRestorePurchasesTriggered", "click SettingsSceneController.OnSupportTriggered", "frames 1");
+        Assert.Equal(0, Money.Gold());
+        Run("click SettingsSceneController.OnBackTriggered");
+        RunUntil(() => Scene == "MAIN_MENU_SCENE", 300);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
