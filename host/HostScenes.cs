@@ -64,8 +64,22 @@ public static class HostScenes
             typeof(GamePlayInAirWarplanesManager), typeof(GamePlayTorpedoesManager), typeof(GamePlayCameraLook),
             typeof(GamePlayMovementController), typeof(GamePlayItemsManager), typeof(GamePlayBattleChat),
             typeof(GamePlayMatchState), typeof(GamePlayInBattleUIController), typeof(GamePlayFragsIndicator),
-            typeof(GamePlayTimeCheatingCheck), typeof(LevelEndScreenController), typeof(LevelEndScreenRewardPage),
-            typeof(LevelEndScreenTeamPage), typeof(LevelEndScreenStatisticsPage) } },
+            typeof(GamePlayTimeCheatingCheck), typeof(GamePlayShipsTypesAndCount), typeof(GamePlayShipInfoIndicators),
+            typeof(GamePlayMinimap), typeof(GamePlaySpectator), typeof(GamePlayKillIndicator), typeof(GamePlayVoiceManager),
+            typeof(GamePlayDamageFloatingPointsManager), typeof(GamePlayTiltCalibration), typeof(GamePlayProjectileHitFXManager),
+            typeof(GamePlayWaterImpactManager), typeof(GamePlayTorpedoHitFXManager), typeof(GamePlayBombHitFXManager),
+            typeof(GamePlayFriendlyFireWarning), typeof(GamePlayTorpedoWarning), typeof(GamePlayTorpedoIndicators),
+            typeof(GamePlayTorpedoDirectionIndicators), typeof(GamePlayStringsPool), typeof(BulletsManager),
+            typeof(GamePlayArmedShipAiming), typeof(GamePlayExitNotification), typeof(GamePlayInBattleUIsBridge),
+            typeof(FXPoolManager),
+            // The player's weapon controls: aims, weapon buttons, shell and spread changers, items, top bar.
+            typeof(GamePlayArmedShipMainGunsAiming), typeof(GamePlayArmedShipTorpedoesAiming), typeof(GamePlayArmedShipInterceptorsAiming),
+            typeof(GamePlayArmedShipWeaponsController), typeof(GamePlayArmedShipWeaponsControllerMainGunsState),
+            typeof(GamePlayArmedShipWeaponsControllerTorpedoesState), typeof(GamePlayArmedShipWeaponsControllerInterceptorsState),
+            typeof(GamePlayAircraftCarrierShipWeaponsController), typeof(GamePlayAircraftCarrierRoutes),
+            typeof(GamePlayShellsChangerController), typeof(GamePlayShellsChangerButton), typeof(GamePlayShellsChangerButton),
+            typeof(GamePlayTorpedoSpreadChangerController), typeof(GamePlayTorpedoSpreadChangerButton), typeof(GamePlayTorpedoSpreadChangerButton),
+            typeof(GamePlayArmedShipTurretAim), typeof(GamePlayItem), typeof(GamePlayItem), typeof(GamePlayItem), typeof(GamePlayGameInfo) } },
     };
 
     /// <summary>Values that a scene sets in the inspector and the code cannot run without.</summary>
@@ -73,6 +87,11 @@ public static class HostScenes
     {
         { "LoadingScreenSceneController.mSplashes", new[] { "Splash" } },
         { "WaitingRoomSceneController.mSplashes", new[] { "Splash" } },
+        { "GamePlaySceneController.mSoundtracks", new[] { "Soundtrack1" } },
+        // A string[] for an array of assets: the resources at those paths.
+        { "GamePlayProjectileHitFXManager.mPrefabs", new[] { "FX/ProjectileHit" } },
+        { "GamePlayTorpedoHitFXManager.mPrefabs", new[] { "FX/TorpedoHit" } },
+        { "GamePlayBombHitFXManager.mPrefabs", new[] { "FX/BombHit" } },
         // A Type value: the object of the scene's component of that type (the panels StoreShipState switches).
         { "StoreShipState.mRentTimer", typeof(StoreRentTimer) },
         { "StoreShipState.mRentingButtons", typeof(StoreRentingButtons) },
@@ -87,6 +106,11 @@ public static class HostScenes
         { "CustomizeSpecificationButton#2.mSpecificationType", ShipCustomizationType.Camouflage },
         { "WorkShopWeaponButton#1.mWeapon", ShipWeaponType.Torpedo },
         { "WorkShopBuyShellsButton#1.mCurrency", PriceCurrency.Gold },
+        // The battle's second shell and spread buttons, and its three item buttons (the first of each is value 0).
+        { "GamePlayShellsChangerButton#1.mShellType", ShellType.HiExplosive },
+        { "GamePlayTorpedoSpreadChangerButton#1.mSpreadType", TorpedoSpreadType.Narrow },
+        { "GamePlayItem#1.mItemType", ItemType.SpeedIncrease },
+        { "GamePlayItem#2.mItemType", ItemType.Extinguisher },
         { "MarketTabs.mChestsPage", typeof(ChestsPage) },
         // A string[] for a List of components: the scene's objects of those names, each sale its own offer slots.
         { "PremiumShopDailySale.mShopOffer", typeof(PremiumShopUiOffer) },
@@ -113,6 +137,19 @@ public static class HostScenes
         { typeof(WorkShopWeaponButton), new[] { typeof(Button) } },
         { typeof(WorkShopProgress), new[] { typeof(CanvasGroup) } },
         { typeof(PremiumShopOfferTimer), new[] { typeof(CanvasGroup) } },
+        { typeof(GamePlayInBattleUIController), new[] { typeof(CanvasGroup) } },
+        { typeof(GamePlayShipInfoIndicators), new[] { typeof(RectTransform), typeof(CanvasGroup) } },
+        { typeof(GamePlayTorpedoIndicators), new[] { typeof(RectTransform) } },
+        { typeof(GamePlayTorpedoDirectionIndicators), new[] { typeof(RectTransform) } },
+        { typeof(GamePlayArmedShipAiming), new[] { typeof(CanvasGroup) } },
+        { typeof(BulletsManager), new[] { typeof(MeshFilter) } },
+        { typeof(GamePlayTorpedoesManager), new[] { typeof(MeshFilter) } },
+        { typeof(GamePlayAircraftCarrierRoutes), new[] { typeof(MeshFilter) } },
+        { typeof(GamePlayArmedShipMainGunsAiming), new[] { typeof(RectTransform), typeof(CanvasGroup) } },
+        { typeof(GamePlayArmedShipTorpedoesAiming), new[] { typeof(RectTransform), typeof(CanvasGroup) } },
+        { typeof(GamePlayArmedShipInterceptorsAiming), new[] { typeof(CanvasGroup) } },
+        { typeof(GamePlayShellsChangerButton), new[] { typeof(Animator) } },
+        { typeof(GamePlayTorpedoSpreadChangerButton), new[] { typeof(Animator) } },
     };
 
     /// <summary>Windows that the scene keeps closed until the player opens them.</summary>
@@ -195,6 +232,15 @@ public static class HostScenes
                             list.Add(scene.First(c => c.name == objectName && field.FieldType.GetGenericArguments()[0].IsInstanceOfType(c)));
                         }
                         value = list;
+                    }
+                    if (names != null && field.FieldType.IsArray && typeof(UnityEngine.Object).IsAssignableFrom(field.FieldType.GetElementType()))
+                    {
+                        Array assets = Array.CreateInstance(field.FieldType.GetElementType(), names.Length);
+                        for (int i = 0; i < names.Length; i++)
+                        {
+                            assets.SetValue(Resources.Load(names[i], field.FieldType.GetElementType()), i);
+                        }
+                        value = assets;
                     }
                     Type sceneType = value as Type;
                     if (sceneType != null && field.FieldType != typeof(Type))
