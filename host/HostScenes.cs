@@ -79,7 +79,10 @@ public static class HostScenes
             typeof(GamePlayAircraftCarrierShipWeaponsController), typeof(GamePlayAircraftCarrierRoutes),
             typeof(GamePlayShellsChangerController), typeof(GamePlayShellsChangerButton), typeof(GamePlayShellsChangerButton),
             typeof(GamePlayTorpedoSpreadChangerController), typeof(GamePlayTorpedoSpreadChangerButton), typeof(GamePlayTorpedoSpreadChangerButton),
-            typeof(GamePlayArmedShipTurretAim), typeof(GamePlayItem), typeof(GamePlayItem), typeof(GamePlayItem), typeof(GamePlayGameInfo) } },
+            typeof(GamePlayArmedShipTurretAim), typeof(GamePlayArmedShipTorpedoAimHelper), 
+            typeof(GamePlayInterceptorWarplaneIndicators), typeof(GamePlayCarrierWarplaneIndicators),
+            typeof(GamePlayCarrierWarplaneTargetIndicatorsBridge), typeof(GamePlayCarrierWarplaneTargetIndicators),
+            typeof(GamePlayItem), typeof(GamePlayItem), typeof(GamePlayItem), typeof(GamePlayGameInfo) } },
     };
 
     /// <summary>Values that a scene sets in the inspector and the code cannot run without.</summary>
@@ -150,6 +153,24 @@ public static class HostScenes
         { typeof(GamePlayArmedShipInterceptorsAiming), new[] { typeof(CanvasGroup) } },
         { typeof(GamePlayShellsChangerButton), new[] { typeof(Animator) } },
         { typeof(GamePlayTorpedoSpreadChangerButton), new[] { typeof(Animator) } },
+        { typeof(GamePlayInterceptorWarplaneIndicators), new[] { typeof(RectTransform) } },
+        { typeof(GamePlayCarrierWarplaneIndicators), new[] { typeof(RectTransform) } },
+        { typeof(GamePlayCarrierWarplaneTargetIndicators), new[] { typeof(MeshFilter) } },
+    };
+
+    /// <summary>Objects that the scene keeps under another listed object (so they go when it is destroyed).</summary>
+    public static readonly Dictionary<Type, Type> sParents = new Dictionary<Type, Type>
+    {
+        { typeof(GamePlayArmedShipMainGunsAiming), typeof(GamePlayArmedShipAiming) },
+        { typeof(GamePlayArmedShipTorpedoesAiming), typeof(GamePlayArmedShipAiming) },
+        { typeof(GamePlayArmedShipInterceptorsAiming), typeof(GamePlayArmedShipAiming) },
+        { typeof(GamePlayArmedShipTurretAim), typeof(GamePlayArmedShipMainGunsAiming) },
+        { typeof(GamePlayArmedShipWeaponsControllerMainGunsState), typeof(GamePlayArmedShipWeaponsController) },
+        { typeof(GamePlayArmedShipWeaponsControllerTorpedoesState), typeof(GamePlayArmedShipWeaponsController) },
+        { typeof(GamePlayArmedShipWeaponsControllerInterceptorsState), typeof(GamePlayArmedShipWeaponsController) },
+        { typeof(GamePlayShellsChangerButton), typeof(GamePlayShellsChangerController) },
+        { typeof(GamePlayTorpedoSpreadChangerButton), typeof(GamePlayTorpedoSpreadChangerController) },
+        { typeof(GamePlayCarrierWarplaneTargetIndicators), typeof(GamePlayCarrierWarplaneTargetIndicatorsBridge) },
     };
 
     /// <summary>Windows that the scene keeps closed until the player opens them.</summary>
@@ -199,6 +220,14 @@ public static class HostScenes
                 }
             }
             objects.Add(go);
+        }
+        foreach (Component component in components)
+        {
+            Type parent;
+            if (sParents.TryGetValue(component.GetType(), out parent))
+            {
+                component.transform.SetParent(components.First(c => c.GetType() == parent).transform, false);
+            }
         }
         foreach (Component component in components)
         {

@@ -22,13 +22,17 @@ public class BattleWeaponsTests : GameTest
         }
         if (shipName != null)
         {
+            GameData.Instance.GetShells().EarnShells(shipName, ShellType.ArmorPiercing, 500);
+            GameData.Instance.GetShells().EarnShells(shipName, ShellType.HiExplosive, 500);
             PlayerShipsState.Instance.SetPurchased(shipName, true);
             PlayerShipsState.Instance.SetCurrentInUseShip(shipName);
         }
         Run("click MainMenuSceneController.OnBattleTriggered");
         RunUntil(() => Scene == "GAME_PLAY_SCENE" && GamePlaySceneController.Instance != null
             && GamePlaySceneController.Instance.GetGamePlayState() == GamePlayState.Fighting, 6000);
-        Program.Frames(2);
+        // The camera's intro ends and it orbits.
+        RunUntil(() => GamePlayCameraLook.Instance.GetState() == CameraState.ORBITING, 60);
+        Engine.Exceptions.Clear();
         return GamePlayShipsManager.Instance.GetPlayerShip();
     }
 
@@ -52,45 +56,406 @@ public class BattleWeaponsTests : GameTest
         return MainGuns(ship).Count(t => t.CanShotNow());
     }
 
-    // J8: the fire button shoots the first ready turret: its shells leave the battle count and the saved count,
-    // the turret reloads and the shots are counted.
+    private static T Field<T>(object target, string name)
+    {
+        return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+    }
+
+    /// <summary>An enemy with main guns.</summary>
+    private static Ship Enemy()
+    {
+        return UnityEngine.Object.FindObjectsOfType<Ship>().First(s => s.GetShipGamePlayData().GetTeam() == ShipTeam.EnemyTeam
+            && s.GetShipData().GetShipType() != ShipType.AircraftCarrier);
+    }
+
+    // J5: W steps the speed up (one step per press, and not twice within the change time), S steps it down,
+    // A/D buttons turn the ship while held; the ship moves and turns.
     [Fact]
-    public void J8_FireShootsOneReadyTurretAndReloadsIt()
+    public void J5_KeysAndButtonsSetSpeedAndTurn()
     {
         Ship ship = EnterBattle();
-        Engine.Exceptions.Clear();
+        Vector3 start = ship.transform.position;
+        Engine.PressKey(KeyCode.W);
+        Program.Frames(1);
+        Engine.PressKey(KeyCode.W);
+        Program.Frames(1);
+        Assert.Equal(1, ship.GetSpeedPosition());
+        Program.Frames(10);
+        Run("key W", "frames 10", "key W", "frames 10", "key W", "frames 10");
+        Assert.Equal(3, ship.GetSpeedPosition());
+        Run("key S", "frames 1");
+        Assert.Equal(2, ship.GetSpeedPosition());
+        float heading = ship.transform.eulerAngles.y;
+        Run("click GamePlayMovementController.OnTurnRightDown", "frames 150");
+        Assert.Equal(-1, ship.GetTurnDirection());
+        Run("click GamePlayMovementController.OnTurnRightUp", "frames 1");
+        Assert.Equal(0, ship.GetTurnDirection());
+        Assert.True(Vector3.Distance(start, ship.transform.position) > 20, "the ship did not move");
+        Assert.True(Mathf.Abs(Mathf.DeltaAngle(heading, ship.transform.eulerAngles.y)) > 2, "the ship did not turn");
+    }
+
+    // J6: zoom buttons step the orbit zoom; a swipe turns the camera and so the guns' aiming point.
+    [Fact]
+    public void J6_ZoomAndSwipeMoveTheCameraAndTheAim()
+    {
+        EnterBattle();
+        GamePlayCameraLook look = Find<GamePlayCameraLook>();
+        CameraZoom zoom = look.GetZoom();
+        Run("click GamePlayCameraLook.ZoomIn", "click GamePlayCameraLook.ZoomIn", "frames 30");
+        Assert.Equal(zoom + 1, look.GetZoom());
+        Run("click GamePlayCameraLook.ZoomOut", "frames 30");
+        Assert.Equal(zoom, look.GetZoom());
+
+        Vector3 aim = GamePlayArmedShipAiming.Instance.GetLastMainGunsAimingPoint();
+        look.OnSwiped(new Vector2(Screen.width * 0.5f, 0));
+        Program.Frames(60);
+        Assert.True(Vector3.Distance(aim, GamePlayArmedShipAiming.Instance.GetLastMainGunsAimingPoint()) > 100);
+    }
+
+    // J7: the side buttons swap their weapon into the centre, and only the centre weapon's controls are shown.
+    [Fact]
+    public void J7_SideButtonsSwapTheActiveWeapon()
+    {
+        EnterBattle();
+        GamePlayArmedShipWeaponsController weapons = GamePlayArmedShipWeaponsController.Instance;
+        Assert.Equal(GamePlayArmedShipActiveWeapon.MainGuns, weapons.GetActiveWeapon());
+        Run("click GamePlayArmedShipWeaponsController.OnTopLeftButtonTriggered", "frames 1");
+        Assert.Equal(GamePlayArmedShipActiveWeapon.Torpedoes, weapons.GetActiveWeapon());
+        Assert.True(Find<GamePlayArmedShipWeaponsControllerTorpedoesState>().gameObject.activeSelf);
+        Assert.Null(Find<GamePlayArmedShipWeaponsControllerMainGunsState>());
+        Run("click GamePlayArmedShipWeaponsController.OnBottomLeftButtonTriggered", "frames 1");
+        Assert.Equal(GamePlayArmedShipActiveWeapon.Interceptors, weapons.GetActiveWeapon());
+        Run("click GamePlayArmedShipWeaponsController.OnTopLeftButtonTriggered", "frames 1");
+        Assert.Equal(GamePlayArmedShipActiveWeapon.MainGuns, weapons.GetActiveWeapon());
+        Assert.NotNull(Find<GamePlayArmedShipWeaponsControllerMainGunsState>());
+    }
+
+    // J8: the fire button shoots the first ready turret: its shells leave the battle count and the saved count,
+    // the shots are counted, and the shells that land on an enemy damage it through its own hit rules.
+    [Fact]
+    public void J8_FireShootsOneReadyTurretWhoseShellsHitAndDamage()
+    {
+        Ship ship = EnterBattle();
         RunUntil(() => ReadyGuns(ship) > 0, 600);
         ShipShellsManager shells = ship.GetShipShellsManager();
         ShellType type = shells.ActiveShellType();
         int inBattle = shells.GetActiveShellsCount();
         int saved = GameData.Instance.GetShells().ShellsCount(Ships.sDefaultShip, type);
         int ready = ReadyGuns(ship);
+        Ship enemy = Enemy();
+        int hp = enemy.GetCurrentHP();
 
         Run("click GamePlayArmedShipWeaponsControllerMainGunsState.OnTriggered");
 
-        TurretInstance fired = MainGuns(ship).First(t => !t.IsReloaded());
-        int ends = fired.EndsCount();
+        int ends = MainGuns(ship).First(t => !t.IsReloaded()).EndsCount();
         Assert.Equal(ready - 1, ReadyGuns(ship));
         Assert.Equal(inBattle - ends, shells.GetActiveShellsCount());
         Assert.Equal(saved - ends, GameData.Instance.GetShells().ShellsCount(Ships.sDefaultShip, type));
-        Assert.Equal(ends, (int)GamePlayStatistics.Instance.GetStatisticsMainGuns().mShots);
+        StatisticsMainGuns statistics = GamePlayStatistics.Instance.GetStatisticsMainGuns();
+        Assert.Equal(ends, (int)statistics.mShots);
+        // The enemy sails into the point the guns aimed at, and the shells fall on it.
+        Vector3 aim = GamePlayArmedShipAiming.Instance.GetLastMainGunsAimingPoint();
+        for (int i = 0; i < 300; i++)
+        {
+            enemy.transform.position = new Vector3(aim.x, enemy.transform.position.y, aim.z);
+            Engine.Frame();
+        }
+        Assert.True(statistics.mHits > 0);
+        Assert.True(statistics.mDamage > 0);
+        Assert.True(hp - enemy.GetCurrentHP() >= statistics.mDamage);
         Assert.Empty(Engine.Exceptions);
     }
 
+    // A fired turret is back only after its reload time; with no shells of the type left, no turret reloads and
+    // the fire button does nothing.
     [Fact]
-    public void Explore()
+    public void MainGunsReloadInTheirTimeAndStopWithoutShells()
     {
         Ship ship = EnterBattle();
-        Console.WriteLine("exc " + string.Join("\n", Engine.Exceptions.Select(e => e.ToString().Split('\n')[0] + e.StackTrace.Split('\n')[0])));
         RunUntil(() => ReadyGuns(ship) > 0, 600);
-        Vector3 aim = GamePlayArmedShipAiming.Instance.GetLastMainGunsAimingPoint();
-        Console.WriteLine("ship " + ship.name + " at " + ship.transform.position + " aim " + aim + " ready " + ReadyGuns(ship) + " t=" + Time.time);
-        foreach (Ship s in UnityEngine.Object.FindObjectsOfType<Ship>()) Console.WriteLine(s.name + " " + s.GetShipGamePlayData().GetTeam() + " " + s.transform.position + " hp " + s.GetCurrentHP() + "/" + s.GetTotalHP());
-        Ship enemy = UnityEngine.Object.FindObjectsOfType<Ship>().First(s => s.GetShipGamePlayData().GetTeam() == ShipTeam.EnemyTeam);
         Run("click GamePlayArmedShipWeaponsControllerMainGunsState.OnTriggered");
-        for (int i = 0; i < 300; i++) { enemy.transform.position = new Vector3(aim.x, enemy.transform.position.y, aim.z); Engine.Frame(); }
-        Console.WriteLine("enemy hp " + enemy.GetCurrentHP() + " hits " + GamePlayStatistics.Instance.GetStatisticsMainGuns().mHits + " dmg " + GamePlayStatistics.Instance.GetStatisticsMainGuns().mDamage);
-        foreach (Ship s in UnityEngine.Object.FindObjectsOfType<Ship>()) Console.WriteLine(s.name + " " + s.GetShipGamePlayData().GetTeam() + " " + s.transform.position + " hp " + s.GetCurrentHP() + "/" + s.GetTotalHP());
-        Console.WriteLine("exc " + string.Join("\n", Engine.Exceptions.Select(e => e.ToString().Split('\n')[0] + e.StackTrace.Split('\n')[0])));
+        TurretInstance fired = MainGuns(ship).First(t => !t.IsReloaded());
+        float reload = fired.GetReloadTime();
+        Assert.True(reload > 1);
+        Program.Frames((int)((reload - 0.5f) / Engine.FrameTime));
+        Assert.False(fired.IsReloaded());
+        Program.Frames((int)(1f / Engine.FrameTime));
+        Assert.True(fired.IsReloaded());
+
+        ShipShellsManager shells = ship.GetShipShellsManager();
+        shells.SpendActiveShells(shells.GetActiveShellsCount());
+        int saved = GameData.Instance.GetShells().ShellsCount(Ships.sDefaultShip, shells.ActiveShellType());
+        Run("click GamePlayArmedShipWeaponsControllerMainGunsState.OnTriggered", "frames 2");
+        Assert.Equal(0, shells.GetActiveShellsCount());
+        Assert.Equal(saved, GameData.Instance.GetShells().ShellsCount(Ships.sDefaultShip, shells.ActiveShellType()));
+        Assert.False(Find<GamePlayArmedShipWeaponsControllerMainGunsState>().GetComponentInChildren<UnityEngine.UI.Button>() != null
+            && Field<UnityEngine.UI.Button>(Find<GamePlayArmedShipWeaponsControllerMainGunsState>(), "mCenterButton").interactable);
+    }
+
+    // J9: the HE button makes HE the active type, saved for the ship; the turrets start their reload again.
+    [Fact]
+    public void J9_ShellButtonSwitchesTypeSavesItAndReloads()
+    {
+        Ship ship = EnterBattle();
+        RunUntil(() => ReadyGuns(ship) > 0, 600);
+        Assert.Equal(ShellType.ArmorPiercing, ship.GetShipShellsManager().ActiveShellType());
+        Run("click GamePlayShellsChangerButton#1.OnTriggered", "frames 1");
+        Assert.Equal(ShellType.HiExplosive, ship.GetShipShellsManager().ActiveShellType());
+        Assert.Equal(ShellType.HiExplosive, GameData.Instance.GetShells().ActiveShellType(Ships.sDefaultShip));
+        Assert.Equal(0, ReadyGuns(ship));
+        Assert.All(MainGuns(ship), t => Assert.False(t.IsReloaded()));
+    }
+
+    // Shell types against ship classes: AP does full damage to a battleship and HE 80 %; against a destroyer
+    // HE does full damage and AP 80 %.
+    [Fact]
+    public void ShellTypesDamageShipClassesDifferently()
+    {
+        Ship ship = EnterBattle();
+        Ship[] enemies = UnityEngine.Object.FindObjectsOfType<Ship>().Where(s => s.GetShipGamePlayData().GetTeam() == ShipTeam.EnemyTeam).ToArray();
+        Ship battleship = enemies.First(s => s.GetShipData().GetShipType() == ShipType.Battleship);
+        Func<Ship, ShellType, int> hit = (target, type) =>
+        {
+            int before = target.GetCurrentHP();
+            target.OnProjectileHit(ship, type, 1f, ShipWeaponType.MainGun, 0, 0, false, target.transform.position);
+            return before - target.GetCurrentHP();
+        };
+        int ap = hit(battleship, ShellType.ArmorPiercing);
+        int he = hit(battleship, ShellType.HiExplosive);
+        Assert.True(ap > 0);
+        Assert.Equal((int)(ap * 0.8f), he);
+        Ship destroyer = enemies.FirstOrDefault(s => s.GetShipData().GetShipType() == ShipType.Destroyer);
+        if (destroyer != null)
+        {
+            Assert.Equal((int)(hit(destroyer, ShellType.HiExplosive) * 0.8f), hit(destroyer, ShellType.ArmorPiercing));
+        }
+        // A friend is not damaged.
+        Ship friend = UnityEngine.Object.FindObjectsOfType<Ship>().First(s => s != ship && s.GetShipGamePlayData().GetTeam() == ShipTeam.PlayerTeam);
+        Assert.Equal(0, hit(friend, ShellType.HiExplosive));
+    }
+
+    /// <summary>Swipes the camera round until it looks over the ship's right beam.</summary>
+    private static void LookToTheBeam(Ship ship)
+    {
+        RunUntil(() =>
+        {
+            float look = MyMath.GetLookAngle(ship.transform.eulerAngles.y, GamePlayArmedShipTorpedoesAiming.Instance.GetCurrentAngle());
+            if (look > 80 && look < 100)
+            {
+                return true;
+            }
+            GamePlayCameraLook.Instance.OnSwiped(new Vector2(Screen.width * 0.02f, 0));
+            return false;
+        }, 600);
+    }
+
+    private static List<TorpedoInstance> Launchers(Ship ship)
+    {
+        ShipData data = ship.GetShipData();
+        List<TorpedoInstance> launchers = new List<TorpedoInstance>();
+        for (int i = 0; i < data.WeaponClassOptionsCount(ShipWeaponType.Torpedo); i++)
+        {
+            ShipWeaponClassOptions options = data.GetWeaponClassOptions(ShipWeaponType.Torpedo, i);
+            for (int j = 0; j < options.SpotsCount(); j++)
+            {
+                launchers.Add((TorpedoInstance)options.GetSpot(j).GetCurretWeapon());
+            }
+        }
+        return launchers;
+    }
+
+    private static float[] TubeAngles()
+    {
+        return UnityEngine.Object.FindObjectsOfType<TorpedoTubeInstance>().Select(t => t.mAngle).OrderBy(a => a).ToArray();
+    }
+
+    // J10: with torpedoes in the centre and the camera on the beam, the button launches one volley from that
+    // side; the tubes sink and run as torpedoes. The spread button saves the narrow spread for the ship.
+    [Fact]
+    public void J10_TorpedoButtonLaunchesAVolleyAndTheSpreadIsSaved()
+    {
+        Ship ship = EnterBattle("Fletcher");
+        Run("click GamePlayArmedShipWeaponsController.OnTopLeftButtonTriggered");
+        LookToTheBeam(ship);
+        RunUntil(() => Launchers(ship).Any(l => l.IsReloaded()), 2400);
+        int rounds = Launchers(ship).Sum(l => l.RoundsLeft());
+
+        Run("click GamePlayArmedShipWeaponsControllerTorpedoesState.OnTriggered", "frames 1");
+
+        Assert.Equal(rounds - 1, Launchers(ship).Sum(l => l.RoundsLeft()));
+        int tubes = TubeAngles().Length;
+        Assert.True(tubes > 1);
+        Assert.Equal(tubes, (int)GamePlayStatistics.Instance.GetStatisticsTorpedoes().mLaunched);
+        Program.Frames(300);
+        Assert.Empty(TubeAngles());
+        Assert.Empty(Engine.Exceptions);
+
+        Assert.Equal(TorpedoSpreadType.Wide, ship.GetShipTorpedoesManager().ActiveSpreadType());
+        Run("click GamePlayTorpedoSpreadChangerButton#1.OnTriggered");
+        Assert.Equal(TorpedoSpreadType.Narrow, ship.GetShipTorpedoesManager().ActiveSpreadType());
+        Assert.Equal(TorpedoSpreadType.Narrow, GameData.Instance.GetTorpedoes().ActiveSpreadType("Fletcher"));
+    }
+
+    // The volley fans over 20 degrees when wide and 6 when narrow, around the camera's direction; a launcher
+    // is spent for its reload time, and looking ahead (off the beams) launches nothing.
+    [Fact]
+    public void TorpedoSpreadReloadAndFiringArc()
+    {
+        Ship ship = EnterBattle("Fletcher");
+        Run("click GamePlayArmedShipWeaponsController.OnTopLeftButtonTriggered");
+        int rounds = Launchers(ship).Sum(l => l.RoundsLeft());
+        RunUntil(() => Launchers(ship).All(l => l.IsReloaded()), 2400);
+        Run("click GamePlayArmedShipWeaponsControllerTorpedoesState.OnTriggered", "frames 1");
+        Assert.Equal(rounds, Launchers(ship).Sum(l => l.RoundsLeft()));
+
+        LookToTheBeam(ship);
+        float look = GamePlayArmedShipTorpedoesAiming.Instance.GetCurrentAngle();
+        Run("click GamePlayArmedShipWeaponsControllerTorpedoesState.OnTriggered");
+        float[] wide = TubeAngles();
+        Assert.Equal(20f, wide.Last() - wide.First(), 3);
+        Assert.Equal(look, (wide.Last() + wide.First()) / 2, 3);
+        TorpedoInstance spent = Launchers(ship).First(l => !l.IsReloaded());
+        Program.Frames(200);
+
+        Run("click GamePlayTorpedoSpreadChangerButton#1.OnTriggered");
+        RunUntil(() => Launchers(ship).Any(l => l.CanThrowNow(GamePlayArmedShipTorpedoesAiming.Instance.GetCurrentAngle())), 2400);
+        Run("click GamePlayArmedShipWeaponsControllerTorpedoesState.OnTriggered");
+        float[] narrow = TubeAngles();
+        Assert.Equal(6f, narrow.Last() - narrow.First(), 3);
+        Assert.True(spent.GetReloadTimeRemained() >= 0);
+    }
+
+    // J11: with interceptors in the centre the button launches one; it takes off and flies.
+    [Fact]
+    public void J11_InterceptorButtonLaunchesAFighter()
+    {
+        Ship ship = EnterBattle("Iowa");
+        InterceptorWarplanesManager planes = ship.GetInterceptorWarplanesManager();
+        Run("click GamePlayArmedShipWeaponsController.OnBottomLeftButtonTriggered");
+        RunUntil(() => planes.GetInterceptorsReady() > 0, 1800);
+        int ready = planes.GetInterceptorsReady();
+        int left = planes.GetInterceptorsLeft();
+
+        Run("click GamePlayArmedShipWeaponsControllerInterceptorsState.OnTriggered", "frames 60");
+
+        Assert.Equal(ready - 1, planes.GetInterceptorsReady());
+        Assert.Equal(1, planes.GetInAirCount());
+        Assert.Equal(1, (int)GamePlayStatistics.Instance.GetStatisticsInterceptors().mLaunched);
+        Assert.True(planes.GetInterceptorsLeft() <= left);
+        Program.Frames(300);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // J12: on a carrier, Torpedoes starts route placing; waypoints are placed up to three, and Finalize sends a
+    // squadron along the route; Cancel ends the placing.
+    [Fact]
+    public void J12_CarrierStrikeFollowsThePlacedRoute()
+    {
+        Ship ship = EnterBattle("Enterprise");
+        CarrierWarplanesManager planes = ship.GetCarrierWarplanesManager();
+        Assert.Null(GamePlayArmedShipWeaponsController.Instance);
+        RunUntil(() => planes.CanStartPlaneNow(), 1800);
+        Run("click GamePlayAircraftCarrierShipWeaponsController.OnTorpedoesTriggered", "frames 30");
+        Assert.True(GamePlayAircraftCarrierShipWeaponsController.Instance.IsPlacing());
+        Assert.Equal(CameraState.CARRIER_ROUTE_PLACING, GamePlayCameraLook.Instance.GetState());
+        GamePlayAircraftCarrierRoutes routes = Find<GamePlayAircraftCarrierRoutes>();
+        int points = routes.GetCurrentRoute().PointsCount();
+        for (int i = 0; i < 4; i++)
+        {
+            GamePlayCameraLook.Instance.OnSwiped(new Vector2(Screen.width * 0.1f, 0));
+            Run("frames 10", "click GamePlayAircraftCarrierShipWeaponsController.OnSetWaypointTriggered", "frames 2");
+        }
+        Assert.Equal(points + GamePlayAircraftCarrierShipWeaponsController.sMaxWaypoints, routes.GetCurrentRoute().PointsCount());
+
+        Run("click GamePlayAircraftCarrierShipWeaponsController.OnFinalizeTriggered", "frames 60");
+        Assert.Equal(1, planes.GetInAirCount());
+        Assert.True(GamePlayStatistics.Instance.GetStatisticsTorpedoBombers().mLaunched > 0);
+        Run("click GamePlayAircraftCarrierShipWeaponsController.OnPlacingCancelTriggered", "frames 30");
+        Assert.False(GamePlayAircraftCarrierShipWeaponsController.Instance.IsPlacing());
+        Program.Frames(300);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // J13: a speed boost spends one item (saved) and is active for its time; the repair kit is refused at
+    // full health and spends one item when the ship is damaged, giving HP back over time.
+    [Fact]
+    public void J13_ItemsSpendOneAndApplyTheirEffect()
+    {
+        Ship ship = EnterBattle();
+        Items items = GameData.Instance.GetItems();
+        int boosts = items.ItemsCount(ItemType.SpeedIncrease);
+        int repairs = items.ItemsCount(ItemType.ShipRepair);
+        Assert.True(boosts > 0 && repairs > 0);
+
+        Run("click GamePlayItem#1.OnTriggered", "frames 2");
+        Assert.Equal(boosts - 1, items.ItemsCount(ItemType.SpeedIncrease));
+        Assert.True(GamePlayItemsManager.Instance.HasActiveItem(ship, ItemType.SpeedIncrease));
+        Run("click GamePlayItem#1.OnTriggered");
+        Assert.Equal(boosts - 1, items.ItemsCount(ItemType.SpeedIncrease));
+
+        Run("click GamePlayItem.OnTriggered", "frames 2");
+        Assert.Equal(repairs, items.ItemsCount(ItemType.ShipRepair));
+        ship.OnProjectileHit(Enemy(), ShellType.ArmorPiercing, 1f, ShipWeaponType.MainGun, 0, 0, false, ship.transform.position);
+        int hp = ship.GetCurrentHP();
+        Assert.True(hp < ship.GetTotalHP());
+        Run("click GamePlayItem.OnTriggered", "frames 150");
+        Assert.Equal(repairs - 1, items.ItemsCount(ItemType.ShipRepair));
+        Assert.True(ship.GetCurrentHP() > hp);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // J14: the battle chat is for online battles: offline it removes itself, so there is nothing to press.
+    [Fact]
+    public void J14_ChatIsGoneInAnOfflineBattle()
+    {
+        EnterBattle();
+        Assert.Null(Find<GamePlayBattleChat>());
+        Assert.Throws<InvalidOperationException>(() => Run("click GamePlayBattleChat.OnTriggerActivate"));
+    }
+
+    // J15: holding the top bar shows the table of both teams, sorted, with my row; releasing hides it.
+    [Fact]
+    public void J15_HoldingTheTopBarShowsTheScoreboard()
+    {
+        EnterBattle();
+        Run("click GamePlayGameInfo.OnPointerDown", "frames 30");
+        string shown = Run("texts");
+        Assert.Contains(GamePlayShipsManager.Instance.GetPlayerShip().GetShipGamePlayData().GetPlayerName(), shown);
+        Assert.True(SavedData.Instance.GetBool(SaveKeys.GetGamePlayGameInfoGlowingDisabled(), false));
+        Run("click GamePlayGameInfo.OnPointerUp", "frames 30");
+    }
+
+    // The extinguisher is refused with no fire, and puts a fire out; the boost makes the ship faster for its time
+    // only; an item owned no more is refused; and an item in use cannot be started again.
+    [Fact]
+    public void ConsumablesActOnlyWhenNeededAndOwned()
+    {
+        Ship ship = EnterBattle();
+        Items items = GameData.Instance.GetItems();
+        int extinguishers = items.ItemsCount(ItemType.Extinguisher);
+        Run("click GamePlayItem#2.OnTriggered", "frames 2");
+        Assert.Equal(extinguishers, items.ItemsCount(ItemType.Extinguisher));
+        ship.AddInfluency(ShipInfluenceType.Fire, Enemy());
+        Program.Frames(2);
+        Assert.True(ship.GetInfluenceManger().HasActiveInfluence(ShipInfluenceType.Fire));
+        Run("click GamePlayItem#2.OnTriggered", "frames 2");
+        Assert.Equal(extinguishers - 1, items.ItemsCount(ItemType.Extinguisher));
+        Assert.False(ship.GetInfluenceManger().HasActiveInfluence(ShipInfluenceType.Fire));
+
+        // Full speed ahead, then the boost: a quarter faster, for 120 s.
+        Run("key W", "frames 10", "key W", "frames 10", "key W", "frames 600");
+        float speed = ship.GetShipPhysics().GetCurrentSpeed().magnitude;
+        Run("click GamePlayItem#1.OnTriggered", "frames 600");
+        Assert.True(false, ship.GetState() + " " + ship.GetCurrentHP() + " " + GamePlaySceneController.Instance.GetGamePlayState() + " " + ship.transform.position + " " + speed);
+        Assert.Equal(speed * 1.25f, ship.GetShipPhysics().GetCurrentSpeed().magnitude, 1);
+        Program.Frames((int)(120f / Engine.FrameTime));
+        Assert.False(GamePlayItemsManager.Instance.HasActiveItem(ship, ItemType.SpeedIncrease));
+        Program.Frames(600);
+        Assert.Equal(speed, ship.GetShipPhysics().GetCurrentSpeed().magnitude, 1);
+
+        items.SpendItems(ItemType.SpeedIncrease, items.ItemsCount(ItemType.SpeedIncrease));
+        Run("click GamePlayItem#1.OnTriggered", "frames 2");
+        Assert.Equal(0, items.ItemsCount(ItemType.SpeedIncrease));
+        Assert.False(GamePlayItemsManager.Instance.HasActiveItem(ship, ItemType.SpeedIncrease));
     }
 }

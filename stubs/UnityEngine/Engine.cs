@@ -167,10 +167,22 @@ namespace UnityEngine.StandIn
                 if (mb.mOnEnabled) Call(mb, Find(mb.GetType(), name, types), args);
         }
 
+        // A behaviour whose Destroy is due this frame (itself or an object above it) gets no more updates.
         internal static void Send(Msg msg)
         {
+            HashSet<Object> due = new HashSet<Object>();
+            foreach (var d in sDestroys) if (d.Value <= Time.time) due.Add(d.Key);
             foreach (MonoBehaviour mb in sEnabled.ToArray())
-                if (mb.mOnEnabled && mb.mStarted) Call(mb, msg);
+                if (mb.mOnEnabled && mb.mStarted && !Doomed(mb, due)) Call(mb, msg);
+        }
+
+        static bool Doomed(MonoBehaviour mb, HashSet<Object> due)
+        {
+            if (due.Count == 0) return false;
+            if (due.Contains(mb)) return true;
+            for (Transform t = mb.transform; !ReferenceEquals(t, null); t = t.mParent)
+                if (due.Contains(t.mGameObject)) return true;
+            return false;
         }
 
         internal static void RunStarts()
