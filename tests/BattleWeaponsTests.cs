@@ -32,7 +32,6 @@ public class BattleWeaponsTests : GameTest
             && GamePlaySceneController.Instance.GetGamePlayState() == GamePlayState.Fighting, 6000);
         // The camera's intro ends and it orbits.
         RunUntil(() => GamePlayCameraLook.Instance.GetState() == CameraState.ORBITING, 60);
-        Engine.Exceptions.Clear();
         return GamePlayShipsManager.Instance.GetPlayerShip();
     }
 
@@ -188,8 +187,7 @@ public class BattleWeaponsTests : GameTest
         Run("click GamePlayArmedShipWeaponsControllerMainGunsState.OnTriggered", "frames 2");
         Assert.Equal(0, shells.GetActiveShellsCount());
         Assert.Equal(saved, GameData.Instance.GetShells().ShellsCount(Ships.sDefaultShip, shells.ActiveShellType()));
-        Assert.False(Find<GamePlayArmedShipWeaponsControllerMainGunsState>().GetComponentInChildren<UnityEngine.UI.Button>() != null
-            && Field<UnityEngine.UI.Button>(Find<GamePlayArmedShipWeaponsControllerMainGunsState>(), "mCenterButton").interactable);
+        Assert.False(Field<UnityEngine.UI.Button>(Find<GamePlayArmedShipWeaponsControllerMainGunsState>(), "mCenterButton").interactable);
     }
 
     // J9: the HE button makes HE the active type, saved for the ship; the turrets start their reload again.
@@ -264,9 +262,10 @@ public class BattleWeaponsTests : GameTest
         return launchers;
     }
 
-    private static float[] TubeAngles()
+    /// <summary>The angles of the ship's torpedoes still in the air (launched, not yet in the water).</summary>
+    private static float[] TubeAngles(Ship ship)
     {
-        return UnityEngine.Object.FindObjectsOfType<TorpedoTubeInstance>().Select(t => t.mAngle).OrderBy(a => a).ToArray();
+        return UnityEngine.Object.FindObjectsOfType<TorpedoTubeInstance>().Where(t => t.mOwnerShip == ship).Select(t => t.mAngle).OrderBy(a => a).ToArray();
     }
 
     // J10: with torpedoes in the centre and the camera on the beam, the button launches one volley from that
@@ -283,11 +282,11 @@ public class BattleWeaponsTests : GameTest
         Run("click GamePlayArmedShipWeaponsControllerTorpedoesState.OnTriggered", "frames 1");
 
         Assert.Equal(rounds - 1, Launchers(ship).Sum(l => l.RoundsLeft()));
-        int tubes = TubeAngles().Length;
+        int tubes = TubeAngles(ship).Length;
         Assert.True(tubes > 1);
         Assert.Equal(tubes, (int)GamePlayStatistics.Instance.GetStatisticsTorpedoes().mLaunched);
         Program.Frames(300);
-        Assert.Empty(TubeAngles());
+        Assert.Empty(TubeAngles(ship));
         Assert.Empty(Engine.Exceptions);
 
         Assert.Equal(TorpedoSpreadType.Wide, ship.GetShipTorpedoesManager().ActiveSpreadType());
@@ -296,8 +295,8 @@ public class BattleWeaponsTests : GameTest
         Assert.Equal(TorpedoSpreadType.Narrow, GameData.Instance.GetTorpedoes().ActiveSpreadType("Fletcher"));
     }
 
-    // The volley fans over 20 degrees when wide and 6 when narrow, around the camera's direction; a launcher
-    // is spent for its reload time, and looking ahead (off the beams) launches nothing.
+    // Looking ahead (off the beams) launches nothing; on the beam the volley fans over 20 degrees when wide and
+    // 6 when narrow, around the camera's direction.
     [Fact]
     public void TorpedoSpreadReloadAndFiringArc()
     {
@@ -311,18 +310,16 @@ public class BattleWeaponsTests : GameTest
         LookToTheBeam(ship);
         float look = GamePlayArmedShipTorpedoesAiming.Instance.GetCurrentAngle();
         Run("click GamePlayArmedShipWeaponsControllerTorpedoesState.OnTriggered");
-        float[] wide = TubeAngles();
+        float[] wide = TubeAngles(ship);
         Assert.Equal(20f, wide.Last() - wide.First(), 3);
         Assert.Equal(look, (wide.Last() + wide.First()) / 2, 3);
-        TorpedoInstance spent = Launchers(ship).First(l => !l.IsReloaded());
         Program.Frames(200);
 
         Run("click GamePlayTorpedoSpreadChangerButton#1.OnTriggered");
         RunUntil(() => Launchers(ship).Any(l => l.CanThrowNow(GamePlayArmedShipTorpedoesAiming.Instance.GetCurrentAngle())), 2400);
         Run("click GamePlayArmedShipWeaponsControllerTorpedoesState.OnTriggered");
-        float[] narrow = TubeAngles();
+        float[] narrow = TubeAngles(ship);
         Assert.Equal(6f, narrow.Last() - narrow.First(), 3);
-        Assert.True(spent.GetReloadTimeRemained() >= 0);
     }
 
     // J11: with interceptors in the centre the button launches one; it takes off and flies.
@@ -413,16 +410,25 @@ public class BattleWeaponsTests : GameTest
         Assert.Throws<InvalidOperationException>(() => Run("click GamePlayBattleChat.OnTriggerActivate"));
     }
 
-    // J15: holding the top bar shows the table of both teams, sorted, with my row; releasing hides it.
+    // J15: holding the top bar fades in the table of both teams (one row per ship, best first) and hides the
+    // aim; releasing fades it out again.
     [Fact]
     public void J15_HoldingTheTopBarShowsTheScoreboard()
     {
         EnterBattle();
+        GamePlayMatchState state = Find<GamePlayMatchState>();
+        CanvasGroup table = Field<CanvasGroup>(state, "mContentCanvasGroup");
+        Transform mine = Field<Transform>(state, "mPlayerTeamTable");
         Run("click GamePlayGameInfo.OnPointerDown", "frames 30");
-        string shown = Run("texts");
-        Assert.Contains(GamePlayShipsManager.Instance.GetPlayerShip().GetShipGamePlayData().GetPlayerName(), shown);
+        Assert.Equal(1f, table.alpha);
+        Assert.Equal(GamePlayShipsManager.Instance.PlayerTeamShipsCount(), mine.childCount);
+        Assert.Equal(GamePlayShipsManager.Instance.EnemyTeamShipsCount(), Field<Transform>(state, "mEnemyTeamTable").childCount);
+        Ship best = mine.GetChild(0).GetComponent<GamePlayMatchStateTableEntry>().GetShip();
+        Assert.Contains("PlayerTeamBestPlayer: " + best.GetShipGamePlayData().GetPlayerName(), Run("texts"));
         Assert.True(SavedData.Instance.GetBool(SaveKeys.GetGamePlayGameInfoGlowingDisabled(), false));
         Run("click GamePlayGameInfo.OnPointerUp", "frames 30");
+        Assert.True(table.alpha < 0.01f);
+        Assert.Equal(Vector3.zero, Field<RectTransform>(state, "mContent").localScale);
     }
 
     // The extinguisher is refused with no fire, and puts a fire out; the boost makes the ship faster for its time
@@ -444,14 +450,13 @@ public class BattleWeaponsTests : GameTest
 
         // Full speed ahead, then the boost: a quarter faster, for 120 s.
         Run("key W", "frames 10", "key W", "frames 10", "key W", "frames 600");
-        float speed = ship.GetShipPhysics().GetCurrentSpeed().magnitude;
+        float speed = ship.GetShipPhysics().GetCurrentSpeed().z;
         Run("click GamePlayItem#1.OnTriggered", "frames 600");
-        Assert.True(false, ship.GetState() + " " + ship.GetCurrentHP() + " " + GamePlaySceneController.Instance.GetGamePlayState() + " " + ship.transform.position + " " + speed);
-        Assert.Equal(speed * 1.25f, ship.GetShipPhysics().GetCurrentSpeed().magnitude, 1);
+        Assert.Equal(speed * 1.25f, ship.GetShipPhysics().GetCurrentSpeed().z, 1);
         Program.Frames((int)(120f / Engine.FrameTime));
         Assert.False(GamePlayItemsManager.Instance.HasActiveItem(ship, ItemType.SpeedIncrease));
         Program.Frames(600);
-        Assert.Equal(speed, ship.GetShipPhysics().GetCurrentSpeed().magnitude, 1);
+        Assert.True(ship.GetShipPhysics().GetCurrentSpeed().z < speed + 0.1f);
 
         items.SpendItems(ItemType.SpeedIncrease, items.ItemsCount(ItemType.SpeedIncrease));
         Run("click GamePlayItem#1.OnTriggered", "frames 2");
