@@ -15,11 +15,6 @@ public class AdmiralTests : GameTest
         Program.Frames(3);
     }
 
-    private static T Field<T>(object owner, string name)
-    {
-        return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
-    }
-
     [Fact]
     public void CareerStatisticsShowTheSavedCounts()
     {

@@ -271,8 +271,4 @@ public class BattleFlowTests : GameTest
         return stat;
     }
 
-    private static T Field<T>(object owner, string name)
-    {
-        return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(owner);
-    }
 }

@@ -8,14 +8,6 @@ using Xunit;
 
 public class DevToolsTests : GameTest
 {
-    private static string Log(Action action)
-    {
-        TextWriter old = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try { action(); } finally { Console.SetOut(old); }
-        return log.ToString();
-    }
 
     // N2: the data check finds no hard error in the game's ship and weapon data.
     [Fact]

@@ -112,4 +112,26 @@ public abstract class GameTest : IDisposable
     }
 
     protected static Currency Money { get { return GameData.Instance.GetCurrency(); } }
+
+    /// <summary>Runs the action with the game's log (analytics events included) captured.</summary>
+    protected static string Log(Action action)
+    {
+        TextWriter old = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try { action(); } finally { Console.SetOut(old); }
+        return log.ToString();
+    }
+
+    /// <summary>A text as the screens show it (upper case).</summary>
+    protected static string Text(string key)
+    {
+        return SmartLocalization.LanguageManager.Instance.GetTextValue(key).ToUpper();
+    }
+
+    /// <summary>A private field of a game object, read as the scene's inspector holds it.</summary>
+    protected static T Field<T>(object owner, string name)
+    {
+        return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+    }
 }

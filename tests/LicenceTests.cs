@@ -10,19 +10,6 @@ using Xunit;
 
 public class LicenceTests : GameTest
 {
-    private static string Log(Action action)
-    {
-        TextWriter old = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try { action(); } finally { Console.SetOut(old); }
-        return log.ToString();
-    }
-
-    private static string Text(string key)
-    {
-        return LanguageManager.Instance.GetTextValue(key).ToUpper();
-    }
 
     private static Transform Popup(string message)
     {

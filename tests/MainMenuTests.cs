@@ -36,11 +36,6 @@ public class MainMenuTests : GameTest
         Program.Frames(3);
     }
 
-    private static T Field<T>(object owner, string name)
-    {
-        return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
-    }
-
     [Fact]
     public void B1_EnteringTheMenuShowsTheShipInUse()
     {

@@ -22,11 +22,6 @@ public class MarketTests : GameTest
         return Engine.Objects.First(o => o.name == name);
     }
 
-    private static T Field<T>(object owner, string name)
-    {
-        return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
-    }
-
     private static int Bonus { get { return GameData.Instance.GetChestBonus().Bonus(); } }
 
     /// <summary>Opens a chest's view as the chests page's chest button does.</summary>

@@ -11,15 +11,6 @@ public class SaveTests : GameTest
 {
     private static string SaveFile { get { return Path.Combine(FenneRoNative.GetDirectory("storage"), "rtti_routines.dat"); } }
 
-    private static string Log(Action action)
-    {
-        TextWriter old = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try { action(); } finally { Console.SetOut(old); }
-        return log.ToString();
-    }
-
     private static Save SavedFile() { return new Save(File.ReadAllBytes(SaveFile)); }
 
     /// <summary>What the save platform calls back with (the stand-in platform is signed out, so it never does).</summary>

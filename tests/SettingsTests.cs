@@ -17,11 +17,6 @@ public class SettingsTests : GameTest
         return Find<SettingsSceneController>();
     }
 
-    private static T Field<T>(object owner, string name)
-    {
-        return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
-    }
-
     private static Settings Settings { get { return GameData.Instance.GetSettings(); } }
 
     [Fact]

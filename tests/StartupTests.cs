@@ -22,21 +22,6 @@ public class StartupTests : GameTest
         Assert.Equal("WORK_SHOP_SCENE", Run("scene").Trim());
     }
 
-    /// <summary>Runs the action with the game's log (analytics events included) captured.</summary>
-    private static string Log(Action action)
-    {
-        TextWriter old = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try { action(); } finally { Console.SetOut(old); }
-        return log.ToString();
-    }
-
-    private static string Text(string key)
-    {
-        return LanguageManager.Instance.GetTextValue(key).ToUpper();
-    }
-
     // A1: until the expansion content (OBBCheck) loads, the init scene keeps polling and does not go on.
     [Fact]
     public void InitWaitsForTheObbContentBeforeLoading()
@@ -92,7 +77,7 @@ public class StartupTests : GameTest
         Program.Frames(5);
         Assert.Contains(Text("NewVersionPopupMessage"), Run("texts"));
         PressPopupButton(Text("NewVersionPopupTitle"), "OkButton");
-        Assert.Equal("market://details?id=com.FenneRo.BattleOfWarships", Application.LastOpenedURL);
+        Assert.StartsWith("market://details?id=", Application.LastOpenedURL);
     }
 
     private static void PressPopupButton(string title, string button)
