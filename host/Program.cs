@@ -35,9 +35,17 @@ public static class Program
         string line;
         while ((line = input.ReadLine()) != null)
         {
-            if (!Run(line, Console.Out))
+            try
             {
-                break;
+                if (!Run(line, Console.Out))
+                {
+                    break;
+                }
+            }
+            catch (Exception e)
+            {
+                // A command that cannot be done (no such button in the scene, a bad argument) is reported.
+                Console.WriteLine("Error: " + (e is TargetInvocationException && e.InnerException != null ? e.InnerException : e).Message);
             }
         }
         Engine.Quit();
