@@ -29,6 +29,8 @@ public abstract class GameTest : IDisposable
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", mDataPath);
         Engine.Reset();
         RestoreStatics();
+        // The game's randomness (maps, spawn spots, bots) is the engine's seedable Random: each test runs the same way.
+        UnityEngine.Random.InitState(1);
         Engine.Exceptions.Clear();
     }
 
