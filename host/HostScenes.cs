@@ -130,6 +130,17 @@ public static class HostScenes
         { "WorkShopUpgradeInfo.mLevelsTransform", 1 },
     };
 
+    /// <summary>
+    /// Fields whose object the scene keeps under the object of another field of the same component (the panel
+    /// that the code shows and hides), so they hide with it: "Type.mField" -> "mPanel".
+    /// </summary>
+    public static readonly Dictionary<string, string> sUnder = new Dictionary<string, string>
+    {
+        { "GamePlayArmedShipMainGunsAiming.mWarningText", "mWarningWindow" },
+        { "GamePlayArmedShipTorpedoesAiming.mWarningText", "mWarningWindow" },
+        { "GamePlayArmedShipInterceptorsAiming.mWarningText", "mWarningWindow" },
+    };
+
     /// <summary>Components that the scene keeps on the same object as a listed type.</summary>
     public static readonly Dictionary<Type, Type[]> sSameObject = new Dictionary<Type, Type[]>
     {
@@ -285,7 +296,14 @@ public static class HostScenes
                 {
                     continue;
                 }
-                value = Make(field.FieldType, field.Name, scene, component.transform);
+                Transform owner = component.transform;
+                string panel;
+                if (sUnder.TryGetValue(t.Name + "." + field.Name, out panel))
+                {
+                    object panelValue = t.GetField(panel, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(component);
+                    owner = panelValue is GameObject ? ((GameObject)panelValue).transform : ((Component)panelValue).transform;
+                }
+                value = Make(field.FieldType, field.Name, scene, owner);
                 if (value != null)
                 {
                     field.SetValue(component, value);
