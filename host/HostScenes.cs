@@ -52,6 +52,7 @@ public static class HostScenes
             typeof(PremiumShopOfferTimer), typeof(PremiumShopUiOfferPopup), typeof(PremiumShopItemDetailsWidget) } },
         { Scenes.SETTINGS_SCENE, new[] { typeof(SettingsSceneController) } },
         { Scenes.ADMIRAL_SCENE, new[] {
+            typeof(AdmiralSceneController),
             typeof(AdmiralSceneLeaderboardsButtons), typeof(AdmiralSceneLeaderboardList), typeof(AdmiralStatisticsPlayer),
             typeof(AdmiralStatisticsRank), typeof(AdmiralStatisticsSkill), typeof(AdmiralStatisticsTeamPlay),
             typeof(AdmiralStatisticsMainGuns), typeof(AdmiralStatisticsAntiShipGuns), typeof(AdmiralStatisticsAntiAircraftsGuns),

@@ -108,9 +108,10 @@ public class GoldCardGetRewardPopupController : PopupBase {
 	}
 
 	public void OnOkTriggered () {
-		// Gold is credited before the day is marked rewarded, and nothing here checks whether
-		// today was already claimed.
-		GameData.Instance.GetCurrency().EarnGold(GameData.Instance.GetGoldCard().GetRewardAmount());
+		// Gold is credited before the day is marked rewarded, and only while today is not yet
+		// claimed, so a second OK before the popup is gone pays nothing.
+		if(!GameData.Instance.GetGoldCard().DayIsRewarded(mCurrentDay))
+			GameData.Instance.GetCurrency().EarnGold(GameData.Instance.GetGoldCard().GetRewardAmount());
 		Sound2DManager.Instance.PlaySFX(mRewardedSound);
 		GameData.Instance.GetGoldCard().OnRewarded(mCurrentDay);
 

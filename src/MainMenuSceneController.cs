@@ -51,6 +51,15 @@ public class MainMenuSceneController : MonoBehaviour {
 	[SerializeField]
 	private GameObject mPortChangerPopup;
 
+	[SerializeField]
+	private GameObject mGoldCardBuyPopup;
+
+	[SerializeField]
+	private GameObject mGoldCardGetRewardPopup;
+
+	[SerializeField]
+	private GameObject mRewardsCollectedPopup;
+
 	#endregion
     #region Unity Methods
 
@@ -156,6 +165,42 @@ public class MainMenuSceneController : MonoBehaviour {
 
 	public void OnCustomizeTriggered() {
         MySceneManager.PushScene(Scenes.CUSTOMIZE_SCENE, null);
+	}
+
+	public void OnSettingsTriggered() {
+        MySceneManager.PushScene(Scenes.SETTINGS_SCENE, null);
+	}
+
+	public void OnMarketTriggered() {
+        MySceneManager.PushScene(Scenes.MARKET_SCENE, null);
+	}
+
+	public void OnAdmiralTriggered() {
+        MySceneManager.PushScene(Scenes.ADMIRAL_SCENE, null);
+	}
+
+	/// <summary>
+	/// A running card with today unclaimed offers the claim; with no running card, the purchase.
+	/// Once today is claimed the button shows nothing until the next day.
+	/// </summary>
+	public void OnGoldCardTriggered() {
+		GoldCard goldCard = GameData.Instance.GetGoldCard();
+		int day = goldCard.GetCurrentDay();
+
+		if(day >= goldCard.GetDuration())
+			PopupsManager.Instance.ShowPopup(mGoldCardBuyPopup);
+		else if(!goldCard.DayIsRewarded(day))
+			PopupsManager.Instance.ShowPopup(mGoldCardGetRewardPopup);
+	}
+
+	/// <summary>
+	/// Collects the awaiting day, if any, at the single rate.
+	/// </summary>
+	public void OnDailyRewardTriggered() {
+		DailyReward dailyReward = GameData.Instance.GetDailyReward();
+
+		if(dailyReward.CanCollect())
+			dailyReward.Collect(1, mRewardsCollectedPopup);
 	}
 
 	/// <summary>

@@ -5,12 +5,12 @@ using UnityEngine.UI;
 using UnityEngine.StandIn;
 using Xunit;
 
-/// <summary>Admiral (jobs I1-I3); nothing in the menu pushes the scene, so the test pushes it as the other menus do.</summary>
+/// <summary>Admiral (jobs I1-I3), opened by the main menu's admiral button.</summary>
 public class AdmiralTests : GameTest
 {
     private void OpenAdmiral()
     {
-        MySceneManager.PushScene(Scenes.ADMIRAL_SCENE);
+        Run("click MainMenuSceneController.OnAdmiralTriggered", "frames 60");
         RunUntil(() => Scene == "ADMIRAL_SCENE", 300);
         Program.Frames(3);
     }
@@ -28,6 +28,19 @@ public class AdmiralTests : GameTest
         Assert.Contains("BigRank: 3", texts);
         Assert.Contains("Shots: 1 234", texts);
         Assert.Contains("PlayerName: " + player.PlayerName(), texts);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BackAndEscapeReturnToTheMenu()
+    {
+        StartToMainMenu();
+        OpenAdmiral();
+        Run("click AdmiralSceneController.OnBackTriggered", "frames 60");
+        Assert.Equal("MAIN_MENU_SCENE", Scene);
+        OpenAdmiral();
+        Run("key Escape", "frames 60");
+        Assert.Equal("MAIN_MENU_SCENE", Scene);
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -261,6 +261,8 @@ public class MainMenuTests : GameTest
         Assert.Equal("STORE_SCENE", Scene);
         Run("click StoreSceneController.OnBackTriggered", "frames 30", "click MainMenuSceneController.OnCustomizeTriggered", "frames 30");
         Assert.Equal("CUSTOMIZE_SCENE", Scene);
+        Run("click CustomizeSceneController.OnBackTriggered", "frames 30", "click MainMenuSceneController.OnMarketTriggered", "frames 30");
+        Assert.Equal("MARKET_SCENE", Scene);
     }
 
     [Fact]

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-/// <summary>Premium account, gold card, daily reward and quests (jobs G1-G5). Their popups open as their openers would.</summary>
+/// <summary>Premium account, gold card, daily reward and quests (jobs G1-G5). The gold card and daily reward open from the main menu's buttons, the other popups as their openers would.</summary>
 public class PremiumTests : GameTest
 {
     private static GameObject Show(string prefab)
@@ -22,7 +22,8 @@ public class PremiumTests : GameTest
         GameObject premium = Show("PremiumBuyPopup");
         Assert.Contains("$6.99", Run("texts"));
         Run("click PremiumBuyPopupController.On10DaysBuyTriggered", "click PremiumBuyPopupController.On30DaysBuyTriggered", "frames 3");
-        GameObject card = Show("GoldCardBuyPopup");
+        Run("click MainMenuSceneController.OnGoldCardTriggered", "frames 2");
+        GameObject card = Engine.Objects.Single(o => o.name == "GoldCardBuyPopup" && o.activeInHierarchy);
         Run("click GoldCardBuyPopupController.On10DaysCardBuyTriggered", "click GoldCardBuyPopupController.On30DaysCardBuyTriggered", "frames 3");
         Assert.False(GameData.Instance.GetPremium().IsActive());
         Assert.Equal(0, GameData.Instance.GetGoldCard().GetDuration());
@@ -36,21 +37,22 @@ public class PremiumTests : GameTest
     {
         StartToMainMenu();
         GoldCard card = GameData.Instance.GetGoldCard();
-        card.OnPurchase(10);
-        // Bought two days ago; day 0 was claimed, day 1 missed.
+        // A 10-day card bought two days ago; day 0 was claimed, day 1 missed.
         SavedData.Instance.SetDateTime(SaveKeys.GetGoldCardPurchaseTimeKey(), DateTime.Now.AddDays(-2));
-        card.OnRewarded(0);
-        Show("GoldCardGetRewardPopup");
-        string texts = Run("texts");
+        SavedData.Instance.SetInt(SaveKeys.GetGoldCardDurationKey(), 10);
+        SavedData.Instance.SetInt(SaveKeys.GetGoldCardRewardBitMaskKey(), 1);
+        string texts = Run("click MainMenuSceneController.OnGoldCardTriggered", "frames 2", "texts");
         Assert.Contains("GOT</color></SIZE> 50 <SIZE=18><color=#F2C712FF>OF</color></SIZE> 500", texts);
         Assert.Contains("LOST</color></SIZE> 50", texts);
         Assert.False(card.DayIsRewarded(2));
 
-        Run("click GoldCardGetRewardPopupController.OnOkTriggered", "frames 2");
+        // A double tap on OK, and the button again once today is claimed, pay nothing more.
+        Run("click GoldCardGetRewardPopupController.OnOkTriggered", "click GoldCardGetRewardPopupController.OnOkTriggered", "frames 2");
+        Run("click MainMenuSceneController.OnGoldCardTriggered", "frames 2");
         Assert.Equal(50, Money.Gold());
         Assert.True(card.DayIsRewarded(2));
         Assert.False(card.DayIsRewarded(1));
-        Assert.DoesNotContain(Engine.Objects, o => o.name == "GoldCardGetRewardPopup" && o.activeInHierarchy);
+        Assert.DoesNotContain(Engine.Objects, o => o.name.StartsWith("GoldCard") && o.activeInHierarchy);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -59,15 +61,17 @@ public class PremiumTests : GameTest
     {
         StartToMainMenu();
         DailyReward reward = GameData.Instance.GetDailyReward();
-        Assert.False(reward.CanCollect());
+        // A fresh game has nothing to claim yet: the button pays nothing.
+        Run("click MainMenuSceneController.OnDailyRewardTriggered", "frames 2");
+        Assert.Equal(0, Money.Gold());
 
         SavedData.Instance.SetDateTime(SaveKeys.GetDailyRewardLastRewardedTimeKey(), DateTime.Now.AddDays(-1));
-        Assert.Equal(0, reward.GetAwaitingToClaimDay());
-        reward.Collect(2, Resources.Load<GameObject>("Prefabs/RewardsCollectedPopup"));
-        Program.Frames(2);
-        Assert.Equal(80, Money.Gold());
+        Assert.Contains("GoldText: +40", Run("click MainMenuSceneController.OnDailyRewardTriggered", "frames 2", "texts"));
+        Assert.Equal(40, Money.Gold());
         Assert.Equal(DailyRewardDayType.Rewarded, reward.GetDayType(0));
-        Assert.False(reward.CanCollect());
+        // A second tap the same day pays nothing.
+        Run("click MainMenuSceneController.OnDailyRewardTriggered", "frames 2");
+        Assert.Equal(40, Money.Gold());
 
         // A last claim three days ahead (the clock was put back) starts the wait again from now.
         SavedData.Instance.SetDateTime(SaveKeys.GetDailyRewardLastRewardedTimeKey(), DateTime.Now.AddDays(3));

@@ -5,13 +5,13 @@ using UnityEngine.UI;
 using UnityEngine.StandIn;
 using Xunit;
 
-/// <summary>Settings (jobs H1-H7); nothing in the menu pushes the scene, so the test pushes it as the other menus do.</summary>
+/// <summary>Settings (jobs H1-H7), opened by the main menu's settings button.</summary>
 public class SettingsTests : GameTest
 {
     private SettingsSceneController OpenSettings()
     {
         StartToMainMenu();
-        MySceneManager.PushScene(Scenes.SETTINGS_SCENE);
+        Run("click MainMenuSceneController.OnSettingsTriggered", "frames 60");
         RunUntil(() => Scene == "SETTINGS_SCENE", 300);
         Program.Frames(3);
         return Find<SettingsSceneController>();
