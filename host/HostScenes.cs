@@ -44,7 +44,9 @@ public static class HostScenes
             typeof(CustomizeSceneAlreadyPurchasedButton), typeof(CustomizeSceneProgresses), typeof(WorkShopProgress) } },
         { Scenes.MARKET_SCENE, new[] {
             typeof(ChestsPage), typeof(MarketSceneController), typeof(MainMenuCurrency), typeof(MarketTabs),
-            typeof(MarketDollarsPackageController), typeof(MarketItemsPackageController),
+            typeof(MarketDollarsPackageController), typeof(MarketDollarsPackageController), typeof(MarketDollarsPackageController),
+            typeof(MarketDollarsPackageController), typeof(MarketDollarsPackageController),
+            typeof(MarketItemsPackageController), typeof(MarketItemsPackageController), typeof(MarketItemsPackageController),
             typeof(MarketGoldPackageController), typeof(MarketPlatinumPackageController),
             typeof(ChestViewWindow), typeof(ChestReelWindow), typeof(ChestReelItem), typeof(ChestBonusSlider),
             typeof(PremiumShopDailySale), typeof(PremiumShopShipSale), typeof(PremiumShopCurrencySale),
@@ -115,6 +117,13 @@ public static class HostScenes
         { "GamePlayItem#1.mItemType", ItemType.SpeedIncrease },
         { "GamePlayItem#2.mItemType", ItemType.Extinguisher },
         { "MarketTabs.mChestsPage", typeof(ChestsPage) },
+        // 14c: the market's five dollar packages and three item packages (the first of each is value 0).
+        { "MarketDollarsPackageController#1.mId", 1 },
+        { "MarketDollarsPackageController#2.mId", 2 },
+        { "MarketDollarsPackageController#3.mId", 3 },
+        { "MarketDollarsPackageController#4.mId", 4 },
+        { "MarketItemsPackageController#1.mItemType", ItemType.SpeedIncrease },
+        { "MarketItemsPackageController#2.mItemType", ItemType.Extinguisher },
         // A string[] for a List of components: the scene's objects of those names, each sale its own offer slots.
         { "PremiumShopDailySale.mShopOffer", typeof(PremiumShopUiOffer) },
         { "PremiumShopShipSale.mShopOffers", new[] { "PremiumShopUiOffer#1" } },
@@ -184,6 +193,50 @@ public static class HostScenes
         { typeof(GamePlayCarrierWarplaneTargetIndicators), typeof(GamePlayCarrierWarplaneTargetIndicatorsBridge) },
     };
 
+    /// <summary>
+    /// Objects that the scene keeps under the object of a field of another listed component (the page that a tab
+    /// shows and hides), so they show only with it: Type -> "Type.mField".
+    /// </summary>
+    public static readonly Dictionary<Type, string> sFieldParents = new Dictionary<Type, string>
+    {
+        // 14c: each market tab's page holds its own controllers.
+        { typeof(PremiumShopDailySale), "MarketTabs.mMarketPage" },
+        { typeof(PremiumShopShipSale), "MarketTabs.mMarketPage" },
+        { typeof(PremiumShopCurrencySale), "MarketTabs.mMarketPage" },
+        { typeof(PremiumShopUiOffer), "MarketTabs.mMarketPage" },
+        { typeof(PremiumShopOfferTimer), "MarketTabs.mMarketPage" },
+        { typeof(MarketGoldPackageController), "MarketTabs.mGoldPage" },
+        { typeof(MarketPlatinumPackageController), "MarketTabs.mGoldPage" },
+        { typeof(MarketDollarsPackageController), "MarketTabs.mDollarsPage" },
+        { typeof(MarketItemsPackageController), "MarketTabs.mItemsPage" },
+        { typeof(ChestViewWindow), "MarketTabs.mChestsPage" },
+        { typeof(ChestReelWindow), "MarketTabs.mChestsPage" },
+        { typeof(ChestReelItem), "MarketTabs.mChestsPage" },
+        { typeof(ChestBonusSlider), "MarketTabs.mChestsPage" },
+    };
+
+    /// <summary>
+    /// Objects of a prefab that the scene holds instances of under a listed object: Type -> "Prefab:Object" paths
+    /// (the prefab's resource path, then the object's path in it).
+    /// </summary>
+    public static readonly Dictionary<Type, string[]> sPrefabObjects = new Dictionary<Type, string[]>
+    {
+        // 14c: the chests page's three chest buttons, each the chest that it passes to ChestViewWindow.ShowMessage.
+        { typeof(ChestsPage), new[] { "Chests:ChestStandart", "Chests:ChestPremium", "Chests:ChestDaily" } },
+    };
+
+    /// <summary>
+    /// Fields whose prefab the scene holds an instance of, under the field's owner, rather than the prefab asset
+    /// itself (a template that the code instantiates): "Type.mField".
+    /// </summary>
+    public static readonly HashSet<string> sPrefabInstances = new HashSet<string>
+    {
+        // 14c: the settings' dropdowns.
+        "SettingsSceneController.mGraphicsLevel", "SettingsSceneController.mWaterQuality",
+        "SettingsSceneController.mReflections", "SettingsSceneController.mPostProcessing",
+        "SettingsSceneController.mControlType",
+    };
+
     /// <summary>Windows that the scene keeps closed until the player opens them.</summary>
     public static readonly HashSet<Type> sStartInactive = new HashSet<Type>
     {
@@ -242,7 +295,31 @@ public static class HostScenes
         }
         foreach (Component component in components)
         {
+            string[] paths;
+            if (sPrefabObjects.TryGetValue(component.GetType(), out paths))
+            {
+                foreach (string path in paths)
+                {
+                    string[] parts = path.Split(':');
+                    GameObject instance = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(parts[0]).transform.Find(parts[1]).gameObject, component.transform);
+                    instance.name = parts[1].Substring(parts[1].LastIndexOf('/') + 1);
+                }
+            }
+        }
+        foreach (Component component in components)
+        {
             Fill(component, components);
+        }
+        foreach (Component component in components)
+        {
+            string page;
+            if (sFieldParents.TryGetValue(component.GetType(), out page))
+            {
+                string[] parts = page.Split('.');
+                Component owner = components.First(c => c.GetType().Name == parts[0]);
+                object pageValue = owner.GetType().GetField(parts[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
+                component.transform.SetParent(pageValue is GameObject ? ((GameObject)pageValue).transform : ((Component)pageValue).transform, false);
+            }
         }
         foreach (GameObject go in objects)
         {
@@ -303,7 +380,7 @@ public static class HostScenes
                     object panelValue = t.GetField(panel, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(component);
                     owner = panelValue is GameObject ? ((GameObject)panelValue).transform : ((Component)panelValue).transform;
                 }
-                value = Make(field.FieldType, field.Name, scene, owner);
+                value = Make(field.FieldType, field.Name, scene, owner, sPrefabInstances.Contains(t.Name + "." + field.Name));
                 if (value != null)
                 {
                     field.SetValue(component, value);
@@ -322,7 +399,7 @@ public static class HostScenes
         }
     }
 
-    private static object Make(Type type, string fieldName, List<Component> scene, Transform owner)
+    private static object Make(Type type, string fieldName, List<Component> scene, Transform owner, bool instance)
     {
         string name = fieldName.StartsWith("m") && fieldName.Length > 1 && char.IsUpper(fieldName[1]) ? fieldName.Substring(1) : fieldName;
         if (type.IsArray)
@@ -337,10 +414,16 @@ public static class HostScenes
         {
             return null;
         }
-        // A prefab that the field names, as the scene would reference it.
+        // A prefab that the field names, as the scene would reference it (or hold an instance of it).
         if (System.IO.File.Exists(System.IO.Path.Combine(Resources.Root, "Prefabs", name + ".prefab.json")))
         {
-            return Resources.Load("Prefabs/" + name, type);
+            UnityEngine.Object prefab = Resources.Load("Prefabs/" + name, type);
+            if (instance)
+            {
+                prefab = UnityEngine.Object.Instantiate(prefab, owner);
+                prefab.name = name;
+            }
+            return prefab;
         }
         if (typeof(Component).IsAssignableFrom(type))
         {

@@ -4,11 +4,11 @@ using UnityEngine;
 using SmartLocalization;
 
 /// <summary>
-/// One chest: its price, rarity, prizes, and what it takes to open it. A currency chest needs its
-/// price, a daily chest opens once a day, a bonus chest needs full chest bonus points.
+/// One chest, a component on its chest object: its price, rarity, prizes, and what it takes to open
+/// it. A currency chest needs its price, a daily chest opens once a day, a bonus chest needs full
+/// chest bonus points.
 /// </summary>
-[Serializable]
-public class ChestReference
+public class ChestReference : MonoBehaviour
 {
     [SerializeField] private string mName;
     [SerializeField] private string mDescription;

@@ -24,27 +24,34 @@ public class MarketTests : GameTest
 
     private static int Bonus { get { return GameData.Instance.GetChestBonus().Bonus(); } }
 
-    /// <summary>Opens a chest's view as the chests page's chest button does.</summary>
-    private static ChestViewWindow ShowChest(string chest)
+    /// <summary>
+    /// Opens the view of the chests page's n-th chest as its chest button does: the button shows the window and
+    /// passes its chest to ShowMessage (the host's click reaches only an open window, so the test opens it).
+    /// </summary>
+    private static void ShowChest(int button)
     {
         Run("click MarketTabs.OnChestsTriggered", "frames 2");
-        ChestViewWindow view = Find<ChestsPage>().GetViewPage();
-        view.ShowMessage(Chests.Instance.GetChestReference(chest));
-        view.gameObject.SetActive(true);
-        Program.Frames(2);
-        return view;
+        Find<ChestsPage>().GetViewPage().gameObject.SetActive(true);
+        Run("click ChestViewWindow.ShowMessage ChestReference#" + button, "frames 2");
     }
 
     [Fact]
-    public void TabsShowTheChosenPageAndBackLeaves()
+    public void TabsShowTheChosenPageAloneAndBackLeaves()
     {
         OpenMarket();
-        Run("click MarketTabs.OnGoldTriggered", "frames 2");
-        Assert.True(Object("GoldPage").activeSelf);
-        Assert.False(Object("MarketPage").activeSelf);
-        Run("click MarketTabs.OnChestsTriggered", "frames 2");
-        Assert.NotNull(Find<ChestsPage>());
-        Assert.False(Object("GoldPage").activeSelf);
+        // Each tab and a text that only its page shows.
+        string[,] tabs = {
+            { "OnMarketTriggered", "OfferName: STANDARD GOLD" }, { "OnGoldTriggered", "PriceText: $0.99" },
+            { "OnDollarsTriggered", "AmountText: " + StringUtils.GetFormatedInt(50000000) },
+            { "OnItemsTriggered", "TitleText: EXTINGUISHER" }, { "OnChestsTriggered", "ValueText: 0/2500" } };
+        for (int tab = 0; tab < tabs.GetLength(0); tab++)
+        {
+            string texts = Run("click MarketTabs." + tabs[tab, 0], "frames 2", "texts");
+            for (int page = 0; page < tabs.GetLength(0); page++)
+            {
+                Assert.True(texts.Contains(tabs[page, 1]) == (page == tab), tabs[tab, 0] + " shows " + tabs[page, 1] + ": " + (page == tab));
+            }
+        }
         // The chests page shows only the platinum balance.
         Assert.False(Object("Gold").activeSelf);
         Assert.True(Object("Platinum").activeSelf);
@@ -54,36 +61,39 @@ public class MarketTests : GameTest
     }
 
     [Fact]
-    public void DollarsAreBoughtWithGoldAndShortGoldSwitchesToTheGoldTab()
+    public void EachDollarPackageAndItemIsBoughtWithGoldAndShortGoldSwitchesToTheGoldTab()
     {
         OpenMarket();
-        Money.EarnGold(300);
-        Run("click MarketDollarsPackageController.OnTriggered", "frames 2");
-        Assert.Equal(50, Money.Gold());
-        Assert.Equal(500000, Money.Dollars());
-
-        Run("click MarketDollarsPackageController.OnTriggered", "frames 2");
-        Assert.Equal(50, Money.Gold());
-        Assert.Equal(500000, Money.Dollars());
-        Assert.True(Object("GoldPage").activeSelf);
-        Assert.Empty(Engine.Exceptions);
-    }
-
-    [Fact]
-    public void AnItemIsBoughtWithGoldAndNotWithoutIt()
-    {
-        OpenMarket();
+        int[] prices = { 250, 650, 2000, 5600, 18500 };
+        int[] amounts = { 500000, 1500000, 5000000, 15000000, 50000000 };
+        ItemType[] types = { ItemType.ShipRepair, ItemType.SpeedIncrease, ItemType.Extinguisher };
         Items items = GameData.Instance.GetItems();
-        int owned = items.ItemsCount(ItemType.ShipRepair);
-        Money.EarnGold(50);
-        Run("click MarketItemsPackageController.OnTriggered", "frames 1");
-        Assert.Equal(10, Money.Gold());
-        Assert.Equal(owned + 1, items.ItemsCount(ItemType.ShipRepair));
-        Assert.Contains("OwnedText: OWNED:" + (owned + 1), Run("texts"));
+        int[] owned = types.Select(t => items.ItemsCount(t)).ToArray();
+        Money.EarnGold(27000 + 40 + 30 + 40);
+        Run("click MarketTabs.OnDollarsTriggered", "frames 2");
+        for (int i = 0; i < 5; i++)
+        {
+            int gold = Money.Gold(), dollars = Money.Dollars();
+            Run("click MarketDollarsPackageController#" + i + ".OnTriggered", "frames 1");
+            Assert.Equal(gold - prices[i], Money.Gold());
+            Assert.Equal(dollars + amounts[i], Money.Dollars());
+        }
+        Run("click MarketTabs.OnItemsTriggered", "frames 2");
+        for (int i = 0; i < 3; i++)
+        {
+            Run("click MarketItemsPackageController#" + i + ".OnTriggered", "frames 1");
+            Assert.Equal(owned[i] + 1, items.ItemsCount(types[i]));
+        }
+        Assert.Equal(0, Money.Gold());
+        Assert.Contains("OwnedText: OWNED:" + (owned[2] + 1), Run("texts"));
 
-        Run("click MarketItemsPackageController.OnTriggered", "frames 1");
-        Assert.Equal(10, Money.Gold());
-        Assert.Equal(owned + 1, items.ItemsCount(ItemType.ShipRepair));
+        // Short of gold: nothing is bought, and the market switches to the gold tab.
+        Run("click MarketItemsPackageController.OnTriggered", "frames 2");
+        Assert.Equal(owned[0] + 1, items.ItemsCount(ItemType.ShipRepair));
+        Assert.True(Object("GoldPage").activeSelf);
+        Run("click MarketTabs.OnDollarsTriggered", "frames 2", "click MarketDollarsPackageController.OnTriggered", "frames 2");
+        Assert.Equal(72000000, Money.Dollars());
+        Assert.True(Object("GoldPage").activeSelf);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -91,7 +101,7 @@ public class MarketTests : GameTest
     public void GoldAndPlatinumPackagesForRealMoneyGrantNothing()
     {
         OpenMarket();
-        Assert.Contains("PriceText: $0.99", Run("texts"));
+        Assert.Contains("PriceText: $0.99", Run("click MarketTabs.OnGoldTriggered", "frames 2", "texts"));
         // Even a store that answers "paid" meets the game's own purchase checks.
         AndroidInAppPurchaseManager.TestAnswersPaid = true;
         Run("click MarketGoldPackageController.OnTriggered", "click MarketPlatinumPackageController.OnTriggered", "frames 5");
@@ -105,7 +115,8 @@ public class MarketTests : GameTest
     {
         OpenMarket();
         Money.EarnGold(150);
-        ShowChest("ChestPremium");
+        // The chests page's second chest button: the premium chest, paid with gold.
+        ShowChest(1);
         Assert.Contains("SpinButtonText: Open - 150 <color=#ffa500ff>GOLD</color>", Run("texts"));
         int repairs = GameData.Instance.GetItems().ItemsCount(ItemType.ShipRepair);
         Run("click ChestViewWindow.OnSpinClick", "frames 1");
@@ -128,13 +139,13 @@ public class MarketTests : GameTest
     {
         OpenMarket();
         Money.EarnGold(100);
-        ShowChest("ChestPremium");
+        ShowChest(1);
         Run("click ChestViewWindow.OnSpinClick", "frames 1");
         Assert.Equal(100, Money.Gold());
         Assert.Equal(0, Bonus);
 
         Money.EarnGold(350);
-        ShowChest("ChestPremium");
+        ShowChest(1);
         Run("click ChestViewWindow.OnSpinX10Click", "frames 1");
         int opened = Bonus / 300;
         Assert.InRange(opened, 3, 10);

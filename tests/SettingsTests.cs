@@ -45,6 +45,7 @@ public class SettingsTests : GameTest
             "click SettingsSceneController.OnControlTypeChanged", "click SettingsSceneController.OnFogChanged", "frames 1");
         Assert.Equal(GraphicsLevel.Low, Settings.CurrentGraphicsLevel());
         Assert.Equal(0, QualitySettings.GetQualityLevel());
+        Assert.Contains("Label: " + Text("Low"), Run("texts"));
         Assert.Equal(PostProcessing.Disabled, Settings.CurrentPostProcessing());
         Assert.Equal(ControlType.Swipe, Settings.CurrentControlType());
         Assert.False(Settings.IsFogEnabled());
