@@ -82,7 +82,9 @@ public static class HostScenes
             typeof(GamePlayArmedShipTurretAim), typeof(GamePlayArmedShipTorpedoAimHelper), 
             typeof(GamePlayInterceptorWarplaneIndicators), typeof(GamePlayCarrierWarplaneIndicators),
             typeof(GamePlayCarrierWarplaneTargetIndicatorsBridge), typeof(GamePlayCarrierWarplaneTargetIndicators),
-            typeof(GamePlayItem), typeof(GamePlayItem), typeof(GamePlayItem), typeof(GamePlayGameInfo) } },
+            typeof(GamePlayItem), typeof(GamePlayItem), typeof(GamePlayItem), typeof(GamePlayGameInfo),
+            // 14b: the exit button, and the player's speed and HP.
+            typeof(GamePlayToMenuButton), typeof(GamePlayShipSpeedPosition), typeof(GamePlayPlayerShipHP) } },
     };
 
     /// <summary>Values that a scene sets in the inspector and the code cannot run without.</summary>
@@ -114,6 +116,12 @@ public static class HostScenes
         { "GamePlayTorpedoSpreadChangerButton#1.mSpreadType", TorpedoSpreadType.Narrow },
         { "GamePlayItem#1.mItemType", ItemType.SpeedIncrease },
         { "GamePlayItem#2.mItemType", ItemType.Extinguisher },
+        // 14b: the battle controls that GamePlayInBattleUIController fades when the player's ship sinks.
+        { "GamePlayInBattleUIController.mAiming", typeof(GamePlayArmedShipAiming) },
+        { "GamePlayInBattleUIController.mArmedShipWeaponsController", typeof(GamePlayArmedShipWeaponsController) },
+        { "GamePlayInBattleUIController.mAircraftCarrierShipWeaponsController", typeof(GamePlayAircraftCarrierShipWeaponsController) },
+        { "GamePlayInBattleUIController.mShellsChangerController", typeof(GamePlayShellsChangerController) },
+        { "GamePlayInBattleUIController.mTorpedoSpreadChangerController", typeof(GamePlayTorpedoSpreadChangerController) },
         { "MarketTabs.mChestsPage", typeof(ChestsPage) },
         // A string[] for a List of components: the scene's objects of those names, each sale its own offer slots.
         { "PremiumShopDailySale.mShopOffer", typeof(PremiumShopUiOffer) },
@@ -139,6 +147,32 @@ public static class HostScenes
         { "GamePlayArmedShipMainGunsAiming.mWarningText", "mWarningWindow" },
         { "GamePlayArmedShipTorpedoesAiming.mWarningText", "mWarningWindow" },
         { "GamePlayArmedShipInterceptorsAiming.mWarningText", "mWarningWindow" },
+        // 14b: the other battle panels that the code shows and hides.
+        { "GamePlayArmedShipTorpedoesAiming.mTime", "mContent" },
+        { "GamePlayArmedShipTorpedoesAiming.mDistance", "mContent" },
+        { "GamePlayExitNotification.mInBattleState", "mContent" },
+        { "GamePlayExitNotification.mEndBattleState", "mContent" },
+        { "GamePlayTiltCalibration.mLoadingTimerText", "mLoadingState" },
+        { "GamePlayTiltCalibration.mTimerText", "mTimerState" },
+        { "GamePlayAircraftCarrierShipWeaponsController.mIdleAircraftsReady", "mIdleState" },
+        { "GamePlayAircraftCarrierShipWeaponsController.mIdleTimer", "mIdleState" },
+        { "GamePlayAircraftCarrierShipWeaponsController.mIdleTotalTimer", "mIdleState" },
+        { "GamePlayAircraftCarrierShipWeaponsController.mIdleAircraftsInAir", "mIdleState" },
+        { "GamePlayAircraftCarrierShipWeaponsController.mPlacingAircraftsReady", "mPlacingState" },
+        { "GamePlayAircraftCarrierShipWeaponsController.mPlacingTimer", "mPlacingState" },
+        { "GamePlayAircraftCarrierShipWeaponsController.mPlacingWaypointsCounter", "mPlacingState" },
+        { "GamePlayKillIndicator.mShipName", "mContent" },
+        { "GamePlayKillIndicator.mPlayerName", "mContent" },
+        { "GamePlayTorpedoWarning.mDistanceText", "mContent" },
+        { "GamePlayMatchState.mMapText", "mContent" },
+        { "GamePlayMatchState.mTimer", "mContent" },
+        { "GamePlayMatchState.mServer", "mContent" },
+        { "GamePlayMatchState.mPlayerTeamBestPlayer", "mContent" },
+        { "GamePlayMatchState.mPlayerTeamAlivePlayers", "mContent" },
+        { "GamePlayMatchState.mEnemyTeamBestPlayer", "mContent" },
+        { "GamePlayMatchState.mEnemyTeamAlivePlayers", "mContent" },
+        { "GamePlayMatchState.mPlayerTeamTable", "mContent" },
+        { "GamePlayMatchState.mEnemyTeamTable", "mContent" },
     };
 
     /// <summary>Components that the scene keeps on the same object as a listed type.</summary>
@@ -167,6 +201,11 @@ public static class HostScenes
         { typeof(GamePlayInterceptorWarplaneIndicators), new[] { typeof(RectTransform) } },
         { typeof(GamePlayCarrierWarplaneIndicators), new[] { typeof(RectTransform) } },
         { typeof(GamePlayCarrierWarplaneTargetIndicators), new[] { typeof(MeshFilter) } },
+        // 14b: the CanvasGroups that GamePlayInBattleUIController fades.
+        { typeof(GamePlayArmedShipWeaponsController), new[] { typeof(CanvasGroup) } },
+        { typeof(GamePlayAircraftCarrierShipWeaponsController), new[] { typeof(CanvasGroup) } },
+        { typeof(GamePlayShellsChangerController), new[] { typeof(CanvasGroup) } },
+        { typeof(GamePlayTorpedoSpreadChangerController), new[] { typeof(CanvasGroup) } },
     };
 
     /// <summary>Objects that the scene keeps under another listed object (so they go when it is destroyed).</summary>
@@ -182,6 +221,25 @@ public static class HostScenes
         { typeof(GamePlayShellsChangerButton), typeof(GamePlayShellsChangerController) },
         { typeof(GamePlayTorpedoSpreadChangerButton), typeof(GamePlayTorpedoSpreadChangerController) },
         { typeof(GamePlayCarrierWarplaneTargetIndicators), typeof(GamePlayCarrierWarplaneTargetIndicatorsBridge) },
+        // 14b: the battle UI that GamePlayInBattleUIController hides when the battle ends.
+        { typeof(GamePlayArmedShipAiming), typeof(GamePlayInBattleUIController) },
+        { typeof(GamePlayArmedShipWeaponsController), typeof(GamePlayInBattleUIController) },
+        { typeof(GamePlayAircraftCarrierShipWeaponsController), typeof(GamePlayInBattleUIController) },
+        { typeof(GamePlayShellsChangerController), typeof(GamePlayInBattleUIController) },
+        { typeof(GamePlayTorpedoSpreadChangerController), typeof(GamePlayInBattleUIController) },
+        { typeof(GamePlayToMenuButton), typeof(GamePlayInBattleUIController) },
+        { typeof(GamePlayShipSpeedPosition), typeof(GamePlayInBattleUIController) },
+        { typeof(GamePlayPlayerShipHP), typeof(GamePlayInBattleUIController) },
+    };
+
+    /// <summary>
+    /// Objects that the scene keeps under the object of another listed component's field (a panel of no listed
+    /// type): Type -> "Type.mField".
+    /// </summary>
+    public static readonly Dictionary<Type, string> sParentFields = new Dictionary<Type, string>
+    {
+        // 14b: the item buttons, in the items panel that GamePlayInBattleUIController hides when the ship sinks.
+        { typeof(GamePlayItem), "GamePlayInBattleUIController.mItemsController" },
     };
 
     /// <summary>Windows that the scene keeps closed until the player opens them.</summary>
@@ -244,6 +302,16 @@ public static class HostScenes
         {
             Fill(component, components);
         }
+        foreach (Component component in components)
+        {
+            string panel;
+            if (sParentFields.TryGetValue(component.GetType(), out panel))
+            {
+                Component owner = components.First(c => c.GetType().Name == panel.Split('.')[0]);
+                object value = owner.GetType().GetField(panel.Split('.')[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
+                component.transform.SetParent(value is GameObject ? ((GameObject)value).transform : ((Component)value).transform, false);
+            }
+        }
         foreach (GameObject go in objects)
         {
             go.SetActive(!go.GetComponents<Component>().Any(c => sStartInactive.Contains(c.GetType())));
@@ -286,7 +354,7 @@ public static class HostScenes
                     if (sceneType != null && field.FieldType != typeof(Type))
                     {
                         Component own = scene.Select(c => c.GetComponent(sceneType)).First(c => c != null);
-                        value = field.FieldType == typeof(GameObject) ? (object)own.gameObject : own;
+                        value = field.FieldType == typeof(GameObject) ? (object)own.gameObject : own.GetComponent(field.FieldType);
                     }
                     field.SetValue(component, value);
                     continue;

@@ -263,6 +263,56 @@ public class BattleFlowTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
+    [Fact]
+    public void J5_TheBattleShowsThePlayersSpeedAndHPAndNoShellsWarningWithShellsLeft()
+    {
+        StartOfflineBattle();
+        Ship me = ShipsManager.GetPlayerShip();
+        string texts = Run("texts");
+        Assert.Contains("CurrentSpeedValueText: " + GamePlayStringsPool.Instance.GetSpeed(0f), texts);
+        Assert.Contains("HPValue: " + StringUtils.GetFormatedInt(me.GetTotalHP()) + "/<color=#E8E8E8FF>" + StringUtils.GetFormatedInt(me.GetCurrentHP()), texts);
+        Assert.DoesNotContain(Text("NoShellsWarningMessage"), texts);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void J16_EscapeInBattleOffersToLeave()
+    {
+        StartOfflineBattle();
+        while (PopupsManager.Instance.ActivePopups() > 0)
+        {
+            Run("key Escape", "frames 2");
+        }
+        Run("key Escape", "frames 10");
+        Assert.True(Field<GameObject>(GamePlayExitNotification.Instance, "mContent").activeSelf);
+        Run("click GamePlayExitNotification.OnSurrenderTriggered");
+        Assert.Equal(GamePlayState.LeaveBattle, State);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void J13_TheItemButtonsHideWhenThePlayersShipSinks()
+    {
+        StartOfflineBattle();
+        Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<GamePlayItem>().Length);
+        Ship me = ShipsManager.GetPlayerShip();
+        me.OnInfluenceDamage(ShipDieReason.InfluenceFire, ShipsManager.GetEnemyTeamShip(0), me.GetTotalHP());
+        Program.Frames(15);
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<GamePlayItem>());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void J8_TheMainGunsButtonHidesAtTheLevelEnd()
+    {
+        StartOfflineBattle();
+        Assert.NotNull(Find<GamePlayArmedShipWeaponsControllerMainGunsState>());
+        SinkTeam(ShipTeam.EnemyTeam);
+        WaitForLevelEnd();
+        Assert.Null(Find<GamePlayArmedShipWeaponsControllerMainGunsState>());
+        Assert.Empty(Engine.Exceptions);
+    }
+
     /// <summary>The saved totals of a statistics kind.</summary>
     private static T Stat<T>() where T : new()
     {

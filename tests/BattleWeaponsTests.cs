@@ -448,6 +448,14 @@ public class BattleWeaponsTests : GameTest
         Assert.Equal(extinguishers - 1, items.ItemsCount(ItemType.Extinguisher));
         Assert.False(ship.GetInfluenceManger().HasActiveInfluence(ShipInfluenceType.Fire));
 
+        // Owned no more (checked while the ship is afloat: the items hide when it sinks), then owned again.
+        int boosts = items.ItemsCount(ItemType.SpeedIncrease);
+        items.SpendItems(ItemType.SpeedIncrease, boosts);
+        Run("click GamePlayItem#1.OnTriggered", "frames 2");
+        Assert.Equal(0, items.ItemsCount(ItemType.SpeedIncrease));
+        Assert.False(GamePlayItemsManager.Instance.HasActiveItem(ship, ItemType.SpeedIncrease));
+        items.EarnItems(ItemType.SpeedIncrease, boosts);
+
         // Full speed ahead, then the boost: a quarter faster, for 120 s.
         Run("key W", "frames 10", "key W", "frames 10", "key W", "frames 600");
         float speed = ship.GetShipPhysics().GetCurrentSpeed().z;
@@ -457,10 +465,5 @@ public class BattleWeaponsTests : GameTest
         Assert.False(GamePlayItemsManager.Instance.HasActiveItem(ship, ItemType.SpeedIncrease));
         Program.Frames(600);
         Assert.True(ship.GetShipPhysics().GetCurrentSpeed().z < speed + 0.1f);
-
-        items.SpendItems(ItemType.SpeedIncrease, items.ItemsCount(ItemType.SpeedIncrease));
-        Run("click GamePlayItem#1.OnTriggered", "frames 2");
-        Assert.Equal(0, items.ItemsCount(ItemType.SpeedIncrease));
-        Assert.False(GamePlayItemsManager.Instance.HasActiveItem(ship, ItemType.SpeedIncrease));
     }
 }
