@@ -85,7 +85,9 @@ public static class HostScenes
             typeof(GamePlayArmedShipTurretAim), typeof(GamePlayArmedShipTorpedoAimHelper), 
             typeof(GamePlayInterceptorWarplaneIndicators), typeof(GamePlayCarrierWarplaneIndicators),
             typeof(GamePlayCarrierWarplaneTargetIndicatorsBridge), typeof(GamePlayCarrierWarplaneTargetIndicators),
-            typeof(GamePlayItem), typeof(GamePlayItem), typeof(GamePlayItem), typeof(GamePlayGameInfo) } },
+            typeof(GamePlayItem), typeof(GamePlayItem), typeof(GamePlayItem), typeof(GamePlayGameInfo),
+            // 14b: the exit button, and the player's speed and HP.
+            typeof(GamePlayToMenuButton), typeof(GamePlayShipSpeedPosition), typeof(GamePlayPlayerShipHP) } },
     };
 
     /// <summary>Values that a scene sets in the inspector and the code cannot run without.</summary>
@@ -117,6 +119,12 @@ public static class HostScenes
         { "GamePlayTorpedoSpreadChangerButton#1.mSpreadType", TorpedoSpreadType.Narrow },
         { "GamePlayItem#1.mItemType", ItemType.SpeedIncrease },
         { "GamePlayItem#2.mItemType", ItemType.Extinguisher },
+        // 14b: the battle controls that GamePlayInBattleUIController fades when the player's ship sinks.
+        { "GamePlayInBattleUIController.mAiming", typeof(GamePlayArmedShipAiming) },
+        { "GamePlayInBattleUIController.mArmedShipWeaponsController", typeof(GamePlayArmedShipWeaponsController) },
+        { "GamePlayInBattleUIController.mAircraftCarrierShipWeaponsController", typeof(GamePlayAircraftCarrierShipWeaponsController) },
+        { "GamePlayInBattleUIController.mShellsChangerController", typeof(GamePlayShellsChangerController) },
+        { "GamePlayInBattleUIController.mTorpedoSpreadChangerController", typeof(GamePlayTorpedoSpreadChangerController) },
         { "MarketTabs.mChestsPage", typeof(ChestsPage) },
         // 14c: the market's five dollar packages and three item packages (the first of each is value 0).
         { "MarketDollarsPackageController#1.mId", 1 },
@@ -149,6 +157,32 @@ public static class HostScenes
         { "GamePlayArmedShipMainGunsAiming.mWarningText", "mWarningWindow" },
         { "GamePlayArmedShipTorpedoesAiming.mWarningText", "mWarningWindow" },
         { "GamePlayArmedShipInterceptorsAiming.mWarningText", "mWarningWindow" },
+        // 14b: the other battle panels that the code shows and hides.
+        { "GamePlayArmedShipTorpedoesAiming.mTime", "mContent" },
+        { "GamePlayArmedShipTorpedoesAiming.mDistance", "mContent" },
+        { "GamePlayExitNotification.mInBattleState", "mContent" },
+        { "GamePlayExitNotification.mEndBattleState", "mContent" },
+        { "GamePlayTiltCalibration.mLoadingTimerText", "mLoadingState" },
+        { "GamePlayTiltCalibration.mTimerText", "mTimerState" },
+        { "GamePlayAircraftCarrierShipWeaponsController.mIdleAircraftsReady", "mIdleState" },
+        { "GamePlayAircraftCarrierShipWeaponsController.mIdleTimer", "mIdleState" },
+        { "GamePlayAircraftCarrierShipWeaponsController.mIdleTotalTimer", "mIdleState" },
+        { "GamePlayAircraftCarrierShipWeaponsController.mIdleAircraftsInAir", "mIdleState" },
+        { "GamePlayAircraftCarrierShipWeaponsController.mPlacingAircraftsReady", "mPlacingState" },
+        { "GamePlayAircraftCarrierShipWeaponsController.mPlacingTimer", "mPlacingState" },
+        { "GamePlayAircraftCarrierShipWeaponsController.mPlacingWaypointsCounter", "mPlacingState" },
+        { "GamePlayKillIndicator.mShipName", "mContent" },
+        { "GamePlayKillIndicator.mPlayerName", "mContent" },
+        { "GamePlayTorpedoWarning.mDistanceText", "mContent" },
+        { "GamePlayMatchState.mMapText", "mContent" },
+        { "GamePlayMatchState.mTimer", "mContent" },
+        { "GamePlayMatchState.mServer", "mContent" },
+        { "GamePlayMatchState.mPlayerTeamBestPlayer", "mContent" },
+        { "GamePlayMatchState.mPlayerTeamAlivePlayers", "mContent" },
+        { "GamePlayMatchState.mEnemyTeamBestPlayer", "mContent" },
+        { "GamePlayMatchState.mEnemyTeamAlivePlayers", "mContent" },
+        { "GamePlayMatchState.mPlayerTeamTable", "mContent" },
+        { "GamePlayMatchState.mEnemyTeamTable", "mContent" },
     };
 
     /// <summary>Components that the scene keeps on the same object as a listed type.</summary>
@@ -177,6 +211,11 @@ public static class HostScenes
         { typeof(GamePlayInterceptorWarplaneIndicators), new[] { typeof(RectTransform) } },
         { typeof(GamePlayCarrierWarplaneIndicators), new[] { typeof(RectTransform) } },
         { typeof(GamePlayCarrierWarplaneTargetIndicators), new[] { typeof(MeshFilter) } },
+        // 14b: the CanvasGroups that GamePlayInBattleUIController fades.
+        { typeof(GamePlayArmedShipWeaponsController), new[] { typeof(CanvasGroup) } },
+        { typeof(GamePlayAircraftCarrierShipWeaponsController), new[] { typeof(CanvasGroup) } },
+        { typeof(GamePlayShellsChangerController), new[] { typeof(CanvasGroup) } },
+        { typeof(GamePlayTorpedoSpreadChangerController), new[] { typeof(CanvasGroup) } },
     };
 
     /// <summary>Objects that the scene keeps under another listed object (so they go when it is destroyed).</summary>
@@ -192,11 +231,20 @@ public static class HostScenes
         { typeof(GamePlayShellsChangerButton), typeof(GamePlayShellsChangerController) },
         { typeof(GamePlayTorpedoSpreadChangerButton), typeof(GamePlayTorpedoSpreadChangerController) },
         { typeof(GamePlayCarrierWarplaneTargetIndicators), typeof(GamePlayCarrierWarplaneTargetIndicatorsBridge) },
+        // 14b: the battle UI that GamePlayInBattleUIController hides when the battle ends.
+        { typeof(GamePlayArmedShipAiming), typeof(GamePlayInBattleUIController) },
+        { typeof(GamePlayArmedShipWeaponsController), typeof(GamePlayInBattleUIController) },
+        { typeof(GamePlayAircraftCarrierShipWeaponsController), typeof(GamePlayInBattleUIController) },
+        { typeof(GamePlayShellsChangerController), typeof(GamePlayInBattleUIController) },
+        { typeof(GamePlayTorpedoSpreadChangerController), typeof(GamePlayInBattleUIController) },
+        { typeof(GamePlayToMenuButton), typeof(GamePlayInBattleUIController) },
+        { typeof(GamePlayShipSpeedPosition), typeof(GamePlayInBattleUIController) },
+        { typeof(GamePlayPlayerShipHP), typeof(GamePlayInBattleUIController) },
     };
 
     /// <summary>
-    /// Objects that the scene keeps under the object of a field of another listed component (the page that a tab
-    /// shows and hides), so they show only with it: Type -> "Type.mField".
+    /// Objects that the scene keeps under the object of a field of another listed component (the page or panel
+    /// that the code shows and hides), so they show only with it: Type -> "Type.mField".
     /// </summary>
     public static readonly Dictionary<Type, string> sFieldParents = new Dictionary<Type, string>
     {
@@ -214,6 +262,8 @@ public static class HostScenes
         { typeof(ChestReelWindow), "MarketTabs.mChestsPage" },
         { typeof(ChestReelItem), "MarketTabs.mChestsPage" },
         { typeof(ChestBonusSlider), "MarketTabs.mChestsPage" },
+        // 14b: the item buttons, in the items panel that GamePlayInBattleUIController hides when the ship sinks.
+        { typeof(GamePlayItem), "GamePlayInBattleUIController.mItemsController" },
     };
 
     /// <summary>
@@ -364,7 +414,7 @@ public static class HostScenes
                     if (sceneType != null && field.FieldType != typeof(Type))
                     {
                         Component own = scene.Select(c => c.GetComponent(sceneType)).First(c => c != null);
-                        value = field.FieldType == typeof(GameObject) ? (object)own.gameObject : own;
+                        value = field.FieldType == typeof(GameObject) ? (object)own.gameObject : own.GetComponent(field.FieldType);
                     }
                     field.SetValue(component, value);
                     continue;
