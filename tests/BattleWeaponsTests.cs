@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -109,6 +110,33 @@ public class BattleWeaponsTests : GameTest
         look.OnSwiped(new Vector2(Screen.width * 0.5f, 0));
         Program.Frames(60);
         Assert.True(Vector3.Distance(aim, GamePlayArmedShipAiming.Instance.GetLastMainGunsAimingPoint()) > 100);
+    }
+
+    // J6: swiped onto an enemy, the camera puts the main guns' aim on it, and the shells fired through their button hit.
+    [Fact]
+    public void J6_SwipingOntoAnEnemyMakesTheMainGunsHitIt()
+    {
+        Ship ship = EnterBattle();
+        Ship enemy = UnityEngine.Object.FindObjectsOfType<Ship>().Where(s => s.GetShipGamePlayData().GetTeam() == ShipTeam.EnemyTeam
+            && s.GetShipData().GetShipType() == ShipType.Battleship).OrderBy(s => Vector3.Distance(s.transform.position, ship.transform.position)).First();
+        int hp = enemy.GetCurrentHP();
+        for (int i = 0; i < 30 && enemy.GetCurrentHP() == hp; i++)
+        {
+            // Where the enemy will be when the shells land (they cross the water at about 780 m/s), and the aim now.
+            Vector3 last = enemy.transform.position;
+            Program.Frames(1);
+            Vector3 to = enemy.transform.position - ship.transform.position;
+            to += (enemy.transform.position - last) / Engine.FrameTime * (to.magnitude / 780f);
+            Vector3 aim = GamePlayArmedShipAiming.Instance.GetLastMainGunsAimingPoint() - ship.transform.position;
+            // OnSwiped turns the look 150 degrees a screen width and 100 a screen height; the look's pitch aims where it
+            // meets the water as seen from 300 m above the ship.
+            float x = Mathf.DeltaAngle(Mathf.Atan2(aim.x, aim.z) * Mathf.Rad2Deg, Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg) * Screen.width / 150f;
+            float y = (Mathf.Atan2(300f, new Vector2(aim.x, aim.z).magnitude) - Mathf.Atan2(300f, new Vector2(to.x, to.z).magnitude))
+                * Mathf.Rad2Deg * Screen.height / 100f;
+            Run(string.Format(CultureInfo.InvariantCulture, "click GamePlayCameraLook.OnSwiped {0},{1}", x, y), "frames 30",
+                "click GamePlayArmedShipWeaponsControllerMainGunsState.OnTriggered");
+        }
+        Assert.True(enemy.GetCurrentHP() < hp);
     }
 
     // J7: the side buttons swap their weapon into the centre, and only the centre weapon's controls are shown.

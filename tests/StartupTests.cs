@@ -164,4 +164,43 @@ public class StartupTests : GameTest
         Assert.DoesNotContain("skipable_ads", log);
         Assert.True(MainMenuSceneController.sNeedToShowAds);
     }
+
+    // Escape on the menu offers to quit; the popup's Yes, pressed as a tap does (its listener is set in code), stops the host.
+    [Fact]
+    public void EscapeThenPressingYesQuits()
+    {
+        StartToMainMenu();
+        while (PopupsManager.Instance.ActivePopups() > 0)
+        {
+            Run("key Escape", "frames 2");
+        }
+        Assert.Contains(Text("ExitGameMessage"), Run("key Escape", "frames 2", "texts"));
+        Assert.False(Program.Run("press YesButton", TextWriter.Null));
+        Assert.True(Engine.QuitRequested);
+    }
+
+    // A click reaches what a tap reaches: the scene and its popups, not the services kept across scenes, so it
+    // grants no product and no gold.
+    [Fact]
+    public void ClickDoesNotReachTheServicesKeptAcrossScenes()
+    {
+        StartToMainMenu();
+        int gold = Money.Gold();
+        Assert.Equal("No active InAppManager in the scene",
+            Assert.Throws<InvalidOperationException>(() => Run("click InAppManager.HandleProduct gold_package_5 False")).Message);
+        Assert.Equal("No active SavedData in the scene",
+            Assert.Throws<InvalidOperationException>(() => Run("click SavedData.SetInt GoldEarned 100000")).Message);
+        Assert.Equal(gold, Money.Gold());
+    }
+
+    // A handler that is not a public method of the component, as no button could call it, is reported by its name.
+    [Fact]
+    public void AMissingOrPrivateHandlerIsReportedByName()
+    {
+        StartToMainMenu();
+        Assert.Equal("No method OnX on MainMenuSceneController",
+            Assert.Throws<InvalidOperationException>(() => Run("click MainMenuSceneController.OnX")).Message);
+        Assert.Equal("No method Update on MainMenuSceneController",
+            Assert.Throws<InvalidOperationException>(() => Run("click MainMenuSceneController.Update")).Message);
+    }
 }

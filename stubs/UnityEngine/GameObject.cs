@@ -44,6 +44,12 @@ namespace UnityEngine
 
         public bool activeSelf { get { return mActiveSelf; } }
 
+        // Unity's scene of the object: "DontDestroyOnLoad" when its root is kept across loads, else the active scene.
+        public SceneManagement.Scene scene
+        {
+            get { return transform.root.gameObject.mKeepOnLoad ? new SceneManagement.Scene { mName = "DontDestroyOnLoad", mIndex = -1 } : SceneManagement.SceneManager.GetActiveScene(); }
+        }
+
         public bool activeInHierarchy
         {
             get
