@@ -9,6 +9,14 @@ using Xunit;
 /// <summary>The data the jobs read: store prices, the German texts; Settings' links; the chest view's back key.</summary>
 public class DataTests : GameTest
 {
+    private void OpenSettings()
+    {
+        StartToMainMenu();
+        MySceneManager.PushScene(Scenes.SETTINGS_SCENE);
+        RunUntil(() => Scene == "SETTINGS_SCENE", 300);
+        Program.Frames(3);
+    }
+
     // Every product that InAppManager sells has a store price, as its buy button reads it.
     [Fact]
     public void EveryProductHasAStorePrice()
@@ -18,5 +26,28 @@ public class DataTests : GameTest
             .Where(f => f.FieldType == typeof(ObscuredString)).Select(f => (string)(ObscuredString)f.GetValue(null)).ToArray();
         Assert.Equal(74, products.Length);
         Assert.Empty(products.Where(id => InAppManager.Instance.GetPrice(id) == ""));
+    }
+
+    // After German is chosen in Settings, the popups, the main menu and the workshop show German texts, and the
+    // translation export writes a German value for every key.
+    [Fact]
+    public void GermanShowsGermanTextsAndHasEveryKey()
+    {
+        OpenSettings();
+        Run("click SettingsSceneController.OnLanguageChanged de", "click SettingsSceneController.OnGPSTriggered", "frames 2");
+        Assert.Contains("Message: DIE ANMELDUNG BEI GOOGLE PLAY GAMES IST FEHLGESCHLAGEN", Run("texts"));
+        Run("click SettingsSceneController.OnBackTriggered");
+        RunUntil(() => Scene == "MAIN_MENU_SCENE", 300);
+        string menu = Run("frames 3", "texts");
+        Assert.Contains("SpeedValue: 29.0kn", menu);
+        Assert.Contains("TurnValue: 36s", menu);
+        Assert.Contains("TopText: TP", Run("click MainMenuSceneController.OnWorkShopTriggered", "frames 120", "texts"));
+
+        new GameObject("TranslationExporter").AddComponent<TranslationExporter>();
+        Program.Frames(1);
+        int keys = File.ReadAllLines(Path.Combine(mDataPath, "trans_keys.txt")).Length;
+        Assert.Equal(keys, File.ReadAllLines(Path.Combine(mDataPath, "trans_en.txt")).Length);
+        Assert.Equal(keys, File.ReadAllLines(Path.Combine(mDataPath, "trans_de.txt")).Length);
+        Assert.Empty(Engine.Exceptions);
     }
 }
