@@ -50,4 +50,13 @@ public class DataTests : GameTest
         Assert.Equal(keys, File.ReadAllLines(Path.Combine(mDataPath, "trans_de.txt")).Length);
         Assert.Empty(Engine.Exceptions);
     }
+
+    // Settings' links open on the phone; here the link is printed.
+    [Fact]
+    public void ASettingsLinkPrintsItsUrl()
+    {
+        OpenSettings();
+        Assert.Contains("OpenURL: http://www.examplestudio.example/privacypolicy/",
+            Log(() => Run("click SettingsSceneController.OnPrivacyPolicyTriggered")));
+    }
 }

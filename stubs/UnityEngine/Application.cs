@@ -37,7 +37,8 @@ namespace UnityEngine
         public static string version { get { return "1.0"; } }
         public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 
-        public static void OpenURL(string url) { LastOpenedURL = url; }
+        // The phone would open the link; here it is printed.
+        public static void OpenURL(string url) { LastOpenedURL = url; Console.WriteLine("OpenURL: " + url); }
 
         public static void Quit() { Engine.QuitRequested = true; }
 
