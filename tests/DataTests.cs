@@ -59,4 +59,18 @@ public class DataTests : GameTest
         Assert.Contains("OpenURL: http://www.examplestudio.example/privacypolicy/",
             Log(() => Run("click SettingsSceneController.OnPrivacyPolicyTriggered")));
     }
+
+    // On Android, Escape closes the chest view (the first press closes the start's sign-in failure popup).
+    [Fact]
+    public void EscapeClosesTheChestView()
+    {
+        StartToMainMenu();
+        MySceneManager.PushScene(Scenes.MARKET_SCENE);
+        RunUntil(() => Scene == "MARKET_SCENE", 300);
+        Run("frames 5", "key Escape", "click MarketTabs.OnChestsTriggered", "frames 2", "click ChestBonusSlider.OnTriggerClick", "frames 2");
+        ChestViewWindow view = Find<ChestViewWindow>();
+        Assert.True(view.gameObject.activeSelf);
+        Run("key Escape");
+        Assert.False(view.gameObject.activeSelf);
+    }
 }
