@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using SmartLocalization;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -56,5 +57,30 @@ public class DevToolsTests : GameTest
         Program.Frames(1);
         Assert.Contains(Engine.Exceptions, e => e.Message == "ShipsPowerBalancing on mobile");
         Assert.Equal(rent, fletcher.GetRentFor1DayPrice().GetValue());
+    }
+
+    /// <summary>
+    /// Runs a thumbnail tool as its editor scene holds it (a camera and an output texture) for the frames given, and
+    /// counts the PNG files it writes with the prefix given. Its Windows output path is a file name here, in the
+    /// test's folder.
+    /// </summary>
+    private int RenderThumbnails<T>(int frames, string prefix) where T : MonoBehaviour
+    {
+        T tool = new GameObject(typeof(T).Name).AddComponent<T>();
+        typeof(T).GetField("mRenderCamera", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tool, new GameObject("Camera").AddComponent<Camera>());
+        typeof(T).GetField("mOutputTexture", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tool, new RenderTexture(512, 512, 24));
+        string cwd = Directory.GetCurrentDirectory();
+        Directory.SetCurrentDirectory(mDataPath);
+        try { Program.Frames(frames); } finally { Directory.SetCurrentDirectory(cwd); }
+        return Directory.GetFiles(mDataPath, "*" + prefix + "*").Length;
+    }
+
+    // N5: the weapon thumbnail tool loads and renders each torpedo, warplane and turret it names.
+    [Fact]
+    public void TheWeaponThumbnailToolRendersEveryWeapon()
+    {
+        StartToMainMenu();
+        Assert.Equal(9 + 14 + 131, RenderThumbnails<WeponThumbnailRenderer>(1, "weaponThumbnail_"));
+        Assert.Empty(Engine.Exceptions);
     }
 }

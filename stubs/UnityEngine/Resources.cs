@@ -1,5 +1,6 @@
 // Stands in for Unity's engine: UnityEngine.Resources and TextAsset, reading the data files under Resources.Root
-// (<path>.prefab.json prefab assets, <path>.txt/.json/.bytes text assets, blank placeholders for missing art).
+// (<path>.prefab.json prefab assets, <path>.txt/.json/.bytes text assets, blank placeholders for missing art; a path
+// matches a file without regard to case, as in Unity).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -35,6 +36,24 @@ namespace UnityEngine
 
         static string Normalize(string path) { return (path ?? "").Replace('\\', '/').Trim('/'); }
 
+        static string sFilesRoot;
+        static Dictionary<string, string> sFiles;
+
+        // Unity finds a path without regard to case: the file itself, else the one whose path differs only in case, else null.
+        static string Find(string file)
+        {
+            if (File.Exists(file)) return file;
+            if (sFilesRoot != Root)
+            {
+                sFilesRoot = Root;
+                sFiles = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+                if (Directory.Exists(Root))
+                    foreach (string f in Directory.GetFiles(Root, "*", SearchOption.AllDirectories)) sFiles[f] = f;
+            }
+            string found;
+            return sFiles.TryGetValue(file, out found) ? found : null;
+        }
+
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
@@ -46,15 +65,19 @@ namespace UnityEngine
             string file = Path.Combine(Root, p);
             bool wantsObject = type == typeof(Object);
             bool wantsGo = type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
-            if ((wantsObject || wantsGo) && File.Exists(file + cPrefab))
+            string prefab;
+            if ((wantsObject || wantsGo) && (prefab = Find(file + cPrefab)) != null)
             {
-                GameObject go = (GameObject)Cached(p + "|prefab", () => PrefabLoader.Load(file + cPrefab, Path.GetFileName(p)));
+                GameObject go = (GameObject)Cached(prefab + "|prefab", () => PrefabLoader.Load(prefab, Path.GetFileName(p)));
                 return typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : go;
             }
             if (type.IsAssignableFrom(typeof(TextAsset)))
                 foreach (string ext in sTextExtensions)
-                    if (File.Exists(file + ext))
-                        return Cached(p + "|text", () => new TextAsset(File.ReadAllBytes(file + ext)) { name = Path.GetFileName(p) });
+                {
+                    string text = Find(file + ext);
+                    if (text != null)
+                        return Cached(text + "|text", () => new TextAsset(File.ReadAllBytes(text)) { name = Path.GetFileName(p) });
+                }
             if (wantsObject || type.IsAbstract) return null;
 
             // Missing art is a blank placeholder, one per path.
