@@ -20,17 +20,17 @@ public class ShipOutlineThumbnailRenderer : MonoBehaviour
 	/// </summary>
 	private void Update()
 	{
-		if (this.mShipIndex >= Ships.sShipsName.Length)
-		{
-			return;
-		}
 		if (!this.mShip)
 		{
+			if (this.mShipIndex >= Ships.sShipsName.Length)
+			{
+				return;
+			}
 			this.mShip = Ships.Instance.GetMenuInstance(Ships.sShipsName[this.mShipIndex]);
 			this.mShip.GetShipCustomization().SetFlag("Default");
 			this.mShip.GetShipCustomization().SetSignal("Default");
-			// The index advances when the ship spawns. Once it passes the last name, the final
-			// ship still renders on the next frame and then Update does nothing.
+			// The index advances when the ship spawns. The end of the list is tested only here, so
+			// the final ship still renders on the next frame and then Update does nothing.
 			this.mShipIndex++;
 		}
 		else

@@ -20,17 +20,17 @@ public class ShipThumbnailRenderer : MonoBehaviour
 	/// </summary>
 	private void Update()
 	{
-		if (this.mShipIndex >= Ships.sShipsName.Length)
-		{
-			return;
-		}
 		if (!this.mShip)
 		{
+			if (this.mShipIndex >= Ships.sShipsName.Length)
+			{
+				return;
+			}
 			this.mShip = Ships.Instance.GetMenuInstance(Ships.sShipsName[this.mShipIndex]);
 			this.mShip.GetShipCustomization().SetFlag("Default");
 			this.mShip.GetShipCustomization().SetSignal("Default");
-			// The index advances when the ship spawns, so the last ship is still rendered on the
-			// following frame before Update stops.
+			// The index advances when the ship spawns; the end of the list is tested only here, so
+			// the last ship is still rendered on the following frame.
 			this.mShipIndex++;
 		}
 		else

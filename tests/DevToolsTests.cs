@@ -75,6 +75,16 @@ public class DevToolsTests : GameTest
         return Directory.GetFiles(mDataPath, "*" + prefix + "*").Length;
     }
 
+    // N5: the ship thumbnail tools render every ship, the last one too.
+    [Fact]
+    public void TheShipThumbnailToolsRenderEveryShip()
+    {
+        StartToMainMenu();
+        Assert.Equal(40, RenderThumbnails<ShipThumbnailRenderer>(90, "shipThumbnail_"));
+        Assert.Equal(40, RenderThumbnails<ShipOutlineThumbnailRenderer>(90, "shipOutline_"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
     // N5: the weapon thumbnail tool loads and renders each torpedo, warplane and turret it names.
     [Fact]
     public void TheWeaponThumbnailToolRendersEveryWeapon()
