@@ -272,8 +272,23 @@ public static class HostScenes
     /// </summary>
     public static readonly Dictionary<Type, string[]> sPrefabObjects = new Dictionary<Type, string[]>
     {
-        // 14c: the chests page's three chest buttons, each the chest that it passes to ChestViewWindow.ShowMessage.
+        // 14c: the chests page's three chest buttons, each the chest that it passes to ChestViewWindow.ShowMessage
+        // (`press ChestStandart`, `ChestPremium`, `ChestDaily`).
         { typeof(ChestsPage), new[] { "Chests:ChestStandart", "Chests:ChestPremium", "Chests:ChestDaily" } },
+    };
+
+    /// <summary>
+    /// Listeners that the scene sets on the buttons of those objects (a button that passes its own component to a
+    /// handler on another object): the component's type -> what a tap does. Each such object gets its Button.
+    /// </summary>
+    public static readonly Dictionary<Type, Action<Component>> sOnClick = new Dictionary<Type, Action<Component>>
+    {
+        // A chest button opens the chest view with its chest, as ChestBonusSlider opens it with the epic chest.
+        { typeof(ChestReference), chest => {
+            ChestViewWindow window = UnityEngine.Object.FindObjectOfType<ChestsPage>().GetViewPage();
+            window.ShowMessage((ChestReference)chest);
+            window.gameObject.SetActive(true);
+        } },
     };
 
     /// <summary>
@@ -354,6 +369,14 @@ public static class HostScenes
                     string[] parts = path.Split(':');
                     GameObject instance = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(parts[0]).transform.Find(parts[1]).gameObject, component.transform);
                     instance.name = parts[1].Substring(parts[1].LastIndexOf('/') + 1);
+                    foreach (Component own in instance.GetComponentsInChildren<Component>(true))
+                    {
+                        Action<Component> listener;
+                        if (sOnClick.TryGetValue(own.GetType(), out listener))
+                        {
+                            own.gameObject.AddComponent<Button>().onClick.AddListener(() => listener(own));
+                        }
+                    }
                 }
             }
         }

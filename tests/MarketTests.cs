@@ -6,13 +6,13 @@ using UnityEngine.UI;
 using UnityEngine.StandIn;
 using Xunit;
 
-/// <summary>Market (jobs F1-F9): reached from the "not enough money" flows, as StoreGetFromChestButton pushes it.</summary>
+/// <summary>Market (jobs F1-F9): opened from the main menu.</summary>
 public class MarketTests : GameTest
 {
     private void OpenMarket()
     {
         StartToMainMenu();
-        MySceneManager.PushScene(Scenes.MARKET_SCENE);
+        Run("click MainMenuSceneController.OnMarketTriggered");
         RunUntil(() => Scene == "MARKET_SCENE", 300);
         Program.Frames(5);
     }
@@ -24,15 +24,10 @@ public class MarketTests : GameTest
 
     private static int Bonus { get { return GameData.Instance.GetChestBonus().Bonus(); } }
 
-    /// <summary>
-    /// Opens the view of the chests page's n-th chest as its chest button does: the button shows the window and
-    /// passes its chest to ShowMessage (the host's click reaches only an open window, so the test opens it).
-    /// </summary>
-    private static void ShowChest(int button)
+    /// <summary>Opens the view of the premium chest with a tap on its chest button on the chests page.</summary>
+    private static void ShowPremiumChest()
     {
-        Run("click MarketTabs.OnChestsTriggered", "frames 2");
-        Find<ChestsPage>().GetViewPage().gameObject.SetActive(true);
-        Run("click ChestViewWindow.ShowMessage ChestReference#" + button, "frames 2");
+        Run("click MarketTabs.OnChestsTriggered", "frames 2", "press ChestPremium", "frames 2");
     }
 
     [Fact]
@@ -116,7 +111,7 @@ public class MarketTests : GameTest
         OpenMarket();
         Money.EarnGold(150);
         // The chests page's second chest button: the premium chest, paid with gold.
-        ShowChest(1);
+        ShowPremiumChest();
         Assert.Contains("SpinButtonText: Open - 150 <color=#ffa500ff>GOLD</color>", Run("texts"));
         int repairs = GameData.Instance.GetItems().ItemsCount(ItemType.ShipRepair);
         Run("click ChestViewWindow.OnSpinClick", "frames 1");
@@ -139,13 +134,13 @@ public class MarketTests : GameTest
     {
         OpenMarket();
         Money.EarnGold(100);
-        ShowChest(1);
+        ShowPremiumChest();
         Run("click ChestViewWindow.OnSpinClick", "frames 1");
         Assert.Equal(100, Money.Gold());
         Assert.Equal(0, Bonus);
 
         Money.EarnGold(350);
-        ShowChest(1);
+        ShowPremiumChest();
         Run("click ChestViewWindow.OnSpinX10Click", "frames 1");
         int opened = Bonus / 300;
         Assert.InRange(opened, 3, 10);
@@ -204,7 +199,7 @@ public class MarketTests : GameTest
         {
             SavedData.Instance.SetDateTime(SaveKeys.GetPremiumShopTimerStampKey(offer.GetName()), almostOver);
         }
-        MySceneManager.PushScene(Scenes.MARKET_SCENE);
+        Run("click MainMenuSceneController.OnMarketTriggered");
         RunUntil(() => Scene == "MARKET_SCENE", 300);
         Program.Frames(2);
         // The offer clock is the real one.
