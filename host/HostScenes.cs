@@ -24,24 +24,31 @@ public static class HostScenes
             typeof(MainMenuSceneController), typeof(MainMenuShipChooser), typeof(MainMenuShipInfo),
             typeof(MainMenuWorkShopButton), typeof(MainMenuCurrency), typeof(MainMenuBeginnerOffer),
             typeof(MainMenuCaptainPackage), typeof(MainMenuAdmiralPackage), typeof(MainMenuFleetAdmiralPackage),
-            typeof(MainMenuSupremeCommanderPackage), typeof(iOSMusicButton) } },
+            typeof(MainMenuSupremeCommanderPackage), typeof(iOSMusicButton), typeof(SceneFade) } },
         { Scenes.WORK_SHOP_SCENE, new[] {
-            typeof(WorkShopSceneController), typeof(MainMenuCurrency), typeof(WorkShopSpecificationButton),
-            typeof(WorkShopWeaponButton), typeof(WorkShopWeaponButton), typeof(WorkShopShellButton), typeof(WorkShopScroller),
-            typeof(WorkShopUpgradeInfo), typeof(WorkShopUpgradeButton), typeof(WorkShopUpgradingButton),
+            typeof(WorkShopSceneController), typeof(MainMenuCurrency),
+            // One button per specification type, per weapon type (each with its class row) and per shell type.
+            typeof(WorkShopSpecificationButton), typeof(WorkShopSpecificationButton), typeof(WorkShopSpecificationButton),
+            typeof(WorkShopSpecificationButton), typeof(WorkShopSpecificationButton), typeof(WorkShopSpecificationButton),
+            typeof(WorkShopWeaponButton), typeof(WorkShopWeaponButton), typeof(WorkShopWeaponButton), typeof(WorkShopWeaponButton),
+            typeof(WorkShopWeaponButton), typeof(WorkShopWeaponClass), typeof(WorkShopWeaponClass), typeof(WorkShopWeaponClass),
+            typeof(WorkShopWeaponClass), typeof(WorkShopWeaponClass), typeof(WorkShopShellButton), typeof(WorkShopShellButton),
+            typeof(WorkShopScroller), typeof(WorkShopUpgradeInfo), typeof(WorkShopUpgradeButton), typeof(WorkShopUpgradingButton),
             typeof(WorkShopBuyForeverButton), typeof(WorkShopBuyShellsButton), typeof(WorkShopBuyShellsButton),
-            typeof(WorkShopMaxedButton), typeof(WorkShopProgresses), typeof(WorkShopProgress), typeof(WorkShopShellsInfo),
-            typeof(WorkShopShellsDescription), typeof(WorkShopWeaponUnavailableButton) } },
+            typeof(WorkShopMaxedButton), typeof(WorkShopProgresses), typeof(WorkShopProgress), typeof(WorkShopProgress),
+            typeof(WorkShopProgress), typeof(WorkShopProgress), typeof(WorkShopShellsInfo),
+            typeof(WorkShopShellsDescription), typeof(WorkShopWeaponUnavailableButton), typeof(SceneFade) } },
         { Scenes.STORE_SCENE, new[] {
             typeof(StoreSceneController), typeof(MainMenuCurrency), typeof(StoreShipsScroller), typeof(StoreShipInfo),
             typeof(StoreShipState), typeof(StoreBuyForeverButton), typeof(StoreRentingButtons),
             typeof(StoreUseThisShipButton), typeof(StoreLevelNeededButton), typeof(StoreGetFromChestButton),
-            typeof(StoreGetItInDailyRewardButton), typeof(StoreRentTimer) } },
+            typeof(StoreGetItInDailyRewardButton), typeof(StoreRentTimer), typeof(SceneFade) } },
         { Scenes.CUSTOMIZE_SCENE, new[] {
             typeof(CustomizeSceneController), typeof(MainMenuCurrency), typeof(CustomizeSceneScroller),
             typeof(CustomizeSpecificationButton), typeof(CustomizeSpecificationButton), typeof(CustomizeSpecificationButton),
             typeof(CustomizeSceneUpgradeInfo), typeof(CustomizeBuyForeverButton),
-            typeof(CustomizeSceneAlreadyPurchasedButton), typeof(CustomizeSceneProgresses), typeof(WorkShopProgress) } },
+            typeof(CustomizeSceneAlreadyPurchasedButton), typeof(CustomizeSceneProgresses), typeof(WorkShopProgress),
+            typeof(WorkShopProgress), typeof(WorkShopProgress), typeof(WorkShopProgress), typeof(SceneFade) } },
         { Scenes.MARKET_SCENE, new[] {
             typeof(ChestsPage), typeof(MarketSceneController), typeof(MainMenuCurrency), typeof(MarketTabs),
             typeof(MarketDollarsPackageController), typeof(MarketItemsPackageController),
@@ -49,8 +56,8 @@ public static class HostScenes
             typeof(ChestViewWindow), typeof(ChestReelWindow), typeof(ChestReelItem), typeof(ChestBonusSlider),
             typeof(PremiumShopDailySale), typeof(PremiumShopShipSale), typeof(PremiumShopCurrencySale),
             typeof(PremiumShopUiOffer), typeof(PremiumShopUiOffer), typeof(PremiumShopUiOffer),
-            typeof(PremiumShopOfferTimer), typeof(PremiumShopUiOfferPopup), typeof(PremiumShopItemDetailsWidget) } },
-        { Scenes.SETTINGS_SCENE, new[] { typeof(SettingsSceneController) } },
+            typeof(PremiumShopOfferTimer), typeof(PremiumShopUiOfferPopup), typeof(PremiumShopItemDetailsWidget), typeof(SceneFade) } },
+        { Scenes.SETTINGS_SCENE, new[] { typeof(SettingsSceneController), typeof(SceneFade) } },
         { Scenes.ADMIRAL_SCENE, new[] {
             typeof(AdmiralSceneLeaderboardsButtons), typeof(AdmiralSceneLeaderboardList), typeof(AdmiralStatisticsPlayer),
             typeof(AdmiralStatisticsRank), typeof(AdmiralStatisticsSkill), typeof(AdmiralStatisticsTeamPlay),
@@ -109,6 +116,30 @@ public static class HostScenes
         { "CustomizeSpecificationButton#2.mSpecificationType", ShipCustomizationType.Camouflage },
         { "WorkShopWeaponButton#1.mWeapon", ShipWeaponType.Torpedo },
         { "WorkShopBuyShellsButton#1.mCurrency", PriceCurrency.Gold },
+        // 14a: the workshop's buttons of each specification, weapon and shell type, each weapon type's class row,
+        // and the four bars of the workshop and of Customize (a string: the scene's object of that name).
+        { "WorkShopSpecificationButton#1.mSpecificationType", ShipSpecificationType.Speed },
+        { "WorkShopSpecificationButton#2.mSpecificationType", ShipSpecificationType.Turn },
+        { "WorkShopSpecificationButton#3.mSpecificationType", ShipSpecificationType.Radar },
+        { "WorkShopSpecificationButton#4.mSpecificationType", ShipSpecificationType.CarrierWarplanesCount },
+        { "WorkShopSpecificationButton#5.mSpecificationType", ShipSpecificationType.InterceptorsCount },
+        { "WorkShopWeaponButton#2.mWeapon", ShipWeaponType.SecondGun },
+        { "WorkShopWeaponButton#3.mWeapon", ShipWeaponType.CarrierWarplane },
+        { "WorkShopWeaponButton#4.mWeapon", ShipWeaponType.Interceptor },
+        { "WorkShopWeaponClass.mWeaponButtonPrefab", "WorkShopWeaponButton" },
+        { "WorkShopWeaponClass#1.mWeaponButtonPrefab", "WorkShopWeaponButton#1" },
+        { "WorkShopWeaponClass#2.mWeaponButtonPrefab", "WorkShopWeaponButton#2" },
+        { "WorkShopWeaponClass#3.mWeaponButtonPrefab", "WorkShopWeaponButton#3" },
+        { "WorkShopWeaponClass#4.mWeaponButtonPrefab", "WorkShopWeaponButton#4" },
+        { "WorkShopShellButton#1.mShellType", ShellType.HiExplosive },
+        { "WorkShopProgresses.mProgress1", "WorkShopProgress" },
+        { "WorkShopProgresses.mProgress2", "WorkShopProgress#1" },
+        { "WorkShopProgresses.mProgress3", "WorkShopProgress#2" },
+        { "WorkShopProgresses.mProgress4", "WorkShopProgress#3" },
+        { "CustomizeSceneProgresses.mProgress1", "WorkShopProgress" },
+        { "CustomizeSceneProgresses.mProgress2", "WorkShopProgress#1" },
+        { "CustomizeSceneProgresses.mProgress3", "WorkShopProgress#2" },
+        { "CustomizeSceneProgresses.mProgress4", "WorkShopProgress#3" },
         // The battle's second shell and spread buttons, and its three item buttons (the first of each is value 0).
         { "GamePlayShellsChangerButton#1.mShellType", ShellType.HiExplosive },
         { "GamePlayTorpedoSpreadChangerButton#1.mSpreadType", TorpedoSpreadType.Narrow },
@@ -132,13 +163,64 @@ public static class HostScenes
 
     /// <summary>
     /// Fields whose object the scene keeps under the object of another field of the same component (the panel
-    /// that the code shows and hides), so they hide with it: "Type.mField" -> "mPanel".
+    /// that the code shows and hides), so they hide with it: "Type.mField" -> "mPanel". A scene object that sValues
+    /// names for the field goes there too.
     /// </summary>
     public static readonly Dictionary<string, string> sUnder = new Dictionary<string, string>
     {
         { "GamePlayArmedShipMainGunsAiming.mWarningText", "mWarningWindow" },
         { "GamePlayArmedShipTorpedoesAiming.mWarningText", "mWarningWindow" },
         { "GamePlayArmedShipInterceptorsAiming.mWarningText", "mWarningWindow" },
+        // 14a: the menu scenes' texts under the panels their code shows and hides; the bars under their groups.
+        { "MainMenuCurrency.mDollarsText", "mDollars" },
+        { "MainMenuCurrency.mGoldText", "mGold" },
+        { "MainMenuCurrency.mPlatinumText", "mPlatinum" },
+        { "MainMenuShipInfo.mCarrierWarplanesCountValue", "mCarrierWarplanesCountSpecification" },
+        { "MainMenuShipInfo.mInterceptorsCountValue", "mInterceptorsCountSpecification" },
+        { "MainMenuBeginnerOffer.mTimer", "mConent" },
+        { "MainMenuBeginnerOffer.mOldPrice", "mConent" },
+        { "MainMenuBeginnerOffer.mNewPrice", "mConent" },
+        { "MainMenuCaptainPackage.mTimer", "mConent" },
+        { "MainMenuCaptainPackage.mOldPrice", "mConent" },
+        { "MainMenuCaptainPackage.mNewPrice", "mConent" },
+        { "MainMenuAdmiralPackage.mTimer", "mConent" },
+        { "MainMenuAdmiralPackage.mOldPrice", "mConent" },
+        { "MainMenuAdmiralPackage.mNewPrice", "mConent" },
+        { "MainMenuFleetAdmiralPackage.mTimer", "mConent" },
+        { "MainMenuFleetAdmiralPackage.mOldPrice", "mConent" },
+        { "MainMenuFleetAdmiralPackage.mNewPrice", "mConent" },
+        { "MainMenuSupremeCommanderPackage.mTimer", "mConent" },
+        { "MainMenuSupremeCommanderPackage.mOldPrice", "mConent" },
+        { "MainMenuSupremeCommanderPackage.mNewPrice", "mConent" },
+        { "WorkShopUpgradeInfo.mTopText", "mContent" },
+        { "WorkShopUpgradeInfo.mLevelsTransform", "mContent" },
+        { "WorkShopUpgradeButton.mTimeToUpgrade", "mContent" },
+        { "WorkShopUpgradeButton.mPriceText", "mContent" },
+        { "WorkShopUpgradingButton.mTimerText", "mContent" },
+        { "WorkShopUpgradingButton.mPriceText", "mContent" },
+        { "WorkShopBuyForeverButton.mPriceText", "mContent" },
+        { "WorkShopBuyShellsButton.mShellsCountText", "mContent" },
+        { "WorkShopBuyShellsButton.mPriceText", "mContent" },
+        { "WorkShopShellsInfo.mTopText", "mContent" },
+        { "WorkShopShellsInfo.mBottomText", "mContent" },
+        { "WorkShopShellsDescription.mText", "mContent" },
+        { "WorkShopProgresses.mLeftProgresses", "mContent" },
+        { "WorkShopProgresses.mRightProgresses", "mContent" },
+        { "WorkShopProgresses.mProgress1", "mLeftProgresses" },
+        { "WorkShopProgresses.mProgress2", "mLeftProgresses" },
+        { "WorkShopProgresses.mProgress3", "mRightProgresses" },
+        { "WorkShopProgresses.mProgress4", "mRightProgresses" },
+        { "CustomizeSceneProgresses.mProgress1", "mLeftProgresses" },
+        { "CustomizeSceneProgresses.mProgress2", "mLeftProgresses" },
+        { "CustomizeSceneProgresses.mProgress3", "mRightProgresses" },
+        { "CustomizeSceneProgresses.mProgress4", "mRightProgresses" },
+        { "StoreBuyForeverButton.mRegularPrice", "mRegularShip" },
+        { "StoreBuyForeverButton.mPremiumPrice", "mPremiumShip" },
+        { "CustomizeBuyForeverButton.mRegularBuy", "mContent" },
+        { "CustomizeBuyForeverButton.mPremiumBuy", "mContent" },
+        { "CustomizeBuyForeverButton.mRegularPriceText", "mRegularBuy" },
+        { "CustomizeBuyForeverButton.mPremiumPriceText", "mPremiumBuy" },
+        { "CustomizeBuyForeverButton.mPremiumText", "mPremiumBuy" },
     };
 
     /// <summary>Components that the scene keeps on the same object as a listed type.</summary>
@@ -254,11 +336,20 @@ public static class HostScenes
     {
         for (Type t = component.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
         {
-            foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            // A field that goes under a panel is filled after the panel, wherever the code declares it.
+            foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                .OrderBy(f => sUnder.ContainsKey(t.Name + "." + f.Name)))
             {
                 if (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null)
                 {
                     continue;
+                }
+                Transform owner = component.transform;
+                string panel;
+                if (sUnder.TryGetValue(t.Name + "." + field.Name, out panel))
+                {
+                    object panelValue = t.GetField(panel, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(component);
+                    owner = panelValue is GameObject ? ((GameObject)panelValue).transform : ((Component)panelValue).transform;
                 }
                 object value;
                 if (sValues.TryGetValue(component.name + "." + field.Name, out value) || sValues.TryGetValue(t.Name + "." + field.Name, out value))
@@ -282,6 +373,17 @@ public static class HostScenes
                         }
                         value = assets;
                     }
+                    // A string for a component: the scene's object of that name (under its panel, if it has one).
+                    string sceneName = value as string;
+                    if (sceneName != null && typeof(Component).IsAssignableFrom(field.FieldType))
+                    {
+                        Component named = scene.First(c => c.name == sceneName && field.FieldType.IsInstanceOfType(c));
+                        if (panel != null)
+                        {
+                            named.transform.SetParent(owner, false);
+                        }
+                        value = named;
+                    }
                     Type sceneType = value as Type;
                     if (sceneType != null && field.FieldType != typeof(Type))
                     {
@@ -295,13 +397,6 @@ public static class HostScenes
                 if (current != null && !(current is UnityEngine.Object && !(UnityEngine.Object)current))
                 {
                     continue;
-                }
-                Transform owner = component.transform;
-                string panel;
-                if (sUnder.TryGetValue(t.Name + "." + field.Name, out panel))
-                {
-                    object panelValue = t.GetField(panel, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(component);
-                    owner = panelValue is GameObject ? ((GameObject)panelValue).transform : ((Component)panelValue).transform;
                 }
                 value = Make(field.FieldType, field.Name, scene, owner);
                 if (value != null)

@@ -12,7 +12,7 @@ public class CustomizeTests : GameTest
     private void EnterCustomize()
     {
         StartToMainMenu();
-        Run("click MainMenuSceneController.OnCustomizeTriggered", "frames 5");
+        Run("click MainMenuSceneController.OnCustomizeTriggered", "frames 10");
         Assert.Equal("CUSTOMIZE_SCENE", Scene);
     }
 
@@ -77,7 +77,7 @@ public class CustomizeTests : GameTest
         Assert.Equal(new[] { "Default", "Hexagon", "Blazing" }, Options());
         Assert.Null(MenuShipController.Instance.mCameraFocusPoint);
         Assert.Empty(Engine.Exceptions);
-        Run("click CustomizeSceneController.OnBackTriggered", "frames 5");
+        Run("click CustomizeSceneController.OnBackTriggered", "frames 10");
         Assert.Equal("MAIN_MENU_SCENE", Scene);
     }
 
@@ -94,6 +94,18 @@ public class CustomizeTests : GameTest
         Category(ShipCustomizationType.Signals);
         Assert.Null(ShownFlag());
         Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void EachBuffOfAnOptionShowsOnItsOwnBar()
+    {
+        EnterCustomize();
+        Press("Pirate");
+        string texts = Run("frames 30", "texts");
+        Assert.Contains("TitleText: HP\nValueText: 112 500<color=#00FF00FF> + 16 875</color>", texts);
+        Assert.Contains("TitleText: SPEED\nValueText: 29.0kn<color=#00FF00FF> + 4.4kn</color>", texts);
+        Assert.Contains("TitleText: DAMAGE\nValueText: 10 275<color=#00FF00FF> + 1 541</color>", texts);
+        Assert.Contains("TitleText: RELOAD TIME\nValueText: 11s<color=#00FF00FF> - 2s</color>", texts);
     }
 
     [Fact]
@@ -125,7 +137,7 @@ public class CustomizeTests : GameTest
         Category(ShipCustomizationType.Camouflage);
         Press("Hexagon");
 
-        Run("click CustomizeBuyForeverButton.OnTriggered", "frames 5");
+        Run("click CustomizeBuyForeverButton.OnTriggered", "frames 10");
 
         Assert.Equal(24, Money.Gold());
         Assert.False(Owned("Hexagon", ShipCustomizationType.Camouflage));

@@ -255,9 +255,12 @@ public class MainMenuTests : GameTest
     public void B10_MenuButtonsPushTheirScenes()
     {
         StartAndDismiss();
-        Run("click MainMenuSceneController.OnWorkShopTriggered", "frames 30");
+        // A double tap pushes the workshop once (the scene fades first), so Back returns to the menu.
+        Run("click MainMenuSceneController.OnWorkShopTriggered", "click MainMenuSceneController.OnWorkShopTriggered", "frames 30");
         Assert.Equal("WORK_SHOP_SCENE", Scene);
-        Run("click WorkShopSceneController.OnBackTriggered", "frames 30", "click MainMenuSceneController.OnStoreTriggered", "frames 30");
+        Run("click WorkShopSceneController.OnBackTriggered", "frames 30");
+        Assert.Equal("MAIN_MENU_SCENE", Scene);
+        Run("click MainMenuSceneController.OnStoreTriggered", "frames 30");
         Assert.Equal("STORE_SCENE", Scene);
         Run("click StoreSceneController.OnBackTriggered", "frames 30", "click MainMenuSceneController.OnCustomizeTriggered", "frames 30");
         Assert.Equal("CUSTOMIZE_SCENE", Scene);

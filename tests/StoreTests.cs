@@ -19,7 +19,7 @@ public class StoreTests : GameTest
         {
             State.SetPurchased(ownedShip, true);
         }
-        Run("click MainMenuSceneController.OnStoreTriggered", "frames 5");
+        Run("click MainMenuSceneController.OnStoreTriggered", "frames 10");
         Assert.Equal("STORE_SCENE", Scene);
     }
 
@@ -63,7 +63,7 @@ public class StoreTests : GameTest
         Assert.True(Shown<StoreBuyForeverButton>() && Shown<StoreRentingButtons>());
         Assert.False(Shown<StoreUseThisShipButton>());
         Assert.Empty(Engine.Exceptions);
-        Run("click StoreSceneController.OnBackTriggered", "frames 5");
+        Run("click StoreSceneController.OnBackTriggered", "frames 10");
         Assert.Equal("MAIN_MENU_SCENE", Scene);
     }
 
@@ -91,7 +91,7 @@ public class StoreTests : GameTest
         Money.EarnDollars(69999);
         Select("Fletcher");
 
-        Run("click StoreBuyForeverButton.OnTriggered", "frames 5");
+        Run("click StoreBuyForeverButton.OnTriggered", "frames 10");
 
         Assert.Equal(69999, Money.Dollars());
         Assert.False(State.IsAcquired("Fletcher"));
@@ -174,7 +174,7 @@ public class StoreTests : GameTest
         Money.EarnGold(24);
         Select("Fletcher");
 
-        Run("click StoreRentingButtons.OnRentFor30DaysTriggered", "click StoreRentingButtons.OnRentTriggered", "frames 5");
+        Run("click StoreRentingButtons.OnRentFor30DaysTriggered", "click StoreRentingButtons.OnRentTriggered", "frames 10");
 
         Assert.Equal(24, Money.Gold());
         Assert.False(State.IsAcquired("Fletcher"));
@@ -246,7 +246,7 @@ public class StoreTests : GameTest
         Select("Musashi");
         Assert.True(Shown<StoreGetFromChestButton>());
         Assert.False(Shown<StoreBuyForeverButton>() || Shown<StoreRentingButtons>());
-        Run("click StoreGetFromChestButton.OnTriggered", "frames 5");
+        Run("click StoreGetFromChestButton.OnTriggered", "frames 10");
         Assert.Equal("MARKET_SCENE", Scene);
         Assert.Equal(MarketTabs.Tab.Chests, MarketTab);
         Assert.False(State.IsAcquired("Musashi") || State.IsAcquired("Yukikaze"));

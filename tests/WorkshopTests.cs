@@ -76,6 +76,45 @@ public class WorkshopTests : GameTest
     }
 
     [Fact]
+    public void C1_EverySpecificationAndBothShellsOfABattleshipAreOfferedWithTheirPrices()
+    {
+        EnterWorkshop();
+        // No warplanes or interceptors on this battleship: those two count buttons hide themselves.
+        Assert.Equal(4, Engine.Objects.Count(o => o.activeInHierarchy && o.GetComponent<WorkShopSpecificationButton>()));
+        string[] offers = { "TopText: HP", "PriceText: 2 150", "TopText: SPEED", "PriceText: 2 200", "TopText: TURN", "PriceText: 3 950" };
+        for (int i = 0; i < 3; i++)
+        {
+            string texts = Run("click WorkShopSceneController.OnSpecificationTriggered WorkShopSpecificationButton#" + i, "frames 3", "texts");
+            Assert.Contains(offers[2 * i], texts);
+            Assert.Contains(offers[2 * i + 1], texts);
+        }
+        // Every ship's radar has one level: it is offered at its maximum.
+        Assert.Contains("TopText: RADAR", Run("click WorkShopSceneController.OnSpecificationTriggered WorkShopSpecificationButton#3", "frames 3", "texts"));
+        Assert.True(Find<WorkShopMaxedButton>().transform.Find("Content").gameObject.activeSelf);
+        Assert.Contains("ARMOR-PIERCING\nPriceText: 14 900", Run("click WorkShopSceneController.OnShellTriggered WorkShopShellButton", "frames 3", "texts"));
+        Assert.Contains("HIGH-EXPLOSIVE\nPriceText: 20 500", Run("click WorkShopSceneController.OnShellTriggered WorkShopShellButton#1", "frames 3", "texts"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void C1_EachWeaponClassIsOfferedAndADestroyersTorpedoesShowTheirSpotsAndPrice()
+    {
+        Ships.SetPurchased("Fletcher", true);
+        Ships.SetCurrentInUseShip("Fletcher");
+        EnterWorkshop();
+        WorkShopWeaponButton[] buttons = Engine.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<WorkShopWeaponButton>()).Where(b => b).ToArray();
+        Assert.Equal(new[] { 0, 1 }, buttons.Where(b => b.GetWeaponType() == ShipWeaponType.SecondGun).Select(b => b.GetClass()));
+        Run("click WorkShopSceneController.OnWeaponTriggered WorkShopWeaponButton#1", "frames 3");
+        WorkShopWeaponButton torpedoes = Find<WorkShopSceneController>().GetCurrentWeaponButton();
+        Assert.Equal(ShipWeaponType.Torpedo, torpedoes.GetWeaponType());
+        Assert.Equal("x2", Field<UnityEngine.UI.Text>(torpedoes, "mWeaponsCount").text);
+        string texts = Run("texts");
+        Assert.Contains("TopText: TORPEDOES", texts);
+        Assert.Contains("PriceText: 1 050", texts);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void C2_UpgradingASpecificationPaysAndStartsItsTimer()
     {
         EnterWorkshop();
@@ -84,6 +123,9 @@ public class WorkshopTests : GameTest
         Assert.Equal(10000 - 2150, Money.Dollars());
         Assert.True(Ships.IsSpecificationLevelUpgradingChecked(Ship, HP));
         Assert.Equal(0, Ships.GetSpecificationLevelUnchecked(Ship, HP));
+        Assert.Contains("TimerText: ", Run("texts"));
+        // Another specification hides the timer's panel, and its text with it.
+        Assert.DoesNotContain("TimerText", Run("click WorkShopSceneController.OnSpecificationTriggered WorkShopSpecificationButton#1", "frames 3", "texts"));
         Assert.Empty(Engine.Exceptions);
     }
 
