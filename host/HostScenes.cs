@@ -93,7 +93,7 @@ public static class HostScenes
             typeof(GamePlayInterceptorWarplaneIndicators), typeof(GamePlayCarrierWarplaneIndicators),
             typeof(GamePlayCarrierWarplaneTargetIndicatorsBridge), typeof(GamePlayCarrierWarplaneTargetIndicators),
             typeof(GamePlayItem), typeof(GamePlayItem), typeof(GamePlayItem), typeof(GamePlayGameInfo),
-            // 14b: the exit button, and the player's speed and HP.
+            // The exit button, and the player's speed and HP.
             typeof(GamePlayToMenuButton), typeof(GamePlayShipSpeedPosition), typeof(GamePlayPlayerShipHP) } },
     };
 
@@ -121,7 +121,7 @@ public static class HostScenes
         { "CustomizeSpecificationButton#2.mSpecificationType", ShipCustomizationType.Camouflage },
         { "WorkShopWeaponButton#1.mWeapon", ShipWeaponType.Torpedo },
         { "WorkShopBuyShellsButton#1.mCurrency", PriceCurrency.Gold },
-        // 14a: the workshop's buttons of each specification, weapon and shell type, each weapon type's class row,
+        // The workshop's buttons of each specification, weapon and shell type, each weapon type's class row,
         // and the four bars of the workshop and of Customize (a string: the scene's object of that name).
         { "WorkShopSpecificationButton#1.mSpecificationType", ShipSpecificationType.Speed },
         { "WorkShopSpecificationButton#2.mSpecificationType", ShipSpecificationType.Turn },
@@ -150,14 +150,14 @@ public static class HostScenes
         { "GamePlayTorpedoSpreadChangerButton#1.mSpreadType", TorpedoSpreadType.Narrow },
         { "GamePlayItem#1.mItemType", ItemType.SpeedIncrease },
         { "GamePlayItem#2.mItemType", ItemType.Extinguisher },
-        // 14b: the battle controls that GamePlayInBattleUIController fades when the player's ship sinks.
+        // The battle controls that GamePlayInBattleUIController fades when the player's ship sinks.
         { "GamePlayInBattleUIController.mAiming", typeof(GamePlayArmedShipAiming) },
         { "GamePlayInBattleUIController.mArmedShipWeaponsController", typeof(GamePlayArmedShipWeaponsController) },
         { "GamePlayInBattleUIController.mAircraftCarrierShipWeaponsController", typeof(GamePlayAircraftCarrierShipWeaponsController) },
         { "GamePlayInBattleUIController.mShellsChangerController", typeof(GamePlayShellsChangerController) },
         { "GamePlayInBattleUIController.mTorpedoSpreadChangerController", typeof(GamePlayTorpedoSpreadChangerController) },
         { "MarketTabs.mChestsPage", typeof(ChestsPage) },
-        // 14c: the market's five dollar packages and three item packages (the first of each is value 0).
+        // The market's five dollar packages and three item packages (the first of each is value 0).
         { "MarketDollarsPackageController#1.mId", 1 },
         { "MarketDollarsPackageController#2.mId", 2 },
         { "MarketDollarsPackageController#3.mId", 3 },
@@ -189,7 +189,7 @@ public static class HostScenes
         { "GamePlayArmedShipMainGunsAiming.mWarningText", "mWarningWindow" },
         { "GamePlayArmedShipTorpedoesAiming.mWarningText", "mWarningWindow" },
         { "GamePlayArmedShipInterceptorsAiming.mWarningText", "mWarningWindow" },
-        // 14b: the other battle panels that the code shows and hides.
+        // The other battle panels that the code shows and hides.
         { "GamePlayArmedShipTorpedoesAiming.mTime", "mContent" },
         { "GamePlayArmedShipTorpedoesAiming.mDistance", "mContent" },
         { "GamePlayExitNotification.mInBattleState", "mContent" },
@@ -215,7 +215,7 @@ public static class HostScenes
         { "GamePlayMatchState.mEnemyTeamAlivePlayers", "mContent" },
         { "GamePlayMatchState.mPlayerTeamTable", "mContent" },
         { "GamePlayMatchState.mEnemyTeamTable", "mContent" },
-        // 14a: the menu scenes' texts under the panels their code shows and hides; the bars under their groups.
+        // The menu scenes' texts under the panels their code shows and hides; the bars under their groups.
         { "MainMenuCurrency.mDollarsText", "mDollars" },
         { "MainMenuCurrency.mGoldText", "mGold" },
         { "MainMenuCurrency.mPlatinumText", "mPlatinum" },
@@ -293,7 +293,7 @@ public static class HostScenes
         { typeof(GamePlayInterceptorWarplaneIndicators), new[] { typeof(RectTransform) } },
         { typeof(GamePlayCarrierWarplaneIndicators), new[] { typeof(RectTransform) } },
         { typeof(GamePlayCarrierWarplaneTargetIndicators), new[] { typeof(MeshFilter) } },
-        // 14b: the CanvasGroups that GamePlayInBattleUIController fades.
+        // The CanvasGroups that GamePlayInBattleUIController fades.
         { typeof(GamePlayArmedShipWeaponsController), new[] { typeof(CanvasGroup) } },
         { typeof(GamePlayAircraftCarrierShipWeaponsController), new[] { typeof(CanvasGroup) } },
         { typeof(GamePlayShellsChangerController), new[] { typeof(CanvasGroup) } },
@@ -313,7 +313,7 @@ public static class HostScenes
         { typeof(GamePlayShellsChangerButton), typeof(GamePlayShellsChangerController) },
         { typeof(GamePlayTorpedoSpreadChangerButton), typeof(GamePlayTorpedoSpreadChangerController) },
         { typeof(GamePlayCarrierWarplaneTargetIndicators), typeof(GamePlayCarrierWarplaneTargetIndicatorsBridge) },
-        // 14b: the battle UI that GamePlayInBattleUIController hides when the battle ends.
+        // The battle UI that GamePlayInBattleUIController hides when the battle ends.
         { typeof(GamePlayArmedShipAiming), typeof(GamePlayInBattleUIController) },
         { typeof(GamePlayArmedShipWeaponsController), typeof(GamePlayInBattleUIController) },
         { typeof(GamePlayAircraftCarrierShipWeaponsController), typeof(GamePlayInBattleUIController) },
@@ -330,7 +330,7 @@ public static class HostScenes
     /// </summary>
     public static readonly Dictionary<Type, string> sFieldParents = new Dictionary<Type, string>
     {
-        // 14c: each market tab's page holds its own controllers.
+        // Each market tab's page holds its own controllers.
         { typeof(PremiumShopDailySale), "MarketTabs.mMarketPage" },
         { typeof(PremiumShopShipSale), "MarketTabs.mMarketPage" },
         { typeof(PremiumShopCurrencySale), "MarketTabs.mMarketPage" },
@@ -344,7 +344,7 @@ public static class HostScenes
         { typeof(ChestReelWindow), "MarketTabs.mChestsPage" },
         { typeof(ChestReelItem), "MarketTabs.mChestsPage" },
         { typeof(ChestBonusSlider), "MarketTabs.mChestsPage" },
-        // 14b: the item buttons, in the items panel that GamePlayInBattleUIController hides when the ship sinks.
+        // The item buttons, in the items panel that GamePlayInBattleUIController hides when the ship sinks.
         { typeof(GamePlayItem), "GamePlayInBattleUIController.mItemsController" },
     };
 
@@ -354,7 +354,7 @@ public static class HostScenes
     /// </summary>
     public static readonly Dictionary<Type, string[]> sPrefabObjects = new Dictionary<Type, string[]>
     {
-        // 14c: the chests page's three chest buttons, each the chest that it passes to ChestViewWindow.ShowMessage
+        // The chests page's three chest buttons, each the chest that it passes to ChestViewWindow.ShowMessage
         // (`press ChestStandart`, `ChestPremium`, `ChestDaily`).
         { typeof(ChestsPage), new[] { "Chests:ChestStandart", "Chests:ChestPremium", "Chests:ChestDaily" } },
     };
@@ -379,7 +379,7 @@ public static class HostScenes
     /// </summary>
     public static readonly HashSet<string> sPrefabInstances = new HashSet<string>
     {
-        // 14c: the settings' dropdowns.
+        // The settings' dropdowns.
         "SettingsSceneController.mGraphicsLevel", "SettingsSceneController.mWaterQuality",
         "SettingsSceneController.mReflections", "SettingsSceneController.mPostProcessing",
         "SettingsSceneController.mControlType",

@@ -86,7 +86,7 @@ public static class Program
             case "texts":
                 foreach (Text text in Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<Text>()))
                 {
-                    if (text.enabled && !string.IsNullOrEmpty(text.text))
+                    if (text.enabled && !string.IsNullOrEmpty(text.text) && Shown(text.transform))
                     {
                         output.WriteLine(text.gameObject.name + ": " + text.text);
                     }
@@ -110,6 +110,20 @@ public static class Program
         {
             Engine.Frame();
         }
+    }
+
+    /// <summary>Whether an active object shows: no object above it faded out by its CanvasGroup or scaled to nothing.</summary>
+    private static bool Shown(Transform t)
+    {
+        for (; t != null; t = t.parent)
+        {
+            CanvasGroup group = t.GetComponent<CanvasGroup>();
+            if ((group != null && group.alpha == 0) || t.localScale == Vector3.zero)
+            {
+                return false;
+            }
+        }
+        return true;
     }
 
     /// <summary>

@@ -93,6 +93,10 @@ public class WorkshopTests : GameTest
         Assert.True(Find<WorkShopMaxedButton>().transform.Find("Content").gameObject.activeSelf);
         Assert.Contains("ARMOR-PIERCING\nPriceText: 14 900", Run("click WorkShopSceneController.OnShellTriggered WorkShopShellButton", "frames 3", "texts"));
         Assert.Contains("HIGH-EXPLOSIVE\nPriceText: 20 500", Run("click WorkShopSceneController.OnShellTriggered WorkShopShellButton#1", "frames 3", "texts"));
+        // After the main guns' bars, HP shows its one bar: the others are faded out, not on screen.
+        Run("click WorkShopSceneController.OnWeaponTriggered WorkShopWeaponButton", "frames 3");
+        string hp = Run("click WorkShopSceneController.OnSpecificationTriggered WorkShopSpecificationButton", "frames 3", "texts");
+        Assert.Single(hp.Split('\n'), line => line.StartsWith("TitleText: "));
         Assert.Empty(Engine.Exceptions);
     }
 
