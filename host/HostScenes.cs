@@ -473,14 +473,20 @@ public static class HostScenes
             {
                 string[] parts = page.Split('.');
                 Component owner = components.First(c => c.GetType().Name == parts[0]);
-                object pageValue = owner.GetType().GetField(parts[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
-                component.transform.SetParent(pageValue is GameObject ? ((GameObject)pageValue).transform : ((Component)pageValue).transform, false);
+                component.transform.SetParent(FieldTransform(owner, owner.GetType(), parts[1]), false);
             }
         }
         foreach (GameObject go in objects)
         {
             go.SetActive(!go.GetComponents<Component>().Any(c => sStartInactive.Contains(c.GetType())));
         }
+    }
+
+    /// <summary>The transform of the object that a field of the owner holds (a GameObject or a component).</summary>
+    private static Transform FieldTransform(Component owner, Type type, string fieldName)
+    {
+        object value = type.GetField(fieldName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
+        return value is GameObject ? ((GameObject)value).transform : ((Component)value).transform;
     }
 
     private static void Fill(Component component, List<Component> scene)
@@ -499,8 +505,7 @@ public static class HostScenes
                 string panel;
                 if (sUnder.TryGetValue(t.Name + "." + field.Name, out panel))
                 {
-                    object panelValue = t.GetField(panel, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(component);
-                    owner = panelValue is GameObject ? ((GameObject)panelValue).transform : ((Component)panelValue).transform;
+                    owner = FieldTransform(component, t, panel);
                 }
                 object value;
                 if (sValues.TryGetValue(component.name + "." + field.Name, out value) || sValues.TryGetValue(t.Name + "." + field.Name, out value))
