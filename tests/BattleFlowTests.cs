@@ -279,10 +279,7 @@ public class BattleFlowTests : GameTest
     public void J16_EscapeInBattleOffersToLeave()
     {
         StartOfflineBattle();
-        while (PopupsManager.Instance.ActivePopups() > 0)
-        {
-            Run("key Escape", "frames 2");
-        }
+        ClosePopups();
         Run("key Escape", "frames 10");
         Assert.True(Field<GameObject>(GamePlayExitNotification.Instance, "mContent").activeSelf);
         Run("click GamePlayExitNotification.OnSurrenderTriggered");

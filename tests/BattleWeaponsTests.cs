@@ -17,10 +17,7 @@ public class BattleWeaponsTests : GameTest
     private Ship EnterBattle(string shipName = null)
     {
         StartToMainMenu();
-        while (PopupsManager.Instance.ActivePopups() > 0)
-        {
-            Run("key Escape", "frames 2");
-        }
+        ClosePopups();
         if (shipName != null)
         {
             GameData.Instance.GetShells().EarnShells(shipName, ShellType.ArmorPiercing, 500);

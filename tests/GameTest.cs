@@ -86,6 +86,15 @@ public abstract class GameTest : IDisposable
         Program.Frames(5);
     }
 
+    /// <summary>Closes the popups on screen (the start's sign-in error among them) with Escape, as the player would.</summary>
+    protected static void ClosePopups()
+    {
+        while (PopupsManager.Instance.ActivePopups() > 0)
+        {
+            Run("key Escape", "frames 2");
+        }
+    }
+
     protected static string Scene { get { return SceneManager.GetActiveScene().name; } }
 
     protected static void RunUntil(Func<bool> condition, int maxFrames)

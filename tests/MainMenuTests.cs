@@ -17,10 +17,7 @@ public class MainMenuTests : GameTest
     private void StartAndDismiss()
     {
         StartToMainMenu();
-        while (PopupsManager.Instance.ActivePopups() > 0)
-        {
-            Run("key Escape", "frames 2");
-        }
+        ClosePopups();
     }
 
     private static string TopPopup()

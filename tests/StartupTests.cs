@@ -170,10 +170,7 @@ public class StartupTests : GameTest
     public void EscapeThenPressingYesQuits()
     {
         StartToMainMenu();
-        while (PopupsManager.Instance.ActivePopups() > 0)
-        {
-            Run("key Escape", "frames 2");
-        }
+        ClosePopups();
         Assert.Contains(Text("ExitGameMessage"), Run("key Escape", "frames 2", "texts"));
         Assert.False(Program.Run("press YesButton", TextWriter.Null));
         Assert.True(Engine.QuitRequested);

@@ -18,10 +18,7 @@ public class WorkshopTests : GameTest
     private void EnterWorkshop()
     {
         StartToMainMenu();
-        while (PopupsManager.Instance.ActivePopups() > 0)
-        {
-            Run("key Escape", "frames 2");
-        }
+        ClosePopups();
         Run("click MainMenuSceneController.OnWorkShopTriggered", "frames 30");
         Assert.Equal("WORK_SHOP_SCENE", Scene);
     }
