@@ -374,6 +374,20 @@ public static class HostScenes
     };
 
     /// <summary>
+    /// Handlers that the scene hands a control's change event to (onValueChanged of the Dropdown or Toggle that a
+    /// field holds; the handler reads the control's value itself): "Type.mField" -> the owner's handler.
+    /// </summary>
+    public static readonly Dictionary<string, Action<Component>> sOnValueChanged = new Dictionary<string, Action<Component>>
+    {
+        { "SettingsSceneController.mGraphicsLevel", settings => ((SettingsSceneController)settings).OnGraphicsLevelChanged() },
+        { "SettingsSceneController.mWaterQuality", settings => ((SettingsSceneController)settings).OnWaterQualityChanged() },
+        { "SettingsSceneController.mReflections", settings => ((SettingsSceneController)settings).OnReflectionsChanged() },
+        { "SettingsSceneController.mPostProcessing", settings => ((SettingsSceneController)settings).OnPostprocessingChanged() },
+        { "SettingsSceneController.mControlType", settings => ((SettingsSceneController)settings).OnControlTypeChanged() },
+        { "SettingsSceneController.mFogEnabled", settings => ((SettingsSceneController)settings).OnFogChanged() },
+    };
+
+    /// <summary>
     /// Fields whose prefab the scene holds an instance of, under the field's owner, rather than the prefab asset
     /// itself (a template that the code instantiates): "Type.mField".
     /// </summary>
@@ -465,6 +479,21 @@ public static class HostScenes
         foreach (Component component in components)
         {
             Fill(component, components);
+        }
+        foreach (Component component in components)
+        {
+            foreach (KeyValuePair<string, Action<Component>> handler in sOnValueChanged.Where(h => h.Key.StartsWith(component.GetType().Name + ".")))
+            {
+                object control = component.GetType().GetField(handler.Key.Split('.')[1], BindingFlags.Instance | BindingFlags.NonPublic).GetValue(component);
+                if (control is Dropdown)
+                {
+                    ((Dropdown)control).onValueChanged.AddListener(value => handler.Value(component));
+                }
+                else
+                {
+                    ((Toggle)control).onValueChanged.AddListener(value => handler.Value(component));
+                }
+            }
         }
         foreach (Component component in components)
         {

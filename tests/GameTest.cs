@@ -86,6 +86,13 @@ public abstract class GameTest : IDisposable
         Program.Frames(5);
     }
 
+    /// <summary>Quits the game, as the phone's process ends; the data folder is kept for the next start.</summary>
+    protected static void Restart()
+    {
+        Engine.Reset();
+        RestoreStatics();
+    }
+
     /// <summary>Closes the popups on screen (the start's sign-in error among them) with Escape, as the player would.</summary>
     protected static void ClosePopups()
     {

@@ -33,23 +33,30 @@ public class SettingsTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
+    // Each control hands its change to its handler, as the scene wires it: the choice is saved, applied, and shown
+    // again after a restart.
     [Fact]
     public void GraphicsAndControlOptionsAreSavedAndApplied()
     {
-        SettingsSceneController settings = OpenSettings();
-        Field<Dropdown>(settings, "mGraphicsLevel").value = (int)GraphicsLevel.Low;
-        Field<Dropdown>(settings, "mPostProcessing").value = (int)PostProcessing.Disabled;
-        Field<Dropdown>(settings, "mControlType").value = (int)ControlType.Swipe;
-        Field<Toggle>(settings, "mFogEnabled").isOn = false;
-        Run("click SettingsSceneController.OnGraphicsLevelChanged", "click SettingsSceneController.OnPostprocessingChanged",
-            "click SettingsSceneController.OnControlTypeChanged", "click SettingsSceneController.OnFogChanged", "frames 1");
+        OpenSettings();
+        Run("click Dropdown#0.set_value 0", "click Dropdown#1.set_value 0", "click Dropdown#2.set_value 1",
+            "click Dropdown#3.set_value 1", "click Dropdown#4.set_value 0", "click Toggle#0.set_isOn False", "frames 2");
         Assert.Equal(GraphicsLevel.Low, Settings.CurrentGraphicsLevel());
         Assert.Equal(0, QualitySettings.GetQualityLevel());
-        Assert.Contains("Label: " + Text("Low"), Run("texts"));
+        Assert.Equal(WaterQuality.Low, Settings.CurrentWaterQuality());
+        Assert.Equal(Reflections.Disabled, Settings.CurrentReflections());
         Assert.Equal(PostProcessing.Disabled, Settings.CurrentPostProcessing());
-        Assert.Equal(ControlType.Swipe, Settings.CurrentControlType());
-        Assert.False(Settings.IsFogEnabled());
+        Assert.Equal(ControlType.Accelerometer, Settings.CurrentControlType());
         Assert.False(RenderSettings.fog);
+        string captions = "Label: LOW\nLabel: LOW\nLabel: DISABLED\nLabel: DISABLED\nLabel: ACCELEROMETER\n";
+        Assert.Contains(captions, Run("texts").Replace("\r", ""));
+        Run("key Escape", "frames 60");
+        Restart();
+        SettingsSceneController settings = OpenSettings();
+        Assert.Contains(captions, Run("texts").Replace("\r", ""));
+        Assert.False(Field<Toggle>(settings, "mFogEnabled").isOn);
+        Run("click Dropdown#1.set_value 2", "frames 1");
+        Assert.Contains("Label: MAX", Run("texts"));
         Assert.Empty(Engine.Exceptions);
     }
 
