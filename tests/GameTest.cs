@@ -27,8 +27,7 @@ public abstract class GameTest : IDisposable
         mDataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(mDataPath);
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", mDataPath);
-        Engine.Reset();
-        RestoreStatics();
+        Restart();
         // The game's randomness (maps, spawn spots, bots) is the engine's seedable Random: each test runs the same way.
         UnityEngine.Random.InitState(1);
         Engine.Exceptions.Clear();
