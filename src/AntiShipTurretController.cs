@@ -150,10 +150,11 @@ public class AntiShipTurretController : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets only the target reference; mCurrentTargetExists is not changed here.
+    /// Sets the target reference and mCurrentTargetExists to match it.
     /// </summary>
     public void SetTarget(Ship ship)
     {
         this.mCurrentTarget = ship;
+        this.mCurrentTargetExists = ship != null;
     }
 }
