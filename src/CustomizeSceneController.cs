@@ -19,8 +19,8 @@ public class CustomizeSceneController : MonoBehaviour {
 
     private void Update() {
         Ship ship = MenuShipController.Instance.GetCurrentShip();
-        // shipData is read before the null check, so a null ship fails here.
-        ShipData shipData = ship.GetShipData();
+        // shipData is read only when a ship is present.
+        ShipData shipData = ship != null ? ship.GetShipData() : null;
 
         if (ship != null) {
             Transform focusTransform = null;
