@@ -51,10 +51,10 @@ public class CustomizeSceneScroller : MonoBehaviour {
             RevertLastSelection(mLastButton);
             mLastButton = currentSpecification;
 
-            // mSelectedCustomizationButton is not cleared here. If no option in the new category
-            // is in use, the button from the previous category stays selected, even though it is
-            // about to be destroyed.
+            // mSelectedCustomizationButton is cleared here, so a button from the previous category
+            // never stays selected after it is destroyed.
             mOptions.Clear();
+            mSelectedCustomizationButton = null;
 
             foreach (RectTransform child in mButtonsPanel) {
                 if (!child.gameObject.activeSelf) {
@@ -160,11 +160,11 @@ public class CustomizeSceneScroller : MonoBehaviour {
     public void CenterToItem(RectTransform obj) {
         float width = mOptionButtonPrefab.GetComponent<LayoutElement>().preferredWidth;
         float spacing = mScrollerPanelLayout.spacing;
-        // When the content fits inside the viewport, total is zero or negative, so the ratio is
-        // infinite or negative.
+        // When the content fits inside the viewport, total is zero or negative, so the strip
+        // stays at its start.
         float total = (width + spacing) * mOptions.Count - spacing - mScrollRect.GetComponent<RectTransform>().rect.width;
         float cur = (width + spacing) * GetElementIndex(obj);
-        mScrollRect.horizontalNormalizedPosition = cur / total;
+        mScrollRect.horizontalNormalizedPosition = total > 0 ? cur / total : 0;
     }
 
 
