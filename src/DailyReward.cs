@@ -164,10 +164,13 @@ public class DailyReward
             CSLog.ThrowException("Unknown reward type:" + rewardType);
         }
 
-        // Doubling adds a flat 20000 to the dollars shown in the popup only; no matching
-        // EarnDollars call is made here.
+        // Doubling adds a flat 20000 to the dollars shown in the popup, and credits the same
+        // amount to the currency.
         if (multiplier == 2)
+        {
+            currency.EarnDollars(20000);
             dollarsEarned += 20000;
+        }
 
         GameObject popup = PopupsManager.Instance.ShowPopup(rewardCollectedSuccessfullyPopup);
         popup.GetComponent<RewardsCollectedPopup>().SetRewards(goldEarned, dollarsEarned, shipRepairsEarned, speedIncreasesEarned, extinguishersEarned, shipForReward);
