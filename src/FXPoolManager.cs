@@ -13,6 +13,8 @@ public class FXPoolManager : MonoBehaviour {
 
     private List<FXBase> mFXPool;
 
+    private Dictionary<FXBase, FXBase> mFXSources = new Dictionary<FXBase, FXBase>();
+
     private void Awake()
     {
         // Instance is set before the pool is filled, so other scripts' Awake calls may still see
@@ -40,19 +42,20 @@ public class FXPoolManager : MonoBehaviour {
                 fx.gameObject.SetActive(false);
                 fx.transform.SetParent(transform);
                 mFXPool.Add(fx);
+                mFXSources[fx] = fxReference.GetEffect();
             }
         }
     }
 
     /// <summary>
-    /// Returns the first inactive pooled object, or null when every one is in use.
+    /// Returns the first inactive pooled copy of the given effect, or null when every one is in use.
     /// </summary>
     private FXBase GetEffectInPool(FXBase effect)
     {
         FXBase fx = null;
         foreach(FXBase effectInPool in mFXPool)
         {
-            if (!effectInPool.gameObject.activeSelf)
+            if (!effectInPool.gameObject.activeSelf && mFXSources[effectInPool] == effect)
             {
                 fx = effectInPool;
                 break;
