@@ -70,14 +70,13 @@ public class GamePlayCarrierWarplaneRoute {
     }
 
     public Vector3 GetPointOnRoute(float t, out Vector3 dir) {
-        // The ends return stored positions without the altitude, unlike GetPoint, so the target
-        // end is at y = 0.
+        // The ends return the same points as GetPoint, so the target end keeps the altitude.
         if (t <= 0) {
             dir = GetPoint(1) - GetPoint(0);
             return mTakeoffEndPos;
         } else if (t >= 1) {
             dir = GetPoint(PointsCount() - 1) - GetPoint(PointsCount() - 2);
-            return mTargetPos;
+            return GetPoint(PointsCount() - 1);
         }
 
         // t is the fraction of the whole polyline length, e.g. t = 0.5 on segments of 30 and 70
