@@ -57,14 +57,14 @@ public abstract class InAirWarplaneInstance : UnityEngine.MonoBehaviour {
         mFireTrail = UnityEngine.Object.Instantiate(mFireTrail);
         mFireTrail.gameObject.SetActive(false);
         // Parenting with worldPositionStays false keeps the local offset relative to mCenter. The
-        // world position is then set to the origin after parenting.
+        // local position is then set to zero after parenting, placing it at mCenter.
         mFireTrail.transform.SetParent(mCenter, false);
-        mFireTrail.transform.position = UnityEngine.Vector3.zero;
+        mFireTrail.transform.localPosition = UnityEngine.Vector3.zero;
 
         mWarplaneExplosionFX = UnityEngine.Object.Instantiate(mWarplaneExplosionFX);
         mWarplaneExplosionFX.gameObject.SetActive(false);
         mWarplaneExplosionFX.transform.SetParent(mCenter, false);
-        mWarplaneExplosionFX.transform.position = UnityEngine.Vector3.zero;
+        mWarplaneExplosionFX.transform.localPosition = UnityEngine.Vector3.zero;
     }
 
     protected virtual void Start() {
