@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// One row of the player table. SetShip must run before the first Update, because Update reads
-/// mShip.
+/// One row of the player table. Update reads mShip, so a row that never gets one (the template of a
+/// team with zero ships) keeps its background.
 /// </summary>
 public class LevelEndScreenTableEntry : MonoBehaviour 
 {
@@ -35,7 +35,7 @@ public class LevelEndScreenTableEntry : MonoBehaviour
     {
         int siblingIndex = transform.GetSiblingIndex();
         
-        if (siblingIndex != mLastSiblingIndex)
+        if (siblingIndex != mLastSiblingIndex && mShip)
         {
             mLastSiblingIndex = siblingIndex;
             

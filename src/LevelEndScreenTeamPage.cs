@@ -53,10 +53,10 @@ public class LevelEndScreenTeamPage : MonoBehaviour
         Sort(mPlayerTeamTable);
         Sort(mEnemyTeamTable);
         string prefix = LanguageManager.Instance.GetTextValue("BestPlayer").ToUpper();
-        // Child 0 must exist here, so a team with zero ships still needs its template entry in the
-        // table.
-        string playerTeamBestPlayerName = mPlayerTeamTable.GetChild(0).GetComponent<LevelEndScreenTableEntry>().GetShip().GetShipGamePlayData().GetPlayerName();
-        string enemyTeamBestPlayerName = mEnemyTeamTable.GetChild(0).GetComponent<LevelEndScreenTableEntry>().GetShip().GetShipGamePlayData().GetPlayerName();
+        // A team with zero ships leaves its template entry without a ship, so its best player
+        // name stays empty.
+        string playerTeamBestPlayerName = shipsInstance.PlayerTeamShipsCount() > 0 ? mPlayerTeamTable.GetChild(0).GetComponent<LevelEndScreenTableEntry>().GetShip().GetShipGamePlayData().GetPlayerName() : string.Empty;
+        string enemyTeamBestPlayerName = shipsInstance.EnemyTeamShipsCount() > 0 ? mEnemyTeamTable.GetChild(0).GetComponent<LevelEndScreenTableEntry>().GetShip().GetShipGamePlayData().GetPlayerName() : string.Empty;
         mPlayerTeamBestPlayer.text = prefix + "\n<size=24><color=#F0F0F0FF>" + playerTeamBestPlayerName + "</color></size>";
         mEnemyTeamBestPlayer.text = prefix + "\n<size=24><color=#F0F0F0FF>" + enemyTeamBestPlayerName + "</color></size>";
     }
