@@ -81,8 +81,8 @@ public class MenuEvironmentContent : MonoBehaviour
     if (!sInstance)
     {
       string resourcePath = GameData.Instance.GetPortsManager().GetCurrentPort().GetResourceName();
-      // The prefab path is built from the saved port, for example London gives "Ports\London".
-      sInstance = Instantiate(Resources.Load<MenuEvironmentContent>("Ports\\" + resourcePath));
+      // The prefab path is built from the saved port, for example London gives "Ports/London".
+      sInstance = Instantiate(Resources.Load<MenuEvironmentContent>("Ports/" + resourcePath));
       DontDestroyOnLoad(sInstance.gameObject);
     }
     RenderSettings.skybox = sInstance.mSky;
