@@ -79,9 +79,9 @@ public class PremiumShopDailySale : PremiumShopSaleBase
         switch (this.mSaleType)
         {
             case PremiumShopDailySaleType.ByDate:
-                // Day of month 1..31 is clamped to the calendar, so the entry at index 0 is never
-                // chosen by date and short calendars repeat their last day.
-                day = Mathf.Clamp(DateTime.Now.Day, 0, this.mSaleCalendar.Count - 1);
+                // Day of month 1..31 maps to entries 0..30 and is clamped to the calendar, so
+                // short calendars repeat their last day.
+                day = Mathf.Clamp(DateTime.Now.Day - 1, 0, this.mSaleCalendar.Count - 1);
                 break;
 
             case PremiumShopDailySaleType.Manual:
