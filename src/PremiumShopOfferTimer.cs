@@ -41,6 +41,7 @@ public class PremiumShopOfferTimer : MonoBehaviour
         DateTime time = UnbiasedTime.Instance.Now().AddSeconds(secondsToAdd);
 
         mTimerTimeSpan = time;
+        mTimerHasExpired = false;
     }
 
     void Update()
@@ -60,12 +61,12 @@ public class PremiumShopOfferTimer : MonoBehaviour
             SetAlpha(timerRemind.TotalSeconds > 0 ? 1 : 0);
         }
 
-        // Fires once per component. After that, the flag keeps further expiry from asking the shop
-        // to refresh offers.
+        // Fires once per timer start. The flag is set first, so a refresh that restarts the timer
+        // clears it again; until then it keeps further expiry from asking the shop to refresh offers.
         if (!mTimerHasExpired && dateTimeNow >= mTimerTimeSpan)
         {
-            OnExpired();
             mTimerHasExpired = true;
+            OnExpired();
         }
     }
 
