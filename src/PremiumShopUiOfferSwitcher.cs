@@ -181,8 +181,9 @@ public class PremiumShopUiOfferSwitcher : MonoBehaviour
         this.UpdateSwitchers();
         this.OnClicked?.Invoke(index);
 
-        // Any change, whether manual or automatic, restarts the timer so a click always gets a
-        // full interval.
-        this.ResetAutoshitch();
+        // When auto-switching is allowed, any change, whether manual or automatic, restarts the
+        // timer so a click always gets a full interval.
+        if (this.mAllowAutoSwitch)
+            this.ResetAutoshitch();
     }
 }
