@@ -184,9 +184,9 @@ public class Save
 
 	public void DeleteAll()
 	{
-		mChanged = mStrings.Count > 0 || mInts.Count > 0 || mFloats.Count > 0 || mLongs.Count > 0 || mBools.Count > 0 || mDateTimes.Count > 0;
-		if (mChanged)
+		if (mStrings.Count > 0 || mInts.Count > 0 || mFloats.Count > 0 || mLongs.Count > 0 || mBools.Count > 0 || mDateTimes.Count > 0)
 		{
+			mChanged = true;
 			mStrings.Clear();
 			mInts.Clear();
 			mFloats.Clear();
@@ -199,9 +199,10 @@ public class Save
 	public bool DeleteKey(string key)
     {
         ObscuredString correctKey = GetObscuredKey(key);
-        mChanged = mStrings.ContainsKey(correctKey) || mInts.ContainsKey(correctKey) || mFloats.ContainsKey(correctKey) || mLongs.ContainsKey(correctKey) || mBools.ContainsKey(correctKey) || mDateTimes.ContainsKey(correctKey);
-        if (mChanged)
+        bool found = mStrings.ContainsKey(correctKey) || mInts.ContainsKey(correctKey) || mFloats.ContainsKey(correctKey) || mLongs.ContainsKey(correctKey) || mBools.ContainsKey(correctKey) || mDateTimes.ContainsKey(correctKey);
+        if (found)
         {
+            mChanged = true;
             mStrings.Remove(correctKey);
 			mInts.Remove(correctKey);
 			mFloats.Remove(correctKey);

@@ -39,6 +39,8 @@ public class SaveTests : GameTest
         StartToMainMenu();
         Assert.Equal(500, Money.Gold());
         Money.EarnGold(25);
+        // A quest clearing a key it never set leaves the change still to be written.
+        SavedData.Instance.DeleteKey(SaveKeys.GetQuestRankGain_ActiveKey());
         Program.Frames(1);
         Save saved = SavedFile();
         Assert.Equal(525, saved.GetInt(SaveKeys.GetGoldEarnedKey()));
