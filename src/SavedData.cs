@@ -250,12 +250,14 @@ public class SavedData : MonoBehaviour {
 			Save cloudSave = new Save(data);
 			string lastPlayedTimeKey = SaveKeys.GetInGameTimeElapsedKey();
 			// Only a cloud save with more recorded play time replaces the local one; a tie or a
-			// smaller value keeps the local save, and no merge happens then. The local save was
-			// already merged in before the swap, so its progress is not lost.
+			// smaller value keeps the local save, with the cloud progress merged into it. The local
+			// save was already merged in before the swap, so its progress is not lost.
 			if (cloudSave.GetFloat(lastPlayedTimeKey, 0) > mCurrentSave.GetFloat(lastPlayedTimeKey, 0)) {
 				Merge(cloudSave, mCurrentSave);
 				mCurrentSave = cloudSave;
 				OnCloudLoaded();
+			} else {
+				Merge(mCurrentSave, cloudSave);
 			}
 		}
 	}
@@ -270,13 +272,14 @@ public class SavedData : MonoBehaviour {
 		string lastPlayedTimeKey = SaveKeys.GetInGameTimeElapsedKey();
 		
 		// The save with more play time is taken as the base and the other is merged into it. When
-		// unmerged wins, the merged bytes are written; otherwise the original is kept as it
-		// stands, without folding unmerged progress into it.
+		// unmerged wins, the merged bytes are written; otherwise unmerged is folded into the
+		// original and those merged bytes are written.
 		if (unmerged_save.GetFloat(lastPlayedTimeKey, 0) > original_save.GetFloat(lastPlayedTimeKey, 0)) {
 			Merge(unmerged_save, original_save);
 			resolver.ResolveConflict(unmerged, default(GooglePlayGames.BasicApi.SavedGame.SavedGameMetadataUpdate), unmerged_save.Serialize());
 		} else {
-			resolver.ChooseMetadata(original);
+			Merge(original_save, unmerged_save);
+			resolver.ResolveConflict(original, default(GooglePlayGames.BasicApi.SavedGame.SavedGameMetadataUpdate), original_save.Serialize());
 		}
 	}
 	

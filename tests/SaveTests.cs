@@ -117,9 +117,9 @@ public class SaveTests : GameTest
         Assert.True(local.GetFloat(SaveKeys.GetInGameTimeElapsedKey()) >= 20f);
     }
 
-    // L2: a cloud save with no more play time than the local one is ignored: no merge, no reload.
+    // L2: a cloud save with no more play time than the local one is merged into it, with no reload.
     [Fact]
-    public void ACloudSaveWithLessPlayTimeIsIgnored()
+    public void ACloudSaveWithLessPlayTimeIsMergedIntoTheLocalOne()
     {
         StartToMainMenu();
         SavedData.Instance.SetFloat(SaveKeys.GetInGameTimeElapsedKey(), 50);
@@ -131,10 +131,10 @@ public class SaveTests : GameTest
         Program.Frames(2);
         Assert.Equal("MAIN_MENU_SCENE", Scene);
         Assert.Same(local, SavedData.Instance.GetCurrentSave());
-        Assert.Equal(0, Money.Gold());
+        Assert.Equal(900, Money.Gold());
     }
 
-    // L2: in a conflict the side with more play time is the base; the other's higher levels and flags join it.
+    // L2: in a conflict the side with more play time is the base, either way round; the other's higher levels and flags join it.
     [Fact]
     public void AConflictKeepsTheSideWithMorePlayTime()
     {
@@ -173,7 +173,7 @@ public class SaveTests : GameTest
         resolver = new Resolver();
         Callback("ConflictCallback", resolver, unmergedMeta, unmerged.Serialize(), originalMeta, original.Serialize());
         Assert.Same(unmergedMeta, resolver.Chosen);
-        Assert.Null(resolver.Data);
+        Assert.Equal(4, new Save(resolver.Data).GetInt(level));
     }
 
     // L4: a save with the renamed weapon options moves their level, upgrade and purchase to the new names.
