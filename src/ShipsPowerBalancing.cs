@@ -784,18 +784,15 @@ public class ShipsPowerBalancing : MonoBehaviour
 		int universalPrice = GetUniversalPrice(shipData);
 		
 		// This counts anti-aircraft turret slots so that the Nth slot reads the Nth entry of the
-		// ship's mAntiAircraftGuns row. The count only rises when the first option of a slot is
-		// anti-aircraft. A ship with more anti-aircraft slots than entries throws
+		// ship's mAntiAircraftGuns row. The count rises once per slot, at the first
+		// anti-aircraft option in its chain. A ship with more anti-aircraft slots than entries throws
 		// IndexOutOfRangeException.
 		int antiAircraftGunIndex = -1;
 		for(int j = 0; j < shipData.WeaponClassOptionsCount(ShipWeaponType.SecondGun); ++j)
 		{
 			ShipWeaponClassOptions secondGunTurret = shipData.GetWeaponClassOptions(ShipWeaponType.SecondGun, j);
 			ShipSecondGunData secondGunType = (ShipSecondGunData)secondGunTurret.GetFirstOption();
-			if(secondGunType.GetGunType() == ShipSecondGunType.AntiAircraft)
-			{
-				antiAircraftGunIndex++;
-			}
+			bool antiAircraftSlotCounted = false;
 			int minGunTypeLevel = 0;
 			
 			do
@@ -805,6 +802,11 @@ public class ShipsPowerBalancing : MonoBehaviour
 					int maxGunLevels = secondGunType.LevelsCount();
 					secondGunType.Clear();
 					
+					if(!antiAircraftSlotCounted)
+					{
+						antiAircraftGunIndex++;
+						antiAircraftSlotCounted = true;
+					}
 					int[] values = mAntiAircraftGuns[shipData.GetName()];
 					// Example: Fletcher slot 0 with value 86 gives 86 * 4 = 344 at option 0 and
 					// 344 * 1.1 = 378.4 at option 1. Each later option starts 10% stronger, not
