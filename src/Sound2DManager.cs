@@ -22,7 +22,7 @@ public class Sound2DManager : MonoBehaviour
 				sInstance.mSFXSource = sInstance.GetAudioSource();
 				sInstance.mExclusiveSource = sInstance.GetAudioSource();
 				sInstance.mVoiceSource = sInstance.GetAudioSource();
-				// The voice source takes the SFX volume once, at creation.
+				// The voice source starts with the SFX volume.
 				sInstance.mVoiceSource.volume = GameData.Instance.GetSettings().CurrentSFXVolume();
 				DontDestroyOnLoad(go);
 			}
@@ -63,6 +63,7 @@ public class Sound2DManager : MonoBehaviour
 		if(!MyMath.IsZero(volume, 0.01f))
 		{
 			// One shared source, so a new clip cuts off the one already playing.
+			mExclusiveSource.volume = volume;
 			mExclusiveSource.clip = clip;
 			mExclusiveSource.Play();
 		}
@@ -96,6 +97,7 @@ public class Sound2DManager : MonoBehaviour
 		float volume = GameData.Instance.GetSettings().CurrentSFXVolume();
 		if(!MyMath.IsZero(volume, 0.01f))
 		{
+			mVoiceSource.volume = volume;
 			mVoiceSource.clip = clip;
 			mVoiceSource.Play();
 		}
