@@ -469,6 +469,10 @@ public class TerrainCreator : MonoBehaviour
 			this.CreatePackedTile(this.mPackedItems[k], vx, ref list, ref list2, ref list3, ref array);
 		}
 		Mesh mesh = new Mesh();
+		if (list.Count > 65535)
+		{
+			mesh.indexFormat = UnityEngine.Rendering.IndexFormat.UInt32;
+		}
 		mesh.vertices = list.ToArray();
 		mesh.triangles = list2.ToArray();
 		mesh.uv = list3.ToArray();

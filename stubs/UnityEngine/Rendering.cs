@@ -7,6 +7,7 @@ namespace UnityEngine.Rendering
 {
     public enum AmbientMode { Skybox = 0, Trilight = 1, Flat = 3, Custom = 4 }
     public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
+    public enum IndexFormat { UInt16, UInt32 }
 }
 
 namespace UnityEngine
@@ -227,6 +228,7 @@ namespace UnityEngine
         public int[] triangles { get { return (int[])mTriangles.Clone(); } set { mTriangles = Copy(value); } }
         public int vertexCount { get { return mVertices.Length; } }
         public Bounds bounds { get; set; }
+        public Rendering.IndexFormat indexFormat { get; set; }
 
         static T[] Copy<T>(T[] a) { return a == null ? new T[0] : (T[])a.Clone(); }
 
