@@ -150,11 +150,11 @@ public class TorpedoInstance : WeaponInstance
         float angleRange = TorpedoSpreadTypeMethods.GetAngle(spreadType);
         // This divides by mTorpedoLaunchers-1. For example, a 30 degree spread with 4 launchers
         // gives a 10 degree step, and tubes at angle-15, -5, +5 and +15.
-        float realAngleRange = (float)angleRange / (mTorpedoLaunchers - 1);
+        float realAngleRange = mTorpedoLaunchers > 1 ? (float)angleRange / (mTorpedoLaunchers - 1) : 0.0f;
 
         for (int i = 0; i < mTorpedoLaunchers; i++)
         {
-            GamePlayTorpedoesManager.Instance.SpawnTorpedoTube(ship, this, angle - angleRange * 0.5f + realAngleRange * i, mTorpedoTubeScale * transform.localScale.x);
+            GamePlayTorpedoesManager.Instance.SpawnTorpedoTube(ship, this, angle - realAngleRange * (mTorpedoLaunchers - 1) * 0.5f + realAngleRange * i, mTorpedoTubeScale * transform.localScale.x);
         }
 
         mThrowCounter++;
