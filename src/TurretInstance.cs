@@ -410,13 +410,15 @@ public class TurretInstance : WeaponInstance {
                                                         shellType, availableShells, mLastAimingWorldPoint, time);
             }
         }
-        // mTurretShotFXInstantiator is set only if the trunk has that child. Without it this line
-        // throws, as does the sound below without an AudioSource.
-        mTurretShotFXInstantiator.OnShot();
+        // mTurretShotFXInstantiator is set only if the trunk has that child. Without it the FX is
+        // skipped, as is the sound below without an AudioSource.
+        if (mTurretShotFXInstantiator) {
+            mTurretShotFXInstantiator.OnShot();
+        }
 
         // The sound is played only when the camera is within the source's max distance, with a
         // random pitch of 0.8 to 1.2.
-        if (Vector3.Distance(GamePlayGlobalData.Instance.GetWorldCameraPos(), transform.position) < mShotAudioSource.maxDistance) {
+        if (mShotAudioSource && Vector3.Distance(GamePlayGlobalData.Instance.GetWorldCameraPos(), transform.position) < mShotAudioSource.maxDistance) {
             mShotAudioSource.pitch = MyMath.GetRandomFloat(0.8f, 1.2f);
             mShotAudioSource.Play();
         }
