@@ -113,6 +113,7 @@ public class WorkShopUpgradeInfo : MonoBehaviour
 			{
 				// Cleared so that a later option with data counts as new and rebuilds its markers.
 				mLastWeaponData = null;
+				mLastWorkShopSpecificationButton = null;
 				clearLevels = true;
 
 				mTopText.text = typeName;

@@ -94,6 +94,12 @@ public class WorkshopTests : GameTest
         Run("click WorkShopSceneController.OnWeaponTriggered WorkShopWeaponButton", "frames 3");
         string hp = Run("click WorkShopSceneController.OnSpecificationTriggered WorkShopSpecificationButton", "frames 3", "texts");
         Assert.Single(hp.Split('\n'), line => line.StartsWith("TitleText: "));
+        // Through the interceptors, which this battleship lacks, and back: HP's level markers are built again.
+        WorkShopUpgradeInfo info = Find<WorkShopUpgradeInfo>();
+        int markers = Field<UnityEngine.UI.Image[]>(info, "mLevelImages").Length;
+        Run("click WorkShopSceneController.OnWeaponTriggered WorkShopWeaponButton#3", "frames 3");
+        Run("click WorkShopSceneController.OnSpecificationTriggered WorkShopSpecificationButton", "frames 3");
+        Assert.Equal(markers, Field<UnityEngine.UI.Image[]>(info, "mLevelImages").Length);
         Assert.Empty(Engine.Exceptions);
     }
 
