@@ -122,7 +122,7 @@ public class PremiumShopDailySale : PremiumShopSaleBase
                 break;
         }
 
-        var productNames = new List<PremiumShopOffer>();
+        var products = new List<PremiumShopOffer>();
         
         // An active special date sale replaces the calendar entry completely.
         PremiumShopSpecialDateSale specialSale = PremiumShop.Instance.GetActiveSale();
@@ -132,7 +132,7 @@ public class PremiumShopDailySale : PremiumShopSaleBase
             // Special date sale
             foreach (var name in specialSale.GetOfferList())
             {
-                productNames.Add(PremiumShop.Instance.GetOfferByName(name));
+                products.Add(PremiumShop.Instance.GetOfferByName(name));
             }
         }
         else
@@ -141,11 +141,11 @@ public class PremiumShopDailySale : PremiumShopSaleBase
             PremiumShopDailySaleDay saleDay = this.mSaleCalendar[day];
             foreach (var name in saleDay.GetOfferList())
             {
-                productNames.Add(PremiumShop.Instance.GetOfferByName(name));
+                products.Add(PremiumShop.Instance.GetOfferByName(name));
             }
         }
         
-        foreach (var product in productNames)
+        foreach (var product in products)
         {
             bool enabled = true;
             if (!product.IsReadyProduct())

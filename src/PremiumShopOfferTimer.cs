@@ -12,7 +12,7 @@ public class PremiumShopOfferTimer : MonoBehaviour
     /// Before StartTimer the target is DateTime's default, so the remaining time is negative and
     /// the widget stays hidden.
     /// </summary>
-    private DateTime mTimerTimeSpan = new DateTime();
+    private DateTime mTimerEndTime = new DateTime();
 
     private int mLastTimer = 0;
 
@@ -40,7 +40,7 @@ public class PremiumShopOfferTimer : MonoBehaviour
     {
         DateTime time = UnbiasedTime.Instance.Now().AddSeconds(secondsToAdd);
 
-        mTimerTimeSpan = time;
+        mTimerEndTime = time;
         mTimerHasExpired = false;
     }
 
@@ -48,7 +48,7 @@ public class PremiumShopOfferTimer : MonoBehaviour
     {
         DateTime dateTimeNow = UnbiasedTime.Instance.Now();
 
-        TimeSpan timerRemind = mTimerTimeSpan - dateTimeNow;
+        TimeSpan timerRemind = mTimerEndTime - dateTimeNow;
 
         int intSecondsRemind = (int)timerRemind.TotalSeconds;
 
@@ -63,7 +63,7 @@ public class PremiumShopOfferTimer : MonoBehaviour
 
         // Fires once per timer start. The flag is set first, so a refresh that restarts the timer
         // clears it again; until then it keeps further expiry from asking the shop to refresh offers.
-        if (!mTimerHasExpired && dateTimeNow >= mTimerTimeSpan)
+        if (!mTimerHasExpired && dateTimeNow >= mTimerEndTime)
         {
             mTimerHasExpired = true;
             OnExpired();
