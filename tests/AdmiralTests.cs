@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using UnityEngine.StandIn;
 using Xunit;
 
-/// <summary>Admiral (jobs I1-I3), opened by the main menu's admiral button.</summary>
+/// <summary>Admiral, opened by the main menu's admiral button.</summary>
 public class AdmiralTests : GameTest
 {
     private void OpenAdmiral()

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-/// <summary>Waiting room, battle flow and level end (J1–J4, J16–J20, K1–K3) as the host builds the scenes.</summary>
+/// <summary>Waiting room, battle flow and level end as the host builds the scenes.</summary>
 public class BattleFlowTests : GameTest
 {
     private static GamePlaySceneController Battle { get { return GamePlaySceneController.Instance; } }
@@ -47,7 +47,7 @@ public class BattleFlowTests : GameTest
     }
 
     [Fact]
-    public void J1_MatchmakingConnectsFindsNoRoomCreatesOneAndWaits()
+    public void MatchmakingConnectsFindsNoRoomCreatesOneAndWaits()
     {
         EnterWaitingRoom();
         Program.Frames(10);
@@ -61,7 +61,7 @@ public class BattleFlowTests : GameTest
     }
 
     [Fact]
-    public void J2_CancelLeavesTheRoomAndGoesBackToTheMenu()
+    public void CancelLeavesTheRoomAndGoesBackToTheMenu()
     {
         EnterWaitingRoom();
         Program.Frames(10);
@@ -74,7 +74,7 @@ public class BattleFlowTests : GameTest
     }
 
     [Fact]
-    public void J3_NoPlayersComeSoTheBattleStartsOfflineAgainstBots()
+    public void NoPlayersComeSoTheBattleStartsOfflineAgainstBots()
     {
         StartOfflineBattle();
         Assert.False(GamePlaySceneController.IsOnline());
@@ -89,7 +89,7 @@ public class BattleFlowTests : GameTest
     }
 
     [Fact]
-    public void J4_SpawnAtTheMapSpotsPaysDurabilityAndCalibrates()
+    public void SpawnAtTheMapSpotsPaysDurabilityAndCalibrates()
     {
         EnterWaitingRoom();
         string ship = PlayerShipsState.Instance.GetCurrentInUseShip();
@@ -107,7 +107,7 @@ public class BattleFlowTests : GameTest
     }
 
     [Fact]
-    public void J16_DeathSwitchesToSpectatingAndLeavingThenShowsTheLevelEnd()
+    public void DeathSwitchesToSpectatingAndLeavingThenShowsTheLevelEnd()
     {
         StartOfflineBattle();
         Ship me = ShipsManager.GetPlayerShip();
@@ -123,7 +123,7 @@ public class BattleFlowTests : GameTest
     }
 
     [Fact]
-    public void J16_LeavingAliveCountsAsDefeatAndDeathAndGoesToTheMenu()
+    public void LeavingAliveCountsAsDefeatAndDeathAndGoesToTheMenu()
     {
         StartOfflineBattle();
         Run("click GamePlayExitNotification.OnSurrenderTriggered");
@@ -135,7 +135,7 @@ public class BattleFlowTests : GameTest
     }
 
     [Fact]
-    public void J17_J20_SinkingTheEnemyTeamWinsAndRecordsTheKills()
+    public void SinkingTheEnemyTeamWinsAndRecordsTheKills()
     {
         StartOfflineBattle();
         int kills = ShipsManager.EnemyTeamShipsCount();
@@ -150,7 +150,7 @@ public class BattleFlowTests : GameTest
     }
 
     [Fact]
-    public void J17_LosingTheOwnTeamIsADefeat()
+    public void LosingTheOwnTeamIsADefeat()
     {
         StartOfflineBattle();
         for (int i = 0; i < ShipsManager.PlayerTeamShipsCount(); i++)
@@ -166,7 +166,7 @@ public class BattleFlowTests : GameTest
     }
 
     [Fact]
-    public void J17_TimeOutWithEqualTeamsCountsAsVictory()
+    public void TimeOutWithEqualTeamsCountsAsVictory()
     {
         StartOfflineBattle();
         // Seconds per frame raised: the battle's 900 s pass in fewer frames, by the game's own clock.
@@ -179,7 +179,7 @@ public class BattleFlowTests : GameTest
     }
 
     [Fact]
-    public void J18_LostRoomMidBattleGoesOfflineWithBots()
+    public void LostRoomMidBattleGoesOfflineWithBots()
     {
         StartOfflineBattle();
         // The battle was online and its room is gone: the next frame must carry on offline.
@@ -191,7 +191,7 @@ public class BattleFlowTests : GameTest
     }
 
     [Fact]
-    public void J19_ForcedLeaveAppliesStatisticsAndShowsConnectionLostInTheMenu()
+    public void ForcedLeaveAppliesStatisticsAndShowsConnectionLostInTheMenu()
     {
         StartOfflineBattle();
         Sink(ShipsManager.GetEnemyTeamShip(0));
@@ -207,7 +207,7 @@ public class BattleFlowTests : GameTest
     }
 
     [Fact]
-    public void K1_K3_VictoryRewardsAreEarnedOnceThenBackToTheMenu()
+    public void VictoryRewardsAreEarnedOnceThenBackToTheMenu()
     {
         StartOfflineBattle();
         int gold = Money.Gold(), dollars = Money.Dollars(), rank = GameData.Instance.GetPlayerData().Rank();
@@ -228,7 +228,7 @@ public class BattleFlowTests : GameTest
     }
 
     [Fact]
-    public void K1_PremiumBoughtOnTheScreenAddsThePremiumRewardToo()
+    public void PremiumBoughtOnTheScreenAddsThePremiumRewardToo()
     {
         StartOfflineBattle();
         Sink(ShipsManager.GetEnemyTeamShip(0));
@@ -246,7 +246,7 @@ public class BattleFlowTests : GameTest
     }
 
     [Fact]
-    public void K2_TeamAndStatisticsPagesShowThePlayersAndThisBattle()
+    public void TeamAndStatisticsPagesShowThePlayersAndThisBattle()
     {
         StartOfflineBattle();
         Sink(ShipsManager.GetEnemyTeamShip(0));
@@ -264,7 +264,7 @@ public class BattleFlowTests : GameTest
     }
 
     [Fact]
-    public void J5_TheBattleShowsThePlayersSpeedAndHPAndNoShellsWarningWithShellsLeft()
+    public void TheBattleShowsThePlayersSpeedAndHPAndNoShellsWarningWithShellsLeft()
     {
         StartOfflineBattle();
         Ship me = ShipsManager.GetPlayerShip();
@@ -276,7 +276,7 @@ public class BattleFlowTests : GameTest
     }
 
     [Fact]
-    public void J16_EscapeInBattleOffersToLeave()
+    public void EscapeInBattleOffersToLeave()
     {
         StartOfflineBattle();
         ClosePopups();
@@ -288,7 +288,7 @@ public class BattleFlowTests : GameTest
     }
 
     [Fact]
-    public void J13_TheItemButtonsHideWhenThePlayersShipSinks()
+    public void TheItemButtonsHideWhenThePlayersShipSinks()
     {
         StartOfflineBattle();
         Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<GamePlayItem>().Length);
@@ -300,7 +300,7 @@ public class BattleFlowTests : GameTest
     }
 
     [Fact]
-    public void J8_TheMainGunsButtonHidesAtTheLevelEnd()
+    public void TheMainGunsButtonHidesAtTheLevelEnd()
     {
         StartOfflineBattle();
         Assert.NotNull(Find<GamePlayArmedShipWeaponsControllerMainGunsState>());

@@ -8,7 +8,7 @@ using UnityEngine.StandIn;
 using Xunit;
 
 /// <summary>
-/// The jobs of the battle's controls (J5-J15): steering, camera, weapons, shells, torpedoes, planes, items,
+/// The jobs of the battle's controls: steering, camera, weapons, shells, torpedoes, planes, items,
 /// chat and scoreboard, in an offline battle reached as a player reaches it (menu, waiting room, bots).
 /// </summary>
 public class BattleWeaponsTests : GameTest
@@ -65,10 +65,10 @@ public class BattleWeaponsTests : GameTest
             && s.GetShipData().GetShipType() != ShipType.AircraftCarrier);
     }
 
-    // J5: W steps the speed up (one step per press, and not twice within the change time), S steps it down,
+    // W steps the speed up (one step per press, and not twice within the change time), S steps it down,
     // A/D buttons turn the ship while held; the ship moves and turns.
     [Fact]
-    public void J5_KeysAndButtonsSetSpeedAndTurn()
+    public void KeysAndButtonsSetSpeedAndTurn()
     {
         Ship ship = EnterBattle();
         Vector3 start = ship.transform.position;
@@ -91,9 +91,9 @@ public class BattleWeaponsTests : GameTest
         Assert.True(Mathf.Abs(Mathf.DeltaAngle(heading, ship.transform.eulerAngles.y)) > 2, "the ship did not turn");
     }
 
-    // J6: zoom buttons step the orbit zoom; a swipe turns the camera and so the guns' aiming point.
+    // Zoom buttons step the orbit zoom; a swipe turns the camera and so the guns' aiming point.
     [Fact]
-    public void J6_ZoomAndSwipeMoveTheCameraAndTheAim()
+    public void ZoomAndSwipeMoveTheCameraAndTheAim()
     {
         EnterBattle();
         GamePlayCameraLook look = Find<GamePlayCameraLook>();
@@ -109,9 +109,9 @@ public class BattleWeaponsTests : GameTest
         Assert.True(Vector3.Distance(aim, GamePlayArmedShipAiming.Instance.GetLastMainGunsAimingPoint()) > 100);
     }
 
-    // J6: swiped onto an enemy, the camera puts the main guns' aim on it, and the shells fired through their button hit.
+    // Swiped onto an enemy, the camera puts the main guns' aim on it, and the shells fired through their button hit.
     [Fact]
-    public void J6_SwipingOntoAnEnemyMakesTheMainGunsHitIt()
+    public void SwipingOntoAnEnemyMakesTheMainGunsHitIt()
     {
         Ship ship = EnterBattle();
         Ship enemy = UnityEngine.Object.FindObjectsOfType<Ship>().Where(s => s.GetShipGamePlayData().GetTeam() == ShipTeam.EnemyTeam
@@ -136,9 +136,9 @@ public class BattleWeaponsTests : GameTest
         Assert.True(enemy.GetCurrentHP() < hp);
     }
 
-    // J7: the side buttons swap their weapon into the centre, and only the centre weapon's controls are shown.
+    // The side buttons swap their weapon into the centre, and only the centre weapon's controls are shown.
     [Fact]
-    public void J7_SideButtonsSwapTheActiveWeapon()
+    public void SideButtonsSwapTheActiveWeapon()
     {
         EnterBattle();
         GamePlayArmedShipWeaponsController weapons = GamePlayArmedShipWeaponsController.Instance;
@@ -154,10 +154,10 @@ public class BattleWeaponsTests : GameTest
         Assert.NotNull(Find<GamePlayArmedShipWeaponsControllerMainGunsState>());
     }
 
-    // J8: the fire button shoots the first ready turret: its shells leave the battle count and the saved count,
+    // The fire button shoots the first ready turret: its shells leave the battle count and the saved count,
     // the shots are counted, and the shells that land on an enemy damage it through its own hit rules.
     [Fact]
-    public void J8_FireShootsOneReadyTurretWhoseShellsHitAndDamage()
+    public void FireShootsOneReadyTurretWhoseShellsHitAndDamage()
     {
         Ship ship = EnterBattle();
         RunUntil(() => ReadyGuns(ship) > 0, 600);
@@ -215,9 +215,9 @@ public class BattleWeaponsTests : GameTest
         Assert.False(Field<UnityEngine.UI.Button>(Find<GamePlayArmedShipWeaponsControllerMainGunsState>(), "mCenterButton").interactable);
     }
 
-    // J9: the HE button makes HE the active type, saved for the ship; the turrets start their reload again.
+    // The HE button makes HE the active type, saved for the ship; the turrets start their reload again.
     [Fact]
-    public void J9_ShellButtonSwitchesTypeSavesItAndReloads()
+    public void ShellButtonSwitchesTypeSavesItAndReloads()
     {
         Ship ship = EnterBattle();
         RunUntil(() => ReadyGuns(ship) > 0, 600);
@@ -293,10 +293,10 @@ public class BattleWeaponsTests : GameTest
         return UnityEngine.Object.FindObjectsOfType<TorpedoTubeInstance>().Where(t => t.mOwnerShip == ship).Select(t => t.mAngle).OrderBy(a => a).ToArray();
     }
 
-    // J10: with torpedoes in the centre and the camera on the beam, the button launches one volley from that
+    // With torpedoes in the centre and the camera on the beam, the button launches one volley from that
     // side; the tubes sink and run as torpedoes. The spread button saves the narrow spread for the ship.
     [Fact]
-    public void J10_TorpedoButtonLaunchesAVolleyAndTheSpreadIsSaved()
+    public void TorpedoButtonLaunchesAVolleyAndTheSpreadIsSaved()
     {
         Ship ship = EnterBattle("Fletcher");
         Run("click GamePlayArmedShipWeaponsController.OnTopLeftButtonTriggered");
@@ -347,9 +347,9 @@ public class BattleWeaponsTests : GameTest
         Assert.Equal(6f, narrow.Last() - narrow.First(), 3);
     }
 
-    // J11: with interceptors in the centre the button launches one; it takes off and flies.
+    // With interceptors in the centre the button launches one; it takes off and flies.
     [Fact]
-    public void J11_InterceptorButtonLaunchesAFighter()
+    public void InterceptorButtonLaunchesAFighter()
     {
         Ship ship = EnterBattle("Iowa");
         InterceptorWarplanesManager planes = ship.GetInterceptorWarplanesManager();
@@ -368,10 +368,10 @@ public class BattleWeaponsTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    // J12: on a carrier, Torpedoes starts route placing; waypoints are placed up to three, and Finalize sends a
+    // On a carrier, Torpedoes starts route placing; waypoints are placed up to three, and Finalize sends a
     // squadron along the route; Cancel ends the placing.
     [Fact]
-    public void J12_CarrierStrikeFollowsThePlacedRoute()
+    public void CarrierStrikeFollowsThePlacedRoute()
     {
         Ship ship = EnterBattle("Enterprise");
         CarrierWarplanesManager planes = ship.GetCarrierWarplanesManager();
@@ -398,10 +398,10 @@ public class BattleWeaponsTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    // J13: a speed boost spends one item (saved) and is active for its time; the repair kit is refused at
+    // A speed boost spends one item (saved) and is active for its time; the repair kit is refused at
     // full health and spends one item when the ship is damaged, giving HP back over time.
     [Fact]
-    public void J13_ItemsSpendOneAndApplyTheirEffect()
+    public void ItemsSpendOneAndApplyTheirEffect()
     {
         Ship ship = EnterBattle();
         Items items = GameData.Instance.GetItems();
@@ -426,19 +426,19 @@ public class BattleWeaponsTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    // J14: the battle chat is for online battles: offline it removes itself, so there is nothing to press.
+    // The battle chat is for online battles: offline it removes itself, so there is nothing to press.
     [Fact]
-    public void J14_ChatIsGoneInAnOfflineBattle()
+    public void ChatIsGoneInAnOfflineBattle()
     {
         EnterBattle();
         Assert.Null(Find<GamePlayBattleChat>());
         Assert.Throws<InvalidOperationException>(() => Run("click GamePlayBattleChat.OnTriggerActivate"));
     }
 
-    // J15: holding the top bar fades in the table of both teams (one row per ship, best first) and hides the
+    // Holding the top bar fades in the table of both teams (one row per ship, best first) and hides the
     // aim; releasing fades it out again.
     [Fact]
-    public void J15_HoldingTheTopBarShowsTheScoreboard()
+    public void HoldingTheTopBarShowsTheScoreboard()
     {
         EnterBattle();
         GamePlayMatchState state = Find<GamePlayMatchState>();

@@ -5,7 +5,7 @@ using UnityEngine.StandIn;
 using Xunit;
 
 /// <summary>
-/// Customize (jobs E1-E3) on the default ship: categories, preview and equip, buying options.
+/// Customize on the default ship: categories, preview and equip, buying options.
 /// </summary>
 public class CustomizeTests : GameTest
 {

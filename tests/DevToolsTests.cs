@@ -10,7 +10,7 @@ using Xunit;
 public class DevToolsTests : GameTest
 {
 
-    // N2: the data check finds no hard error in the game's ship and weapon data.
+    // The data check finds no hard error in the game's ship and weapon data.
     [Fact]
     public void TheDataCheckRunsCleanOnTheGameData()
     {
@@ -18,7 +18,7 @@ public class DevToolsTests : GameTest
         new Testing();
     }
 
-    // N1: the translation export writes the keys, and one file per language with one value per key of that language.
+    // The translation export writes the keys, and one file per language with one value per key of that language.
     [Fact]
     public void TheTranslationExportWritesEveryLanguage()
     {
@@ -35,7 +35,7 @@ public class DevToolsTests : GameTest
         }
     }
 
-    // N3: the weapon-use report names the ships offering the listed gun; the listed warplane is no ship's interceptor
+    // The weapon-use report names the ships offering the listed gun; the listed warplane is no ship's interceptor
     // (Hornet carries it as a bomber, which the report does not look at).
     [Fact]
     public void TheWeaponUseReportNamesTheShipsUsingAWeapon()
@@ -46,7 +46,7 @@ public class DevToolsTests : GameTest
         Assert.DoesNotContain("Interceptors in ship", log);
     }
 
-    // N4: the balancing tool refuses to run on a phone and changes no ship data.
+    // The balancing tool refuses to run on a phone and changes no ship data.
     [Fact]
     public void TheBalancingToolRefusesOnAPhone()
     {
@@ -75,7 +75,7 @@ public class DevToolsTests : GameTest
         return Directory.GetFiles(mDataPath, "*" + prefix + "*").Length;
     }
 
-    // N5: the ship thumbnail tools render every ship, the last one too.
+    // The ship thumbnail tools render every ship, the last one too.
     [Fact]
     public void TheShipThumbnailToolsRenderEveryShip()
     {
@@ -85,7 +85,7 @@ public class DevToolsTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    // N5: the weapon thumbnail tool loads and renders each torpedo, warplane and turret it names.
+    // The weapon thumbnail tool loads and renders each torpedo, warplane and turret it names.
     [Fact]
     public void TheWeaponThumbnailToolRendersEveryWeapon()
     {

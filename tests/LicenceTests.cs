@@ -17,7 +17,7 @@ public class LicenceTests : GameTest
         return text == null ? null : text.transform.parent;
     }
 
-    // M2: a buy button's purchase stops at the native token check, even when the store would answer paid.
+    // A buy button's purchase stops at the native token check, even when the store would answer paid.
     [Fact]
     public void APurchaseIsRefusedByTheTokenCheckEvenIfTheStorePays()
     {
@@ -33,7 +33,7 @@ public class LicenceTests : GameTest
         Assert.Equal(0, Money.Gold());
     }
 
-    // M1: a purchase the store reports with a forged, empty or malformed signature is not granted: error popup.
+    // A purchase the store reports with a forged, empty or malformed signature is not granted: error popup.
     [Fact]
     public void AReceiptThatIsNotSignedByTheStoreKeyIsRefused()
     {
@@ -55,7 +55,7 @@ public class LicenceTests : GameTest
         }
     }
 
-    // M1: the store's own answer (unpaid: cancelled by the user) grants nothing and shows no error.
+    // The store's own answer (unpaid: cancelled by the user) grants nothing and shows no error.
     [Fact]
     public void ACancelledPurchaseGrantsNothingSilently()
     {
@@ -68,7 +68,7 @@ public class LicenceTests : GameTest
         Assert.False(GameData.Instance.GetPremium().IsActive());
     }
 
-    // M3: the cheat watch starts once, with the first loading screen, and stays across scenes.
+    // The cheat watch starts once, with the first loading screen, and stays across scenes.
     [Fact]
     public void TheCheatWatchStartsOnce()
     {
@@ -81,7 +81,7 @@ public class LicenceTests : GameTest
         Assert.Single(Engine.Objects.Where(o => o.name == "HackChecker"));
     }
 
-    // M5: the installation check refuses here (no store installer, bad signature, debuggable): popup, then quit.
+    // The installation check refuses here (no store installer, bad signature, debuggable): popup, then quit.
     [Fact]
     public void TheInstallationCheckRefusesAndQuitsAfterThePopup()
     {
@@ -99,7 +99,7 @@ public class LicenceTests : GameTest
         Assert.True(Engine.QuitRequested);
     }
 
-    // M6: TailAdd renames its object to the first four letters plus the native code; a shorter name stays.
+    // TailAdd renames its object to the first four letters plus the native code; a shorter name stays.
     [Fact]
     public void TailAddRenamesItsObjectWithTheNativeCode()
     {
@@ -117,7 +117,7 @@ public class LicenceTests : GameTest
         }
     }
 
-    // M7: times saved in the future (the clock was moved back) restart the daily reward and offer timers.
+    // Times saved in the future (the clock was moved back) restart the daily reward and offer timers.
     [Fact]
     public void AClockMovedBackRestartsTheTimers()
     {
@@ -131,7 +131,7 @@ public class LicenceTests : GameTest
         Assert.Contains("Timer: 23:59:5", Run("frames 60", "texts"));
     }
 
-    // M4: in an online battle a local clock that runs more than 2 s off the server's gets the player out, once.
+    // In an online battle a local clock that runs more than 2 s off the server's gets the player out, once.
     [Fact]
     public void TimeCheatingInAnOnlineBattleForcesTheLeave()
     {

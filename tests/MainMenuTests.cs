@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using UnityEngine.StandIn;
 using Xunit;
 
-/// <summary>Main menu jobs (B1–B13) as the host builds MAIN_MENU_SCENE.</summary>
+/// <summary>Main menu jobs as the host builds MAIN_MENU_SCENE.</summary>
 public class MainMenuTests : GameTest
 {
     private const string Ship = "RoyalSovereign";
@@ -34,7 +34,7 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void B1_EnteringTheMenuShowsTheShipInUse()
+    public void EnteringTheMenuShowsTheShipInUse()
     {
         StartToMainMenu();
         Program.Frames(30);
@@ -47,7 +47,7 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void B2_ArrowsStepToTheNextAcquiredShipAndSaveIt()
+    public void ArrowsStepToTheNextAcquiredShipAndSaveIt()
     {
         Ships.SetPurchased("Texas", true);
         StartAndDismiss();
@@ -62,7 +62,7 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void B3_ShipInfoShowsStarsFlagBuffAndDurability()
+    public void ShipInfoShowsStarsFlagBuffAndDurability()
     {
         Ships.SetCustomizeClassOption(Ship, ShipCustomizationType.Flags, "English");
         Ships.SetDurability(Ship, 40);
@@ -80,7 +80,7 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void B4_RestoringDurabilitySpendsGoldAndClosesThePopup()
+    public void RestoringDurabilitySpendsGoldAndClosesThePopup()
     {
         Ships.SetDurability(Ship, 40);
         StartAndDismiss();
@@ -96,7 +96,7 @@ public class MainMenuTests : GameTest
     [InlineData(0, 30)]
     [InlineData(10, 27)]
     [InlineData(99, 0)]
-    public void B4_RestorePriceFallsWithDurability(int durability, int price)
+    public void RestorePriceFallsWithDurability(int durability, int price)
     {
         Ships.SetDurability(Ship, durability);
         StartAndDismiss();
@@ -106,7 +106,7 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void B4_WithTooLittleGoldTheMarketOpensOnGoldAndNothingIsRestored()
+    public void WithTooLittleGoldTheMarketOpensOnGoldAndNothingIsRestored()
     {
         Ships.SetDurability(Ship, 10);
         StartAndDismiss();
@@ -119,7 +119,7 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void B4_DurabilityRestoresItselfThreeHoursAfterTheLastChange()
+    public void DurabilityRestoresItselfThreeHoursAfterTheLastChange()
     {
         Ships.SetDurability(Ship, 10);
         Assert.True(Ships.GetTimeToAutoRestoreDurability(Ship) > TimeSpan.FromHours(2.9));
@@ -128,7 +128,7 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void B5_BattleWithDurabilityAndShellsGoesToTheWaitingRoom()
+    public void BattleWithDurabilityAndShellsGoesToTheWaitingRoom()
     {
         StartAndDismiss();
         Run("click MainMenuSceneController.OnBattleTriggered", "frames 30");
@@ -136,7 +136,7 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void B5_BattleChecksDurabilityThenShells()
+    public void BattleChecksDurabilityThenShells()
     {
         Ships.SetDurability(Ship, 24);
         StartAndDismiss();
@@ -169,7 +169,7 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void B6_ChangingThePortSavesItAndSwapsTheBackdrop()
+    public void ChangingThePortSavesItAndSwapsTheBackdrop()
     {
         StartAndDismiss();
         Run("click MainMenuSceneController.OnPortChangerTriggered", "frames 2", "click PortChangerButton.OnTriggered", "frames 2");
@@ -181,7 +181,7 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void B7_LevelUpRewardIsPaidOnce()
+    public void LevelUpRewardIsPaidOnce()
     {
         PlayerData player = GameData.Instance.GetPlayerData();
         player.EarnRank(player.GetLevelRank(3));
@@ -202,7 +202,7 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void B8_OnAnEvenSessionTheFirstEnabledOfferShows()
+    public void OnAnEvenSessionTheFirstEnabledOfferShows()
     {
         SecondSession();
         StartToMainMenu();
@@ -210,7 +210,7 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void B8_OfferChainKeepsOneTierEnabled()
+    public void OfferChainKeepsOneTierEnabled()
     {
         SecondSession();
         SavedData.Instance.SetBool(SaveKeys.GetBeginnerOfferDisabledKey(), true);
@@ -233,7 +233,7 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void B9_PackagePurchaseIsRefusedAndGrantsNothing()
+    public void PackagePurchaseIsRefusedAndGrantsNothing()
     {
         StartAndDismiss();
         Assert.Contains("NewPrice: $2.99", Run("frames 61", "texts"));  // the banner shows the store's price
@@ -249,7 +249,7 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void B10_MenuButtonsPushTheirScenes()
+    public void MenuButtonsPushTheirScenes()
     {
         StartAndDismiss();
         // A double tap pushes the workshop once (the scene fades first), so Back returns to the menu.
@@ -266,7 +266,7 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void B11_WorkshopButtonShowsARunningUpgrade()
+    public void WorkshopButtonShowsARunningUpgrade()
     {
         StartAndDismiss();
         MainMenuWorkShopButton button = Find<MainMenuWorkShopButton>();
@@ -279,7 +279,7 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void B12_EscapeAsksToQuitAndYesQuits()
+    public void EscapeAsksToQuitAndYesQuits()
     {
         StartAndDismiss();
         Run("key Escape", "frames 2");
@@ -294,7 +294,7 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void B13_iOSMusicButtonShowsItsPopup()
+    public void iOSMusicButtonShowsItsPopup()
     {
         StartAndDismiss();
         int before = PopupsManager.Instance.transform.childCount;

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using UnityEngine.StandIn;
 using Xunit;
 
-/// <summary>Market (jobs F1-F9): opened from the main menu.</summary>
+/// <summary>Market: opened from the main menu.</summary>
 public class MarketTests : GameTest
 {
     private void OpenMarket()

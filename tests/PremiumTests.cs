@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-/// <summary>Premium account, gold card, daily reward and quests (jobs G1-G5). The gold card and daily reward open from the main menu's buttons, the other popups as their openers would.</summary>
+/// <summary>Premium account, gold card, daily reward and quests. The gold card and daily reward open from the main menu's buttons, the other popups as their openers would.</summary>
 public class PremiumTests : GameTest
 {
     private static GameObject Show(string prefab)

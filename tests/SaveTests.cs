@@ -29,7 +29,7 @@ public class SaveTests : GameTest
 
     private sealed class Metadata : ISavedGameMetadata { }
 
-    // L1: the save file is read at start and written back when something changes, with the play time added.
+    // The save file is read at start and written back when something changes, with the play time added.
     [Fact]
     public void ProgressIsLoadedFromTheFileAndSavedBack()
     {
@@ -47,7 +47,7 @@ public class SaveTests : GameTest
         Assert.True(saved.GetFloat(SaveKeys.GetInGameTimeElapsedKey()) > 0);
     }
 
-    // L1: a damaged file is reported; the game starts from a fresh save and writes a good file over it.
+    // A damaged file is reported; the game starts from a fresh save and writes a good file over it.
     [Fact]
     public void ADamagedSaveFileGivesAFreshStart()
     {
@@ -60,7 +60,7 @@ public class SaveTests : GameTest
         Assert.Equal(7, SavedFile().GetInt(SaveKeys.GetGoldEarnedKey()));
     }
 
-    // L1: with auto-save off (in battle) nothing is written until the app is paused.
+    // With auto-save off (in battle) nothing is written until the app is paused.
     [Fact]
     public void WithAutoSaveOffOnlyAPauseWrites()
     {
@@ -73,7 +73,7 @@ public class SaveTests : GameTest
         Assert.Equal(40, SavedFile().GetInt(SaveKeys.GetGoldEarnedKey()));
     }
 
-    // L2, L3: a cloud save with more play time wins, takes the local progress in, and the game reloads with it.
+    // A cloud save with more play time wins, takes the local progress in, and the game reloads with it.
     [Fact]
     public void ACloudSaveWithMorePlayTimeIsMergedAndTheGameReloads()
     {
@@ -117,7 +117,7 @@ public class SaveTests : GameTest
         Assert.True(local.GetFloat(SaveKeys.GetInGameTimeElapsedKey()) >= 20f);
     }
 
-    // L2: a cloud save with no more play time than the local one is merged into it, with no reload.
+    // A cloud save with no more play time than the local one is merged into it, with no reload.
     [Fact]
     public void ACloudSaveWithLessPlayTimeIsMergedIntoTheLocalOne()
     {
@@ -134,7 +134,7 @@ public class SaveTests : GameTest
         Assert.Equal(900, Money.Gold());
     }
 
-    // L2: in a conflict the side with more play time is the base, either way round; the other's higher levels and flags join it.
+    // In a conflict the side with more play time is the base, either way round; the other's higher levels and flags join it.
     [Fact]
     public void AConflictKeepsTheSideWithMorePlayTime()
     {
@@ -176,7 +176,7 @@ public class SaveTests : GameTest
         Assert.Equal(4, new Save(resolver.Data).GetInt(level));
     }
 
-    // L4: a save with the renamed weapon options moves their level, upgrade and purchase to the new names.
+    // A save with the renamed weapon options moves their level, upgrade and purchase to the new names.
     [Fact]
     public void OldWeaponKeysMoveToTheirNewNames()
     {
@@ -197,7 +197,7 @@ public class SaveTests : GameTest
         Assert.Equal(2, loaded.GetInt(SaveKeys.GetShip_WeaponClassOption_OptionLevelKey("Tirpitz", ShipWeaponType.MainGun, 0, "Turret49")));
     }
 
-    // L5: the first menu entry signs in; it fails here: an error popup, and auto sign-in is turned off.
+    // The first menu entry signs in; it fails here: an error popup, and auto sign-in is turned off.
     [Fact]
     public void AFailedSignInShowsAPopupAndTurnsOffAutoSignIn()
     {
@@ -207,7 +207,7 @@ public class SaveTests : GameTest
         Assert.False(SocialBridge.Instance.IsConnected());
     }
 
-    // L5: after a failed sign-in the next launch does not try again.
+    // After a failed sign-in the next launch does not try again.
     [Fact]
     public void AfterAFailureTheNextLaunchDoesNotSignIn()
     {
@@ -219,7 +219,7 @@ public class SaveTests : GameTest
         Assert.DoesNotContain(LanguageManager.Instance.GetTextValue("GPSConnectFailed").ToUpper(), Run("texts"));
     }
 
-    // L6: signed out, the player's name is a saved random one; earned rank is saved (no leaderboard to send to).
+    // Signed out, the player's name is a saved random one; earned rank is saved (no leaderboard to send to).
     [Fact]
     public void ThePlayerNameIsASavedRandomNameAndRankIsKept()
     {

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using UnityEngine.StandIn;
 using Xunit;
 
-/// <summary>Settings (jobs H1-H7), opened by the main menu's settings button.</summary>
+/// <summary>Settings, opened by the main menu's settings button.</summary>
 public class SettingsTests : GameTest
 {
     private SettingsSceneController OpenSettings()

@@ -22,7 +22,7 @@ public class StartupTests : GameTest
         Assert.Equal("WORK_SHOP_SCENE", Run("scene").Trim());
     }
 
-    // A1: until the expansion content (OBBCheck) loads, the init scene keeps polling and does not go on.
+    // Until the expansion content (OBBCheck) loads, the init scene keeps polling and does not go on.
     [Fact]
     public void InitWaitsForTheObbContentBeforeLoading()
     {
@@ -35,7 +35,7 @@ public class StartupTests : GameTest
         RunUntil(() => Scene == "MAIN_MENU_SCENE", 900);
     }
 
-    // A2: the first loading screen starts each service once, preloads the menu's ship and port, then loads the menu.
+    // The first loading screen starts each service once, preloads the menu's ship and port, then loads the menu.
     [Fact]
     public void TheLoadingScreenStartsTheServicesAndPreloadsTheMenu()
     {
@@ -56,7 +56,7 @@ public class StartupTests : GameTest
         Assert.True(File.Exists(Path.Combine(FenneRoNative.GetDirectory("storage"), "rtti_routines.dat")));
     }
 
-    // A3: offline the store page cannot be read: the version stays unknown and no update is offered.
+    // Offline the store page cannot be read: the version stays unknown and no update is offered.
     [Fact]
     public void OfflineTheStoreVersionIsUnknownAndNoUpdateIsOffered()
     {
@@ -66,7 +66,7 @@ public class StartupTests : GameTest
         Assert.DoesNotContain(Text("NewVersionPopupTitle"), Run("texts"));
     }
 
-    // A3: a store version other than the app's shows the update popup on the first menu entry; OK opens the store.
+    // A store version other than the app's shows the update popup on the first menu entry; OK opens the store.
     [Fact]
     public void AnotherStoreVersionShowsTheUpdatePopup()
     {
@@ -87,7 +87,7 @@ public class StartupTests : GameTest
         titleText.transform.parent.Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
     }
 
-    // A4: each launch counts one session, however often the loading screen comes back.
+    // Each launch counts one session, however often the loading screen comes back.
     [Fact]
     public void EachLaunchCountsOneSession()
     {
@@ -100,7 +100,7 @@ public class StartupTests : GameTest
         Assert.Equal(4, PlayerPrefs.GetInt(SaveKeys.GetSessionsCountKey()));
     }
 
-    // A5: the attribution SDK's receipt callback reports the purchase with the store's price for the product.
+    // The attribution SDK's receipt callback reports the purchase with the store's price for the product.
     [Fact]
     public void AValidatedReceiptIsReportedWithTheStorePrice()
     {
@@ -116,7 +116,7 @@ public class StartupTests : GameTest
         Assert.Contains("AppsFlyer event: af_purchase {af_product=unknown, af_currency=, af_revenue=-1, af_quantity=1}", log);
     }
 
-    // A6: scheduling a notification does nothing but keep the manager, which the first run's daily reward made.
+    // Scheduling a notification does nothing but keep the manager, which the first run's daily reward made.
     [Fact]
     public void NotificationsScheduleNothing()
     {
@@ -129,7 +129,7 @@ public class StartupTests : GameTest
         Assert.Same(manager, Find<LocalNotificationsManager>());
     }
 
-    // A7: after a battle the menu asks for a skippable ad: none is ready, so none plays (first session: not even asked).
+    // After a battle the menu asks for a skippable ad: none is ready, so none plays (first session: not even asked).
     [Fact]
     public void NoAdIsEverShown()
     {
@@ -151,7 +151,7 @@ public class StartupTests : GameTest
         Assert.False(AdsManager.Instance.IsPlayingRewardingAds());
     }
 
-    // A7: with ads disabled (bought) the menu does not ask for one.
+    // With ads disabled (bought) the menu does not ask for one.
     [Fact]
     public void NoAdIsAskedForWhenAdsAreDisabled()
     {

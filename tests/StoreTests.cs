@@ -7,7 +7,7 @@ using UnityEngine.StandIn;
 using Xunit;
 
 /// <summary>
-/// The store (jobs D1-D6): browse ships, buy forever, premium ship, rent, use an owned ship, locked reasons.
+/// The store: browse ships, buy forever, premium ship, rent, use an owned ship, locked reasons.
 /// A new player is level 1, owns only the default ship and has no money.
 /// </summary>
 public class StoreTests : GameTest

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-/// <summary>Workshop jobs (C1–C8) as the host builds WORK_SHOP_SCENE, entered from the main menu.</summary>
+/// <summary>Workshop jobs as the host builds WORK_SHOP_SCENE, entered from the main menu.</summary>
 public class WorkshopTests : GameTest
 {
     private const string Ship = "RoyalSovereign";
@@ -53,7 +53,7 @@ public class WorkshopTests : GameTest
     }
 
     [Fact]
-    public void C1_SelectingShowsTheMatchingPanelsAndBackReturns()
+    public void SelectingShowsTheMatchingPanelsAndBackReturns()
     {
         EnterWorkshop();
         WorkShopSceneController controller = Find<WorkShopSceneController>();
@@ -73,7 +73,7 @@ public class WorkshopTests : GameTest
     }
 
     [Fact]
-    public void C1_EverySpecificationAndBothShellsOfABattleshipAreOfferedWithTheirPrices()
+    public void EverySpecificationAndBothShellsOfABattleshipAreOfferedWithTheirPrices()
     {
         EnterWorkshop();
         // No warplanes or interceptors on this battleship: those two count buttons hide themselves.
@@ -104,7 +104,7 @@ public class WorkshopTests : GameTest
     }
 
     [Fact]
-    public void C1_EachWeaponClassIsOfferedAndADestroyersTorpedoesShowTheirSpotsAndPrice()
+    public void EachWeaponClassIsOfferedAndADestroyersTorpedoesShowTheirSpotsAndPrice()
     {
         Ships.SetPurchased("Fletcher", true);
         Ships.SetCurrentInUseShip("Fletcher");
@@ -122,7 +122,7 @@ public class WorkshopTests : GameTest
     }
 
     [Fact]
-    public void C2_UpgradingASpecificationPaysAndStartsItsTimer()
+    public void UpgradingASpecificationPaysAndStartsItsTimer()
     {
         EnterWorkshop();
         Money.EarnDollars(10000);
@@ -137,7 +137,7 @@ public class WorkshopTests : GameTest
     }
 
     [Fact]
-    public void C2_TheUpgradeEndsWhenItsTimeHasPassed()
+    public void TheUpgradeEndsWhenItsTimeHasPassed()
     {
         EnterWorkshop();
         Money.EarnDollars(2150);
@@ -153,7 +153,7 @@ public class WorkshopTests : GameTest
     }
 
     [Fact]
-    public void C2_WithTooFewDollarsTheMarketOpensOnDollars()
+    public void WithTooFewDollarsTheMarketOpensOnDollars()
     {
         EnterWorkshop();
         Money.EarnDollars(2149);
@@ -165,7 +165,7 @@ public class WorkshopTests : GameTest
     }
 
     [Fact]
-    public void C3_UpgradingAWeaponOptionPaysAndStartsItsTimer()
+    public void UpgradingAWeaponOptionPaysAndStartsItsTimer()
     {
         EnterWorkshop();
         Money.EarnDollars(5000);
@@ -177,7 +177,7 @@ public class WorkshopTests : GameTest
     }
 
     [Fact]
-    public void C4_SkippingAnUpgradeForGoldCompletesIt()
+    public void SkippingAnUpgradeForGoldCompletesIt()
     {
         EnterWorkshop();
         Money.EarnDollars(2150);
@@ -190,7 +190,7 @@ public class WorkshopTests : GameTest
     }
 
     [Fact]
-    public void C4_SkipPriceFallsWithTimeLeftAndTooLittleGoldOpensTheMarket()
+    public void SkipPriceFallsWithTimeLeftAndTooLittleGoldOpensTheMarket()
     {
         EnterWorkshop();
         Money.EarnDollars(2150);
@@ -211,7 +211,7 @@ public class WorkshopTests : GameTest
     }
 
     [Fact]
-    public void C5_BuyingAWeaponOptionPaysMarksItAndEquipsIt()
+    public void BuyingAWeaponOptionPaysMarksItAndEquipsIt()
     {
         EnterWorkshop();
         Money.EarnDollars(20000);
@@ -224,7 +224,7 @@ public class WorkshopTests : GameTest
     }
 
     [Fact]
-    public void C5_WithTooLittleMoneyTheOptionStaysLocked()
+    public void WithTooLittleMoneyTheOptionStaysLocked()
     {
         EnterWorkshop();
         Money.EarnDollars(16499);
@@ -238,7 +238,7 @@ public class WorkshopTests : GameTest
     }
 
     [Fact]
-    public void C6_AnOptionIsPreviewedAndSavedOnlyWhenOwned()
+    public void AnOptionIsPreviewedAndSavedOnlyWhenOwned()
     {
         EnterWorkshop();
         SelectMainGun();
@@ -254,7 +254,7 @@ public class WorkshopTests : GameTest
     }
 
     [Fact]
-    public void C7_BuyingShellsAddsAPackOf100()
+    public void BuyingShellsAddsAPackOf100()
     {
         EnterWorkshop();
         Money.EarnDollars(20000);
@@ -266,7 +266,7 @@ public class WorkshopTests : GameTest
     }
 
     [Fact]
-    public void C7_GoldPriceStockCapAndShortMoney()
+    public void GoldPriceStockCapAndShortMoney()
     {
         EnterWorkshop();
         Shells shells = GameData.Instance.GetShells();
@@ -291,7 +291,7 @@ public class WorkshopTests : GameTest
     }
 
     [Fact]
-    public void C8_MaxedAndUnavailablePopups()
+    public void MaxedAndUnavailablePopups()
     {
         SavedData.Instance.SetInt(SaveKeys.GetShip_SpecificationLevelKey(Ship, HP),
             ShipsData.Instance.GetShipData(Ship).GetSpecification(HP).LevelsCount() - 1);
