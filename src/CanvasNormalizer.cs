@@ -9,12 +9,12 @@ public class CanvasNormalizer : MonoBehaviour
 {
     private void Start()
     {
-        float num = (float) Screen.width / (float) Screen.height;
-        float num2 = 1.6666666f;
-        if (num < num2)
+        float screenAspect = (float) Screen.width / (float) Screen.height;
+        float targetAspect = 1.6666666f;
+        if (screenAspect < targetAspect)
         {
             // Example: at 4:3 (1.333), height becomes 600 × 1.25 = 750.
-            base.GetComponent<CanvasScaler>().referenceResolution = new Vector2(800f, 600f * (num2 / num));
+            base.GetComponent<CanvasScaler>().referenceResolution = new Vector2(800f, 600f * (targetAspect / screenAspect));
         }
         else
         {

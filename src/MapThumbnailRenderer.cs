@@ -26,25 +26,25 @@ public class MapThumbnailRenderer : MonoBehaviour
 	private void Render(MapInstance map)
 	{
 		float d = (float)map.GetMapData().GetSize() * 0.5f;
-		Vector3 vector = this.mRenderCamera.WorldToViewportPoint(new Vector3(-d, 0f, d));
-		Vector3 vector2 = this.mRenderCamera.WorldToViewportPoint(new Vector3(d, 0f, -d));
+		Vector3 topLeftViewport = this.mRenderCamera.WorldToViewportPoint(new Vector3(-d, 0f, d));
+		Vector3 bottomRightViewport = this.mRenderCamera.WorldToViewportPoint(new Vector3(d, 0f, -d));
 		// The two opposite map corners must be in front of the camera and inside the viewport, or
 		// the crop below would cut off part of the map.
-		if (vector.z <= 0f || vector2.z <= 0f || !MyMath.IsInUnitRectangle(vector) || !MyMath.IsInUnitRectangle(vector2))
+		if (topLeftViewport.z <= 0f || bottomRightViewport.z <= 0f || !MyMath.IsInUnitRectangle(topLeftViewport) || !MyMath.IsInUnitRectangle(bottomRightViewport))
 		{
 			CSLog.ThrowException("Camera can't capture whole map");
 		}
 		this.mRenderCamera.Render();
 		// The crop runs in viewport units scaled to render-texture pixels. Its origin is the
 		// bottom-left at (top-left corner x, bottom-right corner y).
-		Rect rect = new Rect(vector.x * (float)this.mOutputTexture.width, vector2.y * (float)this.mOutputTexture.height, (vector2.x - vector.x) * (float)this.mOutputTexture.width, (vector.y - vector2.y) * (float)this.mOutputTexture.height);
+		Rect rect = new Rect(topLeftViewport.x * (float)this.mOutputTexture.width, bottomRightViewport.y * (float)this.mOutputTexture.height, (bottomRightViewport.x - topLeftViewport.x) * (float)this.mOutputTexture.width, (topLeftViewport.y - bottomRightViewport.y) * (float)this.mOutputTexture.height);
 		// ReadPixels reads from the active RenderTexture, so it has to be set before the read and
 		// cleared afterwards.
 		RenderTexture.active = this.mOutputTexture;
-		Texture2D texture2D = new Texture2D((int)rect.width, (int)rect.height, TextureFormat.ARGB32, false);
-		texture2D.ReadPixels(rect, 0, 0);
+		Texture2D thumbnail = new Texture2D((int)rect.width, (int)rect.height, TextureFormat.ARGB32, false);
+		thumbnail.ReadPixels(rect, 0, 0);
 		RenderTexture.active = null;
-		File.WriteAllBytes("C:\\BOW_Output\\Maps\\mapThumbnail_" + map.name + ".png", texture2D.EncodeToPNG());
+		File.WriteAllBytes("C:\\BOW_Output\\Maps\\mapThumbnail_" + map.name + ".png", thumbnail.EncodeToPNG());
 		UnityEngine.Object.DestroyImmediate(map.gameObject);
 	}
 }

@@ -62,18 +62,18 @@ public class TerrainCreator : MonoBehaviour
 
 	public void LoadElevationData()
 	{
-		Texture2D texture2D = Resources.Load<Texture2D>("Island11\\Area1");
+		Texture2D heightMap = Resources.Load<Texture2D>("Island11\\Area1");
 		// The height map spans 20 tiles across, so with a width of 400 each tile covers 20 height
 		// samples. Any remainder from the division is dropped.
-		this.mTileSize = texture2D.width / 20;
-		this.mElevationData = new float[texture2D.height, texture2D.width];
-		for (int i = 0; i < texture2D.height; i++)
+		this.mTileSize = heightMap.width / 20;
+		this.mElevationData = new float[heightMap.height, heightMap.width];
+		for (int i = 0; i < heightMap.height; i++)
 		{
-			for (int j = 0; j < texture2D.width; j++)
+			for (int j = 0; j < heightMap.width; j++)
 			{
 				// Only the red channel is read, and it is treated as a 0..1 height that GetHeight
 				// then scales.
-				this.mElevationData[i, j] = texture2D.GetPixel(j, i).r;
+				this.mElevationData[i, j] = heightMap.GetPixel(j, i).r;
 			}
 		}
 		CSLog.Log("LoadElevationData - DONE", new object[0]);
@@ -107,17 +107,17 @@ public class TerrainCreator : MonoBehaviour
 		// The screen rectangle in pixels, used to test whether projected tile corners are on
 		// screen.
 		Rect rect = new Rect(0f, 0f, (float)this.mCamera.pixelWidth, (float)this.mCamera.pixelHeight);
-		List<Vector3> list = new List<Vector3>(4);
-		List<Vector3> list2 = new List<Vector3>(4);
+		List<Vector3> cornerPoints = new List<Vector3>(4);
+		List<Vector3> cornerWorldNormals = new List<Vector3>(4);
 		for (int i = 0; i < 4; i++)
 		{
-			list.Add(default(Vector3));
-			list2.Add(default(Vector3));
+			cornerPoints.Add(default(Vector3));
+			cornerWorldNormals.Add(default(Vector3));
 		}
-		TerrainCreator.HComparer comparer;
-		comparer = new TerrainCreator.HComparer();
-		TerrainCreator.VComparer comparer2;
-		comparer2 = new TerrainCreator.VComparer();
+		TerrainCreator.HComparer xComparer;
+		xComparer = new TerrainCreator.HComparer();
+		TerrainCreator.VComparer yComparer;
+		yComparer = new TerrainCreator.VComparer();
 		// Every tile is re-enabled first so its MeshCollider takes part in the linecasts again. A
 		// tile hidden on an earlier pass could otherwise let rays through.
 		for (int j = 0; j < this.mTerrainData.Count; j++)
@@ -128,98 +128,98 @@ public class TerrainCreator : MonoBehaviour
 		}
 		for (int k = 0; k < this.mTerrainData.Count; k++)
 		{
-			TerrainRect terrainRect2 = this.mTerrainData[k];
+			TerrainRect terrainRect = this.mTerrainData[k];
 			// Tiles that are already optimized keep their texture and atlas entry. This lets
 			// repeated calls from different camera positions add tiles without duplicates.
-			if (!terrainRect2.optimized)
+			if (!terrainRect.optimized)
 			{
 				for (int l = 0; l < 4; l++)
 				{
-					list[l] = terrainRect2.transform.TransformPoint(terrainRect2.corners[l]);
-					list2[l] = terrainRect2.transform.TransformVector(terrainRect2.cornerNormals[l]);
-					list2[l].Normalize();
+					cornerPoints[l] = terrainRect.transform.TransformPoint(terrainRect.corners[l]);
+					cornerWorldNormals[l] = terrainRect.transform.TransformVector(terrainRect.cornerNormals[l]);
+					cornerWorldNormals[l].Normalize();
 				}
-				bool flag = false;
+				bool anyCornerVisible = false;
 				for (int m = 0; m < 4; m++)
 				{
 					// The target is pushed one unit along the corner normal, off the surface, so
 					// the tile's own collider does not count as the blocker. If any corner can be
 					// seen, the tile is kept.
-					if (!Physics.Linecast(this.mCamera.transform.position, list[m] + list2[m]))
+					if (!Physics.Linecast(this.mCamera.transform.position, cornerPoints[m] + cornerWorldNormals[m]))
 					{
-						flag = true;
+						anyCornerVisible = true;
 						break;
 					}
 				}
-				if (!flag)
+				if (!anyCornerVisible)
 				{
-					terrainRect2.disabled = true;
+					terrainRect.disabled = true;
 				}
-				else if (list[0].y >= 0f || list[1].y >= 0f || list[2].y >= 0f || list[3].y >= 0f)
+				else if (cornerPoints[0].y >= 0f || cornerPoints[1].y >= 0f || cornerPoints[2].y >= 0f || cornerPoints[3].y >= 0f)
 				{
 					for (int n = 0; n < 4; n++)
 					{
-						list[n] = this.mCamera.WorldToScreenPoint(list[n]);
+						cornerPoints[n] = this.mCamera.WorldToScreenPoint(cornerPoints[n]);
 					}
 					// A negative z from WorldToScreenPoint means the point is behind the camera.
 					// If all four corners are behind it, the tile is hidden.
-					if (list[0].z >= 0f || list[1].z >= 0f || list[2].z >= 0f || list[3].z >= 0f)
+					if (cornerPoints[0].z >= 0f || cornerPoints[1].z >= 0f || cornerPoints[2].z >= 0f || cornerPoints[3].z >= 0f)
 					{
-						if (!rect.Contains(list[0]) && !rect.Contains(list[1]) && !rect.Contains(list[2]) && !rect.Contains(list[3]))
+						if (!rect.Contains(cornerPoints[0]) && !rect.Contains(cornerPoints[1]) && !rect.Contains(cornerPoints[2]) && !rect.Contains(cornerPoints[3]))
 						{
-							terrainRect2.disabled = true;
+							terrainRect.disabled = true;
 						}
 						else
 						{
 							// Sorting by x and then by y within each pair gives [left-bottom,
 							// left-top, right-bottom, right-top]. The two spans below are then the
 							// on-screen width and height in pixels.
-							list.Sort(comparer);
-							list.Sort(0, 2, comparer2);
-							list.Sort(2, 2, comparer2);
-							int num = Mathf.FloorToInt(Mathf.Max(Vector2.Distance(list[0], list[2]), Vector2.Distance(list[1], list[3])));
-							int num2 = Mathf.FloorToInt(Mathf.Max(Vector2.Distance(list[0], list[1]), Vector2.Distance(list[2], list[3])));
+							cornerPoints.Sort(xComparer);
+							cornerPoints.Sort(0, 2, yComparer);
+							cornerPoints.Sort(2, 2, yComparer);
+							int width = Mathf.FloorToInt(Mathf.Max(Vector2.Distance(cornerPoints[0], cornerPoints[2]), Vector2.Distance(cornerPoints[1], cornerPoints[3])));
+							int height = Mathf.FloorToInt(Mathf.Max(Vector2.Distance(cornerPoints[0], cornerPoints[1]), Vector2.Distance(cornerPoints[2], cornerPoints[3])));
 							// A tile spanning 1000 px or more on screen is hidden rather than
 							// resized.
-							if (num >= 1000 || num2 >= 1000)
+							if (width >= 1000 || height >= 1000)
 							{
-								terrainRect2.disabled = true;
+								terrainRect.disabled = true;
 							}
 							else
 							{
 								// The texture is oversampled by 1.41 (about √2) so rotated tiles
 								// still get enough texels. For example, a 100x60 px footprint
 								// becomes 141x84.
-								num = Mathf.FloorToInt((float)num * 1.41f);
-								num2 = Mathf.FloorToInt((float)num2 * 1.41f);
-								Texture2D output = new Texture2D(num, num2);
-								TextureResizePro.ResizePro(terrainRect2.texture, num, num2, out output, true);
-								terrainRect2.transform.GetComponent<MeshRenderer>().material.mainTexture = output;
-								terrainRect2.transform.gameObject.SetActive(true);
-								terrainRect2.optimized = true;
+								width = Mathf.FloorToInt((float)width * 1.41f);
+								height = Mathf.FloorToInt((float)height * 1.41f);
+								Texture2D output = new Texture2D(width, height);
+								TextureResizePro.ResizePro(terrainRect.texture, width, height, out output, true);
+								terrainRect.transform.GetComponent<MeshRenderer>().material.mainTexture = output;
+								terrainRect.transform.gameObject.SetActive(true);
+								terrainRect.optimized = true;
 								AtlasItem atlasItem = new AtlasItem();
 								atlasItem.texture = output;
-								atlasItem.terrainRect = terrainRect2;
+								atlasItem.terrainRect = terrainRect;
 								this.mAtlasItems.Add(atlasItem);
 							}
 						}
 					}
 					else
 					{
-						terrainRect2.disabled = true;
+						terrainRect.disabled = true;
 					}
 				}
 				else
 				{
-					terrainRect2.disabled = true;
+					terrainRect.disabled = true;
 				}
 			}
 		}
-		for (int num3 = 0; num3 < this.mTerrainData.Count; num3++)
+		for (int tileIndex = 0; tileIndex < this.mTerrainData.Count; tileIndex++)
 		{
-			if (this.mTerrainData[num3].disabled)
+			if (this.mTerrainData[tileIndex].disabled)
 			{
-				this.mTerrainData[num3].transform.gameObject.SetActive(false);
+				this.mTerrainData[tileIndex].transform.gameObject.SetActive(false);
 			}
 		}
 	}
@@ -356,20 +356,20 @@ public class TerrainCreator : MonoBehaviour
 
 	private float GetHeight(int vx, int vy, int tileX, int tileY, int relax = 0)
 	{
-		int num = vx + tileX * this.mTileSize;
-		int num2 = vy + tileY * this.mTileSize;
-		float num3 = 0f;
+		int sampleX = vx + tileX * this.mTileSize;
+		int sampleY = vy + tileY * this.mTileSize;
+		float heightSum = 0f;
 		for (int i = -relax; i <= relax; i++)
 		{
 			for (int j = -relax; j <= relax; j++)
 			{
-				num3 += this.mElevationData[Mathf.Clamp(num2 + i, 0, this.mElevationData.GetLength(0) - 1), Mathf.Clamp(num + j, 0, this.mElevationData.GetLength(1) - 1)];
+				heightSum += this.mElevationData[Mathf.Clamp(sampleY + i, 0, this.mElevationData.GetLength(0) - 1), Mathf.Clamp(sampleX + j, 0, this.mElevationData.GetLength(1) - 1)];
 			}
 		}
-		int num4 = 2 * relax + 1;
+		int windowSize = 2 * relax + 1;
 		// The result is the average over a (2*relax+1)² window, clamped at the map edges, times
 		// 200. A sample of 0.5 gives a height of 100.
-		return num3 / (float)(num4 * num4) * 200f;
+		return heightSum / (float)(windowSize * windowSize) * 200f;
 	}
 
 	private void CreateTile(int tileX, int tileY)
@@ -377,50 +377,50 @@ public class TerrainCreator : MonoBehaviour
 		TerrainRect terrainRect = new TerrainRect();
 		terrainRect.tileX = tileX;
 		terrainRect.tileY = tileY;
-		int num = this.mTileSize + 1;
-		Vector3[] array = new Vector3[num * num];
+		int verticesPerSide = this.mTileSize + 1;
+		Vector3[] vertices = new Vector3[verticesPerSide * verticesPerSide];
 		// Each of the mTileSize² quads needs 2 triangles of 3 indices each.
-		int[] array2 = new int[this.mTileSize * this.mTileSize * 2 * 3];
-		Vector2[] array3 = new Vector2[array.Length];
-		int num2 = 0;
-		List<int> list = new List<int>(4);
+		int[] triangles = new int[this.mTileSize * this.mTileSize * 2 * 3];
+		Vector2[] uvs = new Vector2[vertices.Length];
+		int triangleIndex = 0;
+		List<int> cornerIndices = new List<int>(4);
 		for (int i = 0; i <= this.mTileSize; i++)
 		{
 			for (int j = 0; j <= this.mTileSize; j++)
 			{
-				int num3 = this.VertIndex(num, i, j);
-				array[num3].x = (float)j;
-				array[num3].y = this.GetHeight(j, i, tileX, tileY, 0);
-				array[num3].z = (float)i;
-				array3[num3] = new Vector2((float)j / (float)this.mTileSize, (float)i / (float)this.mTileSize);
+				int vertexIndex = this.VertIndex(verticesPerSide, i, j);
+				vertices[vertexIndex].x = (float)j;
+				vertices[vertexIndex].y = this.GetHeight(j, i, tileX, tileY, 0);
+				vertices[vertexIndex].z = (float)i;
+				uvs[vertexIndex] = new Vector2((float)j / (float)this.mTileSize, (float)i / (float)this.mTileSize);
 				if (i < this.mTileSize && j < this.mTileSize)
 				{
 					// The winding (i,j),(i+1,j),(i,j+1) faces up (+y) with this x/z layout.
-					array2[num2++] = this.VertIndex(num, i, j);
-					array2[num2++] = this.VertIndex(num, i + 1, j);
-					array2[num2++] = this.VertIndex(num, i, j + 1);
-					array2[num2++] = this.VertIndex(num, i, j + 1);
-					array2[num2++] = this.VertIndex(num, i + 1, j);
-					array2[num2++] = this.VertIndex(num, i + 1, j + 1);
+					triangles[triangleIndex++] = this.VertIndex(verticesPerSide, i, j);
+					triangles[triangleIndex++] = this.VertIndex(verticesPerSide, i + 1, j);
+					triangles[triangleIndex++] = this.VertIndex(verticesPerSide, i, j + 1);
+					triangles[triangleIndex++] = this.VertIndex(verticesPerSide, i, j + 1);
+					triangles[triangleIndex++] = this.VertIndex(verticesPerSide, i + 1, j);
+					triangles[triangleIndex++] = this.VertIndex(verticesPerSide, i + 1, j + 1);
 				}
 				// Corners are added in scan order (0,0), (0,max), (max,0), (max,max). Optimize
 				// reads corners[0..3] without depending on that order.
 				if ((i == 0 && j == 0) || (i == 0 && j == this.mTileSize) || (i == this.mTileSize && j == 0) || (i == this.mTileSize && j == this.mTileSize))
 				{
-					list.Add(num3);
+					cornerIndices.Add(vertexIndex);
 				}
 			}
 		}
 		Mesh mesh = new Mesh();
-		mesh.vertices = array;
-		mesh.triangles = array2;
-		mesh.uv = array3;
+		mesh.vertices = vertices;
+		mesh.triangles = triangles;
+		mesh.uv = uvs;
 		mesh.RecalculateNormals();
 		Vector3[] normals = mesh.normals;
 		for (int k = 0; k < 4; k++)
 		{
-			terrainRect.corners[k] = array[list[k]];
-			terrainRect.cornerNormals[k] = normals[list[k]];
+			terrainRect.corners[k] = vertices[cornerIndices[k]];
+			terrainRect.cornerNormals[k] = normals[cornerIndices[k]];
 		}
 		Material material = new Material(this.mReferenceMaterial);
 		material.mainTexture = this.mTextures[tileY, tileX];
@@ -451,52 +451,52 @@ public class TerrainCreator : MonoBehaviour
 		// Apply uploads the pixels written by SetPixels during packing. Without it the material
 		// would show the background colour.
 		this.mAtlasTexture.Apply();
-		List<Vector3> list = new List<Vector3>();
-		List<int> list2 = new List<int>();
-		List<Vector2> list3 = new List<Vector2>();
+		List<Vector3> vertices = new List<Vector3>();
+		List<int> triangles = new List<int>();
+		List<Vector2> uvs = new List<Vector2>();
 		// One bucket per height-map grid point, including the far edge, so vertices that coincide
 		// across tiles can be found.
-		List<int>[,] array = new List<int>[this.mElevationData.GetLength(0) + 1, this.mElevationData.GetLength(1) + 1];
-		for (int i = 0; i < array.GetLength(0); i++)
+		List<int>[,] coincidentVertices = new List<int>[this.mElevationData.GetLength(0) + 1, this.mElevationData.GetLength(1) + 1];
+		for (int i = 0; i < coincidentVertices.GetLength(0); i++)
 		{
-			for (int j = 0; j < array.GetLength(1); j++)
+			for (int j = 0; j < coincidentVertices.GetLength(1); j++)
 			{
-				array[i, j] = new List<int>();
+				coincidentVertices[i, j] = new List<int>();
 			}
 		}
 		for (int k = 0; k < this.mPackedItems.Count; k++)
 		{
-			this.CreatePackedTile(this.mPackedItems[k], vx, ref list, ref list2, ref list3, ref array);
+			this.CreatePackedTile(this.mPackedItems[k], vx, ref vertices, ref triangles, ref uvs, ref coincidentVertices);
 		}
 		Mesh mesh = new Mesh();
-		if (list.Count > 65535)
+		if (vertices.Count > 65535)
 		{
 			mesh.indexFormat = UnityEngine.Rendering.IndexFormat.UInt32;
 		}
-		mesh.vertices = list.ToArray();
-		mesh.triangles = list2.ToArray();
-		mesh.uv = list3.ToArray();
+		mesh.vertices = vertices.ToArray();
+		mesh.triangles = triangles.ToArray();
+		mesh.uv = uvs.ToArray();
 		mesh.RecalculateNormals();
 		Vector3[] normals = mesh.normals;
-		for (int l = 0; l < array.GetLength(0); l++)
+		for (int l = 0; l < coincidentVertices.GetLength(0); l++)
 		{
-			for (int m = 0; m < array.GetLength(1); m++)
+			for (int m = 0; m < coincidentVertices.GetLength(1); m++)
 			{
 				// The seam vertices of adjacent tiles get separate normals from
 				// RecalculateNormals. Averaging them removes lighting seams.
-				if (array[l, m].Count > 1)
+				if (coincidentVertices[l, m].Count > 1)
 				{
-					Vector3 vector = default(Vector3);
-					for (int n = 0; n < array[l, m].Count; n++)
+					Vector3 averageNormal = default(Vector3);
+					for (int n = 0; n < coincidentVertices[l, m].Count; n++)
 					{
-						vector += normals[array[l, m][n]];
+						averageNormal += normals[coincidentVertices[l, m][n]];
 					}
-					vector.x = vector.x / (float)array[l, m].Count;
-					vector.y = vector.y / (float)array[l, m].Count;
-					vector.z = vector.z / (float)array[l, m].Count;
-					for (int num = 0; num < array[l, m].Count; num++)
+					averageNormal.x = averageNormal.x / (float)coincidentVertices[l, m].Count;
+					averageNormal.y = averageNormal.y / (float)coincidentVertices[l, m].Count;
+					averageNormal.z = averageNormal.z / (float)coincidentVertices[l, m].Count;
+					for (int n = 0; n < coincidentVertices[l, m].Count; n++)
 					{
-						normals[array[l, m][num]] = vector;
+						normals[coincidentVertices[l, m][n]] = averageNormal;
 					}
 				}
 			}
@@ -517,10 +517,10 @@ public class TerrainCreator : MonoBehaviour
 	{
 		int tileX = item.terrainRect.tileX;
 		int tileY = item.terrainRect.tileY;
-		Vector3[] array = new Vector3[vx * vx];
-		int[] array2 = new int[(vx - 1) * (vx - 1) * 2 * 3];
-		Vector2[] array3 = new Vector2[array.Length];
-		int num = 0;
+		Vector3[] vertices = new Vector3[vx * vx];
+		int[] triangles = new int[(vx - 1) * (vx - 1) * 2 * 3];
+		Vector2[] uvs = new Vector2[vertices.Length];
+		int triangleIndex = 0;
 		int count = verticesList.Count;
 		for (int i = 0; i < vx; i++)
 		{
@@ -528,32 +528,32 @@ public class TerrainCreator : MonoBehaviour
 			{
 				// vx vertices per side spread over mTileSize units. For example, vx=2 gives only
 				// the tile's corners, at 0 and mTileSize.
-				float num2 = (float)j / ((float)vx - 1f) * (float)this.mTileSize;
-				float num3 = (float)i / ((float)vx - 1f) * (float)this.mTileSize;
-				int num4 = this.VertIndex(vx, i, j);
-				array[num4].x = (float)tileX * (float)this.mTileSize + num2;
-				array[num4].y = this.GetHeight(Mathf.RoundToInt(num2), Mathf.RoundToInt(num3), tileX, tileY, 0);
-				array[num4].z = (float)tileY * (float)this.mTileSize + num3;
-				overlapedVertices[Mathf.RoundToInt(array[num4].z), Mathf.RoundToInt(array[num4].x)].Add(count + num4);
+				float localX = (float)j / ((float)vx - 1f) * (float)this.mTileSize;
+				float localZ = (float)i / ((float)vx - 1f) * (float)this.mTileSize;
+				int vertexIndex = this.VertIndex(vx, i, j);
+				vertices[vertexIndex].x = (float)tileX * (float)this.mTileSize + localX;
+				vertices[vertexIndex].y = this.GetHeight(Mathf.RoundToInt(localX), Mathf.RoundToInt(localZ), tileX, tileY, 0);
+				vertices[vertexIndex].z = (float)tileY * (float)this.mTileSize + localZ;
+				overlapedVertices[Mathf.RoundToInt(vertices[vertexIndex].z), Mathf.RoundToInt(vertices[vertexIndex].x)].Add(count + vertexIndex);
 				// The +0.5 texel offset samples texel centres. The UV then spans (xMax - xMin)
 				// texels of the item's atlas rectangle.
-				float num5 = ((float)item.xMin + 0.5f) / (float)this.mAtlasTexture.width + num2 / (float)this.mTileSize * ((float)(item.xMax - item.xMin) / (float)this.mAtlasTexture.width);
-				float num6 = ((float)item.yMin + 0.5f) / (float)this.mAtlasTexture.height + num3 / (float)this.mTileSize * ((float)(item.yMax - item.yMin) / (float)this.mAtlasTexture.height);
-				array3[num4].Set(num5, num6);
+				float u = ((float)item.xMin + 0.5f) / (float)this.mAtlasTexture.width + localX / (float)this.mTileSize * ((float)(item.xMax - item.xMin) / (float)this.mAtlasTexture.width);
+				float v = ((float)item.yMin + 0.5f) / (float)this.mAtlasTexture.height + localZ / (float)this.mTileSize * ((float)(item.yMax - item.yMin) / (float)this.mAtlasTexture.height);
+				uvs[vertexIndex].Set(u, v);
 				if (i < vx - 1 && j < vx - 1)
 				{
-					array2[num++] = count + this.VertIndex(vx, i, j);
-					array2[num++] = count + this.VertIndex(vx, i + 1, j);
-					array2[num++] = count + this.VertIndex(vx, i, j + 1);
-					array2[num++] = count + this.VertIndex(vx, i, j + 1);
-					array2[num++] = count + this.VertIndex(vx, i + 1, j);
-					array2[num++] = count + this.VertIndex(vx, i + 1, j + 1);
+					triangles[triangleIndex++] = count + this.VertIndex(vx, i, j);
+					triangles[triangleIndex++] = count + this.VertIndex(vx, i + 1, j);
+					triangles[triangleIndex++] = count + this.VertIndex(vx, i, j + 1);
+					triangles[triangleIndex++] = count + this.VertIndex(vx, i, j + 1);
+					triangles[triangleIndex++] = count + this.VertIndex(vx, i + 1, j);
+					triangles[triangleIndex++] = count + this.VertIndex(vx, i + 1, j + 1);
 				}
 			}
 		}
-		verticesList.AddRange(array);
-		trianglesList.AddRange(array2);
-		UVsList.AddRange(array3);
+		verticesList.AddRange(vertices);
+		trianglesList.AddRange(triangles);
+		UVsList.AddRange(uvs);
 	}
 
 	private class TerrainRect
