@@ -63,12 +63,12 @@ public class AntiShipTurretController : MonoBehaviour
             return;
         }
         float time = Time.time;
-        float num2 = time - this.mNextCheckTime;
-        if (num2 >= 0f)
+        float overdueTime = time - this.mNextCheckTime;
+        if (overdueTime >= 0f)
         {
             // After a long stall the schedule is re-randomised instead of catching up with many
             // back-to-back checks.
-            if (num2 >= sCheckInterval)
+            if (overdueTime >= sCheckInterval)
             {
                 this.mNextCheckTime = time + MyMath.GetRandomFloat(0f, sCheckInterval);
             }
@@ -80,38 +80,38 @@ public class AntiShipTurretController : MonoBehaviour
             // SetTarget.
             if (this.mShip.IsControllingShip())
             {
-                Ship item = null;
-                bool flag = false;
-                float num3 = 0f;
-                float num4 = 0f;
+                Ship nearestShip = null;
+                bool targetFound = false;
+                float nearestDistance = 0f;
+                float angleToTurn = 0f;
                 GamePlayShipsManager instance = GamePlayShipsManager.Instance;
                 ShipTeam otherTeam = ShipTeamMethods.GetOther(this.mShip.GetShipGamePlayData().GetTeam());
-                int num5 = instance.TeamShipsCount(otherTeam);
-                for (int index = 0; index < num5; index++)
+                int enemyShipsCount = instance.TeamShipsCount(otherTeam);
+                for (int index = 0; index < enemyShipsCount; index++)
                 {
                     Ship teamShip = instance.GetTeamShip(otherTeam, index);
-                    float num7 = Vector3.Distance(this.mTurretInstance.transform.position, teamShip.transform.position);
-                    if ((teamShip.GetState() != ShipState.Dead) && (num7 < this.mRange) && this.mTurretInstance.TestAim(teamShip.transform.position, out num4))
+                    float distance = Vector3.Distance(this.mTurretInstance.transform.position, teamShip.transform.position);
+                    if ((teamShip.GetState() != ShipState.Dead) && (distance < this.mRange) && this.mTurretInstance.TestAim(teamShip.transform.position, out angleToTurn))
                     {
-                        // flag marks the first valid candidate so that num3 need not start at a
-                        // large value.
-                        if (!flag || (num7 < num3))
+                        // targetFound marks the first valid candidate so that nearestDistance need not
+                        // start at a large value.
+                        if (!targetFound || (distance < nearestDistance))
                         {
-                            item = teamShip;
-                            flag = true;
-                            num3 = num7;
+                            nearestShip = teamShip;
+                            targetFound = true;
+                            nearestDistance = distance;
                         }
                     }
                 }
-                if (flag)
+                if (targetFound)
                 {
                     // A target change is sent over the network only when it differs and this ship
                     // sends data.
-                    if ((item != this.mCurrentTarget) && this.mShip.MustSendData())
+                    if ((nearestShip != this.mCurrentTarget) && this.mShip.MustSendData())
                     {
-                        this.mShip.GetPhotonShipLogic().OnAntiShipTurretChangedTarget(this.mWeaponClassOptions.GetIndex(), this.mSpot.GetIndex(), item);
+                        this.mShip.GetPhotonShipLogic().OnAntiShipTurretChangedTarget(this.mWeaponClassOptions.GetIndex(), this.mSpot.GetIndex(), nearestShip);
                     }
-                    this.mCurrentTarget = item;
+                    this.mCurrentTarget = nearestShip;
                     this.mCurrentTargetExists = true;
                 }
             }
@@ -134,10 +134,10 @@ public class AntiShipTurretController : MonoBehaviour
                     this.mLastShotCheckTime = Time.time;
                     if ((ProjectilesManager.Instance.SecondaryCanShot(this.mTurretInstance, this.mShip, this.mCurrentTarget) && this.mShip.IsControllingShip()) && this.mTurretInstance.CanShotNow())
                     {
-                        float num8 = 0f;
+                        float lastShotTime = 0f;
                         // A ship with no recorded shot fires at once; otherwise it waits 0.2–0.5 s
                         // after its last secondary shot.
-                        if (!sTurretsLastShotTime.TryGetValue(this.mShip, out num8) || ((Time.time - num8) > this.mNextRandomDelay))
+                        if (!sTurretsLastShotTime.TryGetValue(this.mShip, out lastShotTime) || ((Time.time - lastShotTime) > this.mNextRandomDelay))
                         {
                             this.mNextRandomDelay = MyMath.GetRandomFloat(0.2f, 0.5f);
                             sTurretsLastShotTime[this.mShip] = Time.time;

@@ -15,17 +15,17 @@ public class InAirInterceptorRoute
     /// </summary>
     public Vector3 GetPointOnRoute(float timeElapsed, float speed)
     {
-        float num = Vector3.Distance(this.mPoints[0], this.mPoints[1]);
-        float num2 = num / speed;
+        float sideLength = Vector3.Distance(this.mPoints[0], this.mPoints[1]);
+        float sideTime = sideLength / speed;
         // Example: side 100, speed 50 → 2 s per side; at t = 5 the plane is halfway along the
         // third side after the start point.
-        int num3 = (int) (timeElapsed / num2);
-        float num4 = timeElapsed % num2;
-        float num5 = num4 / num2;
-        int index = (this.mStartPoint + num3) % 4;
-        int num7 = (index + 1) % 4;
-        Vector3 vector = this.mPoints[num7] - this.mPoints[index];
-        return (this.mPoints[index] + ((Vector3) (vector * num5)));
+        int sidesPassed = (int) (timeElapsed / sideTime);
+        float timeOnSide = timeElapsed % sideTime;
+        float sideProgress = timeOnSide / sideTime;
+        int index = (this.mStartPoint + sidesPassed) % 4;
+        int nextIndex = (index + 1) % 4;
+        Vector3 sideVector = this.mPoints[nextIndex] - this.mPoints[index];
+        return (this.mPoints[index] + (sideVector * sideProgress));
     }
 
     public void Reset(int id)

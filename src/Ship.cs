@@ -155,10 +155,10 @@ public class Ship : MonoBehaviour
 		this.mLODModel = transform.Find("LODMesh");
 		this.mDeckLevel = transform.Find("DeckLevel");
 		// Exhaust is optional. Every later use checks for it.
-		Transform transform2 = transform.Find("Exhaust");
-		if (transform2)
+		Transform exhaustTransform = transform.Find("Exhaust");
+		if (exhaustTransform)
 		{
-			this.mExhaust = transform2.GetComponent<ShipExhaust>();
+			this.mExhaust = exhaustTransform.GetComponent<ShipExhaust>();
 		}
 		this.mBounds = this.mMainModel.GetComponent<MeshFilter>().mesh.bounds;
 		this.mMainModelMeshRenderer = this.mMainModel.GetComponent<MeshRenderer>();
@@ -168,22 +168,22 @@ public class Ship : MonoBehaviour
 		for (int i = 0; i < this.mMainModel.childCount; i++)
 		{
 			Transform child = this.mMainModel.GetChild(i);
-			ShipAdditionalPiece component = child.GetComponent<ShipAdditionalPiece>();
-			if (component)
+			ShipAdditionalPiece additionalPiece = child.GetComponent<ShipAdditionalPiece>();
+			if (additionalPiece)
 			{
-				this.mShipAdditionalPieces.Add(component);
+				this.mShipAdditionalPieces.Add(additionalPiece);
 			}
 		}
 		this.mSounds.InformShipBounds(this.mBounds);
-		int value = this.mShipData.GetSpecification(ShipSpecificationType.Speed).GetLevel(this.mSpecificationsLevel.GetSpeedSpecificationLevel()).GetValue();
-		int value2 = this.mShipData.GetSpecification(ShipSpecificationType.Turn).GetLevel(this.mSpecificationsLevel.GetTurnSpecificationLevel()).GetValue();
+		int speedValue = this.mShipData.GetSpecification(ShipSpecificationType.Speed).GetLevel(this.mSpecificationsLevel.GetSpeedSpecificationLevel()).GetValue();
+		int turnValue = this.mShipData.GetSpecification(ShipSpecificationType.Turn).GetLevel(this.mSpecificationsLevel.GetTurnSpecificationLevel()).GetValue();
 		// The turn stat is passed as two values: the level-0 value and the upgraded value. The
 		// flag's turn bonus is subtracted, unlike the speed bonus, which is added.
-		int value3 = this.mShipData.GetSpecification(ShipSpecificationType.Turn).GetLevel(0).GetValue();
-		int flagAddition = this.mShipData.GetFlagAddition(ShipBuffType.Speed, this.mShipCustomizationData.GetFlagName());
-		int flagAddition2 = this.mShipData.GetFlagAddition(ShipBuffType.Turn, this.mShipCustomizationData.GetFlagName());
-		this.mShipPhysics.SetSpeedSpecification(value + flagAddition);
-		this.mShipPhysics.SetTurnSpecification(value3, value2 - flagAddition2);
+		int baseTurnValue = this.mShipData.GetSpecification(ShipSpecificationType.Turn).GetLevel(0).GetValue();
+		int speedFlagAddition = this.mShipData.GetFlagAddition(ShipBuffType.Speed, this.mShipCustomizationData.GetFlagName());
+		int turnFlagAddition = this.mShipData.GetFlagAddition(ShipBuffType.Turn, this.mShipCustomizationData.GetFlagName());
+		this.mShipPhysics.SetSpeedSpecification(speedValue + speedFlagAddition);
+		this.mShipPhysics.SetTurnSpecification(baseTurnValue, turnValue - turnFlagAddition);
 		this.mInfluenceManger.Init(this);
 		this.mShipShellsManager.Init(this, shells);
 		this.mShipTorpedoesManager.Init(this, torpedoes);
@@ -220,22 +220,22 @@ public class Ship : MonoBehaviour
 		}
 		for (int l = 0; l < this.mShipData.WeaponClassOptionsCount(ShipWeaponType.SecondGun); l++)
 		{
-			ShipWeaponClassOptions weaponClassOptions2 = this.mShipData.GetWeaponClassOptions(ShipWeaponType.SecondGun, l);
-			for (int m = 0; m < weaponClassOptions2.SpotsCount(); m++)
+			ShipWeaponClassOptions secondGunClassOptions = this.mShipData.GetWeaponClassOptions(ShipWeaponType.SecondGun, l);
+			for (int m = 0; m < secondGunClassOptions.SpotsCount(); m++)
 			{
-				ShipWeaponSpot spot2 = weaponClassOptions2.GetSpot(m);
-				TurretInstance turretInstance2 = (TurretInstance)spot2.GetCurretWeapon();
-				this.mShipWeaponsMeshRenderers.Add(turretInstance2.GetPlatformMeshRenderer());
-				this.mShipWeaponsMeshRenderers.Add(turretInstance2.GetTrunkMeshRenderer());
+				ShipWeaponSpot secondGunSpot = secondGunClassOptions.GetSpot(m);
+				TurretInstance secondGunTurretInstance = (TurretInstance)secondGunSpot.GetCurretWeapon();
+				this.mShipWeaponsMeshRenderers.Add(secondGunTurretInstance.GetPlatformMeshRenderer());
+				this.mShipWeaponsMeshRenderers.Add(secondGunTurretInstance.GetTrunkMeshRenderer());
 			}
 		}
 		for (int n = 0; n < this.mShipData.WeaponClassOptionsCount(ShipWeaponType.Torpedo); n++)
 		{
-			ShipWeaponClassOptions weaponClassOptions3 = this.mShipData.GetWeaponClassOptions(ShipWeaponType.Torpedo, n);
-			for (int num = 0; num < weaponClassOptions3.SpotsCount(); num++)
+			ShipWeaponClassOptions torpedoClassOptions = this.mShipData.GetWeaponClassOptions(ShipWeaponType.Torpedo, n);
+			for (int spotIndex = 0; spotIndex < torpedoClassOptions.SpotsCount(); spotIndex++)
 			{
-				ShipWeaponSpot spot3 = weaponClassOptions3.GetSpot(num);
-				TorpedoInstance torpedoInstance = (TorpedoInstance)spot3.GetCurretWeapon();
+				ShipWeaponSpot torpedoSpot = torpedoClassOptions.GetSpot(spotIndex);
+				TorpedoInstance torpedoInstance = (TorpedoInstance)torpedoSpot.GetCurretWeapon();
 				this.mShipWeaponsMeshRenderers.Add(torpedoInstance.GetBodyMeshRenderer());
 			}
 		}
@@ -249,14 +249,14 @@ public class Ship : MonoBehaviour
 			{
 				// The destroyed material fades in over 0.3 seconds. The alpha is clamped at 1 and
 				// then no longer written.
-				float num = this.mTimeElapsedSinceDead / 0.3f;
-				if (num >= 1f)
+				float fadeAlpha = this.mTimeElapsedSinceDead / 0.3f;
+				if (fadeAlpha >= 1f)
 				{
 					this.mDestroyedMaterialFadeInDone = true;
-					num = 1f;
+					fadeAlpha = 1f;
 				}
-				this.mDestroyedBodyMaterial.SetFloat("_DetailGlobalAlpha", num);
-				this.mTransparentDestroyedBodyMaterial.SetFloat("_DetailGlobalAlpha", num);
+				this.mDestroyedBodyMaterial.SetFloat("_DetailGlobalAlpha", fadeAlpha);
+				this.mTransparentDestroyedBodyMaterial.SetFloat("_DetailGlobalAlpha", fadeAlpha);
 			}
 			this.mTimeElapsedSinceDead += Time.deltaTime;
 			// Once the sinking ship drops below minus its mesh's z extent, physics stops and the
@@ -532,36 +532,36 @@ public class Ship : MonoBehaviour
 		ShipWeaponSpot spot = weaponClassOptions.GetSpot(turretIndex);
 		TurretInstance turretInstance = (TurretInstance)spot.GetCurretWeapon();
 		ShipDieReason reason = (weaponType != ShipWeaponType.MainGun) ? ShipDieReason.AntiShipGuns : ShipDieReason.MainGuns;
-		int num = turretInstance.GetDamage();
+		int damage = turretInstance.GetDamage();
 		if (weaponType == ShipWeaponType.MainGun)
 		{
 			// Main gun damage is the turret's damage split across every barrel of the class. With
 			// 600 damage, 4 turrets and 3 ends, each shell does round(600 / 12) = 50.
-			num = Mathf.RoundToInt((float)num / (float)(weaponClassOptions.SpotsCount() * turretInstance.EndsCount()));
+			damage = Mathf.RoundToInt((float)damage / (float)(weaponClassOptions.SpotsCount() * turretInstance.EndsCount()));
 		}
 		else
 		{
 			// Secondary guns use double the turret damage before the same split. With 100 damage,
 			// 2 turrets and 2 ends, each shell does round(200 / 4) = 50.
-			num = Mathf.RoundToInt((float)(num * 2) / (float)(weaponClassOptions.SpotsCount() * turretInstance.EndsCount()));
+			damage = Mathf.RoundToInt((float)(damage * 2) / (float)(weaponClassOptions.SpotsCount() * turretInstance.EndsCount()));
 		}
 		ShipType shipType = this.mShipData.GetShipType();
 		// Only the part of damageMultiplier above 1 is applied, weighted by the target's class.
-		// For a cruiser with num 50 and multiplier 1.5, num grows by round(50 * 0.5 * 0.4) = 10,
+		// For a cruiser with damage 50 and multiplier 1.5, damage grows by round(50 * 0.5 * 0.4) = 10,
 		// giving 60. A multiplier below 1 lowers the damage.
 		switch (shipType)
 		{
 		case ShipType.Destroyer:
-			num += Mathf.RoundToInt((float)num * (damageMultiplier - 1f));
+			damage += Mathf.RoundToInt((float)damage * (damageMultiplier - 1f));
 			break;
 		case ShipType.Cruiser:
-			num += Mathf.RoundToInt((float)num * (damageMultiplier - 1f) * 0.4f);
+			damage += Mathf.RoundToInt((float)damage * (damageMultiplier - 1f) * 0.4f);
 			break;
 		case ShipType.AircraftCarrier:
-			num += Mathf.RoundToInt((float)num * (damageMultiplier - 1f) * 0.5f);
+			damage += Mathf.RoundToInt((float)damage * (damageMultiplier - 1f) * 0.5f);
 			break;
 		case ShipType.Battleship:
-			num += Mathf.RoundToInt((float)num * (damageMultiplier - 1f) * 0.2f);
+			damage += Mathf.RoundToInt((float)damage * (damageMultiplier - 1f) * 0.2f);
 			break;
 		default:
 			CSLog.ThrowException("Unknown ship type:" + (int)shipType);
@@ -575,13 +575,13 @@ public class Ship : MonoBehaviour
 			switch (shipType)
 			{
 			case ShipType.Destroyer:
-				num = (int)((float)num * 0.8f);
+				damage = (int)((float)damage * 0.8f);
 				break;
 			case ShipType.Cruiser:
-				num = (int)((float)num * 0.9f);
+				damage = (int)((float)damage * 0.9f);
 				break;
 			case ShipType.AircraftCarrier:
-				num = (int)((float)num * 0.9f);
+				damage = (int)((float)damage * 0.9f);
 				break;
 			case ShipType.Battleship:
 				break;
@@ -596,13 +596,13 @@ public class Ship : MonoBehaviour
 			case ShipType.Destroyer:
 				break;
 			case ShipType.Cruiser:
-				num = (int)((float)num * 0.9f);
+				damage = (int)((float)damage * 0.9f);
 				break;
 			case ShipType.AircraftCarrier:
-				num = (int)((float)num * 0.9f);
+				damage = (int)((float)damage * 0.9f);
 				break;
 			case ShipType.Battleship:
-				num = (int)((float)num * 0.8f);
+				damage = (int)((float)damage * 0.8f);
 				break;
 			default:
 				CSLog.ThrowException("Unknown ship type:" + (int)shipType);
@@ -618,7 +618,7 @@ public class Ship : MonoBehaviour
 		// hit.
 		if (this.IsControllingShip())
 		{
-			this.OnDamaged(reason, ownerShip, num, worldHitPoint);
+			this.OnDamaged(reason, ownerShip, damage, worldHitPoint);
 			if (didHitDeck && shellType == ShellType.HiExplosive)
 			{
 				this.mShipFireIgnitionController.OnHighExplosiveHit(ownerShip);
@@ -626,9 +626,9 @@ public class Ship : MonoBehaviour
 		}
 		if (ownerShip.IsLocalShip())
 		{
-			GamePlayDamageFloatingPointsManager.Instance.OnHit(worldHitPoint, num);
+			GamePlayDamageFloatingPointsManager.Instance.OnHit(worldHitPoint, damage);
 		}
-		this.OnLocalDamaged(reason, ownerShip, num, worldHitPoint);
+		this.OnLocalDamaged(reason, ownerShip, damage, worldHitPoint);
 	}
 
 	public void OnTorpedoHit(Ship ownerShip, int classIndex, int torpedoIndex, Vector3 worldHitPoint)
@@ -659,27 +659,27 @@ public class Ship : MonoBehaviour
 			if (this.mState != ShipState.Dead && !this.mInfluenceManger.HasActiveInfluence(ShipInfluenceType.Flooding))
 			{
 				ShipType shipType = this.mShipData.GetShipType();
-				float num;
+				float floodingChance;
 				switch (shipType)
 				{
 				case ShipType.Destroyer:
-					num = 0.75f;
+					floodingChance = 0.75f;
 					break;
 				case ShipType.Cruiser:
-					num = 0.45f;
+					floodingChance = 0.45f;
 					break;
 				case ShipType.AircraftCarrier:
-					num = 0.55f;
+					floodingChance = 0.55f;
 					break;
 				case ShipType.Battleship:
-					num = 0.35f;
+					floodingChance = 0.35f;
 					break;
 				default:
 					CSLog.ThrowException("Unknown ship type:" + (int)shipType);
-					num = 0f;
+					floodingChance = 0f;
 					break;
 				}
-				if (MyMath.GetRandomFloat() < num)
+				if (MyMath.GetRandomFloat() < floodingChance)
 				{
 					this.AddInfluency(ShipInfluenceType.Flooding, ownerShip);
 				}
@@ -717,27 +717,27 @@ public class Ship : MonoBehaviour
 			if (this.mState != ShipState.Dead && !this.mInfluenceManger.HasActiveInfluence(ShipInfluenceType.Flooding))
 			{
 				ShipType shipType = this.mShipData.GetShipType();
-				float num;
+				float floodingChance;
 				switch (shipType)
 				{
 				case ShipType.Destroyer:
-					num = 0.75f;
+					floodingChance = 0.75f;
 					break;
 				case ShipType.Cruiser:
-					num = 0.45f;
+					floodingChance = 0.45f;
 					break;
 				case ShipType.AircraftCarrier:
-					num = 0.55f;
+					floodingChance = 0.55f;
 					break;
 				case ShipType.Battleship:
-					num = 0.35f;
+					floodingChance = 0.35f;
 					break;
 				default:
 					CSLog.ThrowException("Unknown ship type:" + (int)shipType);
-					num = 0f;
+					floodingChance = 0f;
 					break;
 				}
-				if (MyMath.GetRandomFloat() < num)
+				if (MyMath.GetRandomFloat() < floodingChance)
 				{
 					this.AddInfluency(ShipInfluenceType.Flooding, ownerShip);
 				}
@@ -968,14 +968,14 @@ public class Ship : MonoBehaviour
 		{
 			this.mDestroyedBodyMaterial.SetTexture("_CamoTex", texture);
 		}
-		foreach (MeshRenderer meshRenderer2 in shipBodyMeshRenderers)
+		foreach (MeshRenderer bodyMeshRenderer in shipBodyMeshRenderers)
 		{
-			Shader shader2 = meshRenderer2.material.shader;
+			Shader rendererShader = bodyMeshRenderer.material.shader;
 			// Only renderers still using one of the ship shaders are swapped. Others keep their
 			// material.
-			if (shader2 == shipShader || shader2 == shipCamoShader)
+			if (rendererShader == shipShader || rendererShader == shipCamoShader)
 			{
-				meshRenderer2.sharedMaterial = this.mDestroyedBodyMaterial;
+				bodyMeshRenderer.sharedMaterial = this.mDestroyedBodyMaterial;
 			}
 		}
 	}
@@ -986,40 +986,40 @@ public class Ship : MonoBehaviour
 	/// </summary>
 	private void CheckLOD()
 	{
-		float num = Vector3.Distance(this.mCamera.transform.position, base.transform.position);
-		num *= this.mCamera.fieldOfView / 60f;
+		float cameraDistance = Vector3.Distance(this.mCamera.transform.position, base.transform.position);
+		cameraDistance *= this.mCamera.fieldOfView / 60f;
 		// The level is only re-evaluated once the scaled distance moves more than 100 from the
 		// last check. A change in graphics level therefore takes effect only after the next such
 		// move. Both the last distance and the level start at 0, so a ship that starts near the
 		// camera keeps the full model until it moves away.
-		if (Mathf.Abs(num - this.mLastLODCheckDistance) > 100f)
+		if (Mathf.Abs(cameraDistance - this.mLastLODCheckDistance) > 100f)
 		{
-			this.mLastLODCheckDistance = num;
+			this.mLastLODCheckDistance = cameraDistance;
 			GraphicsLevel graphicsLevel = GameData.Instance.GetSettings().CurrentGraphicsLevel();
 			// The thresholds scale with the graphics level. High switches at 500 and 900, Medium
 			// at 375 and 675, and Low at 250 and 450.
-			float num2 = 1f;
+			float distanceScale = 1f;
 			if (graphicsLevel == GraphicsLevel.Low)
 			{
-				num2 = 0.5f;
+				distanceScale = 0.5f;
 			}
 			else if (graphicsLevel == GraphicsLevel.Medium)
 			{
-				num2 = 0.75f;
+				distanceScale = 0.75f;
 			}
-			int num3 = 0;
-			if (num > 900f * num2)
+			int lodLevel = 0;
+			if (cameraDistance > 900f * distanceScale)
 			{
-				num3 = 2;
+				lodLevel = 2;
 			}
-			else if (num > 500f * num2)
+			else if (cameraDistance > 500f * distanceScale)
 			{
-				num3 = 1;
+				lodLevel = 1;
 			}
-			if (this.mCurrentLODLevel != num3)
+			if (this.mCurrentLODLevel != lodLevel)
 			{
-				this.mCurrentLODLevel = num3;
-				if (num3 == 0)
+				this.mCurrentLODLevel = lodLevel;
+				if (lodLevel == 0)
 				{
 					this.mMainModelMeshRenderer.enabled = true;
 					this.mAlphaModelMeshRenderer.enabled = true;
@@ -1037,15 +1037,15 @@ public class Ship : MonoBehaviour
 						this.mExhaust.gameObject.SetActive(true);
 					}
 				}
-				else if (num3 == 1)
+				else if (lodLevel == 1)
 				{
 					this.mMainModelMeshRenderer.enabled = false;
 					this.mAlphaModelMeshRenderer.enabled = false;
 					this.mLODModelMeshRenderer.enabled = true;
 					this.mLODModel.gameObject.layer = LayerMask.NameToLayer("ReflectionAndRender");
-					foreach (ShipAdditionalPiece shipAdditionalPiece2 in this.mShipAdditionalPieces)
+					foreach (ShipAdditionalPiece shipAdditionalPiece in this.mShipAdditionalPieces)
 					{
-						shipAdditionalPiece2.SetActive(false);
+						shipAdditionalPiece.SetActive(false);
 					}
 					if (this.mExhaust)
 					{
@@ -1058,9 +1058,9 @@ public class Ship : MonoBehaviour
 					this.mAlphaModelMeshRenderer.enabled = false;
 					this.mLODModelMeshRenderer.enabled = true;
 					this.mLODModel.gameObject.layer = 0;
-					foreach (ShipAdditionalPiece shipAdditionalPiece3 in this.mShipAdditionalPieces)
+					foreach (ShipAdditionalPiece shipAdditionalPiece in this.mShipAdditionalPieces)
 					{
-						shipAdditionalPiece3.SetActive(false);
+						shipAdditionalPiece.SetActive(false);
 					}
 					if (this.mExhaust)
 					{

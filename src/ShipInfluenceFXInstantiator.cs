@@ -73,12 +73,12 @@ public class ShipInfluenceFXInstantiator : MonoBehaviour
             if (this.mCheckTime < 0f)
             {
                 this.mCheckTime += sCheckTimeInterval;
-                float num = Vector3.Distance(this.mCamera.transform.position, base.transform.position);
+                float cameraDistance = Vector3.Distance(this.mCamera.transform.position, base.transform.position);
                 // Scaling by FOV/60 makes zoomed-in views count as closer; at FOV 30, a ship 5000
                 // away counts as 2500 and stays visible.
-                num *= this.mCamera.fieldOfView / 60f;
-                bool flag = num < 3000f;
-                if (flag)
+                cameraDistance *= this.mCamera.fieldOfView / 60f;
+                bool isClose = cameraDistance < 3000f;
+                if (isClose)
                 {
                     foreach (ParticleSystem system in this.mCurrentParticles)
                     {

@@ -30,15 +30,15 @@ public class ShipInfluenceFXInstantiators : MonoBehaviour
 
     private List<ShipInfluenceFXInstantiator> GetFXInstantiatorsAsType(ShipInfluenceType effectType = ShipInfluenceType.Fire)
     {
-        List<ShipInfluenceFXInstantiator> list = new List<ShipInfluenceFXInstantiator>();
+        List<ShipInfluenceFXInstantiator> matchingInstantiators = new List<ShipInfluenceFXInstantiator>();
         foreach (ShipInfluenceFXInstantiator instantiator in this.mInstantiators)
         {
             if (instantiator.GetInfluenceType() == effectType)
             {
-                list.Add(instantiator);
+                matchingInstantiators.Add(instantiator);
             }
         }
-        return list;
+        return matchingInstantiators;
     }
 
     /// <summary>
@@ -52,14 +52,14 @@ public class ShipInfluenceFXInstantiators : MonoBehaviour
         int count = fXInstantiatorsAsType.Count;
         if (count != 0)
         {
-            float num2 = 0f;
-            float num3 = 1f / ((float) count);
+            float sharesSum = 0f;
+            float sharePerEffect = 1f / ((float) count);
             foreach (ShipInfluenceFXInstantiator instantiator in fXInstantiatorsAsType)
             {
-                num2 += num3;
+                sharesSum += sharePerEffect;
                 // Exactly 1 always starts all of them, so float rounding in the running sum cannot
                 // drop the last effect.
-                if ((num2 > power) && (power != 1f))
+                if ((sharesSum > power) && (power != 1f))
                 {
                     instantiator.StopEffect();
                 }
@@ -85,9 +85,9 @@ public class ShipInfluenceFXInstantiators : MonoBehaviour
         else
         {
             List<ShipInfluenceFXInstantiator> fXInstantiatorsAsType = this.GetFXInstantiatorsAsType(effectType);
-            foreach (ShipInfluenceFXInstantiator instantiator2 in fXInstantiatorsAsType)
+            foreach (ShipInfluenceFXInstantiator instantiator in fXInstantiatorsAsType)
             {
-                instantiator2.StopEffect();
+                instantiator.StopEffect();
             }
         }
     }

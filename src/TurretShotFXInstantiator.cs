@@ -23,17 +23,17 @@ public class TurretShotFXInstantiator : MonoBehaviour
     public void OnShot()
     {
         Vector3 position = base.transform.position;
-        float num = Vector3.Distance(position, GamePlayGlobalData.Instance.GetWorldCameraPos());
-        num *= GamePlayGlobalData.Instance.GetWorldCameraFOV() / 60f;
+        float cameraDistance = Vector3.Distance(position, GamePlayGlobalData.Instance.GetWorldCameraPos());
+        cameraDistance *= GamePlayGlobalData.Instance.GetWorldCameraFOV() / 60f;
         // Flashes farther than 5000 (FOV-scaled like fire effects) or off screen are skipped
         // entirely.
-        if (num < 5000f)
+        if (cameraDistance < 5000f)
         {
-            Vector3 target = GamePlayGlobalData.Instance.GetWorldCamera().WorldToViewportPoint(position);
+            Vector3 viewportPoint = GamePlayGlobalData.Instance.GetWorldCamera().WorldToViewportPoint(position);
             // z > 0 rejects points behind the camera, which can still map into the unit viewport
             // rectangle.
-            bool flag = target.z > 0f;
-            if (flag && MyMath.IsInUnitRectangle(target))
+            bool inFrontOfCamera = viewportPoint.z > 0f;
+            if (inFrontOfCamera && MyMath.IsInUnitRectangle(viewportPoint))
             {
                 foreach (TurretShotFXController controller in this.mInstances)
                 {
@@ -57,9 +57,9 @@ public class TurretShotFXInstantiator : MonoBehaviour
                 int index = MyMath.GetRandomInt(0, this.mTurretShotsFXs.Length - 1);
                 if (this.mInstantiateType == ShotFxInstantiationType.Pool)
                 {
-                    TurretShotFXController item = UnityEngine.Object.Instantiate<TurretShotFXController>(this.mTurretShotsFXs[index]);
-                    this.mInstances.Add(item);
-                    item.OnRespwaned(position, base.transform.rotation, base.transform.localScale);
+                    TurretShotFXController newInstance = UnityEngine.Object.Instantiate<TurretShotFXController>(this.mTurretShotsFXs[index]);
+                    this.mInstances.Add(newInstance);
+                    newInstance.OnRespwaned(position, base.transform.rotation, base.transform.localScale);
                 }
                 else
                 {
