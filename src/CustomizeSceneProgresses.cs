@@ -97,16 +97,16 @@ public class CustomizeSceneProgresses : MonoBehaviour
 		CustomizeSceneCustomizeOptionButton selectedButton = scroller.GetSelectedButton();
 		// A highlighted button in the scroller takes priority; otherwise the option already chosen
 		// for this ship and customization type is shown.
-		IShipCustomizationOption flag = selectedButton != null ? selectedButton.GetOption() :
+		IShipCustomizationOption option = selectedButton != null ? selectedButton.GetOption() :
 		titleCustomization.GetFlagByName(currentChosenFlagName);
 		
 		int level = 0;
 		
-		List<ShipSpecificationBuff> bonuses = flag.GetBuffList();
+		List<ShipSpecificationBuff> bonuses = option.GetBuffList();
 		
 		// Skips the rebuild while the same option is still shown; without it the bars would
 		// restart their animation every frame.
-		if (mLastFlag == flag.GetName())
+		if (mLastFlag == option.GetName())
 		{
 			return;
 		}
@@ -371,7 +371,7 @@ public class CustomizeSceneProgresses : MonoBehaviour
 		}
 
 		// Caches the option name so later frames skip the rebuild until something resets it.
-		mLastFlag = flag.GetName();
+		mLastFlag = option.GetName();
 	}
 	
 	/// <summary>
@@ -452,20 +452,20 @@ public class CustomizeSceneProgresses : MonoBehaviour
 		}
 		else
 		{
-			string title3 = lm.GetTextValue("Damage").ToUpper();
+			string damageTitle = lm.GetTextValue("Damage").ToUpper();
 			
-			string title1 = lm.GetTextValue("Range").ToUpper();
-			string title2 = lm.GetTextValue("ReloadTime").ToUpper();
+			string rangeTitle = lm.GetTextValue("Range").ToUpper();
+			string reloadTimeTitle = lm.GetTextValue("ReloadTime").ToUpper();
 			
-			string units1 = lm.GetTextValue("RangeMeasureUnit");
-			string units2 = lm.GetTextValue("TimeMeasureUnit");
+			string rangeUnits = lm.GetTextValue("RangeMeasureUnit");
+			string reloadTimeUnits = lm.GetTextValue("TimeMeasureUnit");
 			
 			mProgress1.SetWeapon(1f, false, shipGunLevel.GetRange(), nextShipGunLevel.GetRange(), minShipGunLevel.GetRange(),
-			                     maxShipGunLevel.GetRange(), mWeaponRangeIcon, title1, units1, mUpgraded);
+			                     maxShipGunLevel.GetRange(), mWeaponRangeIcon, rangeTitle, rangeUnits, mUpgraded);
 			mProgress2.SetWeapon(1f, false, shipGunLevel.GetDamage(), nextShipGunLevel.GetDamage(), minShipGunLevel.GetDamage(),
-			                     maxShipGunLevel.GetDamage(), mWeaponDamageIcon, title3, string.Empty, mUpgraded);
+			                     maxShipGunLevel.GetDamage(), mWeaponDamageIcon, damageTitle, string.Empty, mUpgraded);
 			mProgress3.SetWeapon(1f, true, shipGunLevel.GetReloadTime(), nextShipGunLevel.GetReloadTime(), minShipGunLevel.GetReloadTime(),
-			                     maxShipGunLevel.GetReloadTime(), mWeaponReloadTimeIcon, title2, units2, mUpgraded);
+			                     maxShipGunLevel.GetReloadTime(), mWeaponReloadTimeIcon, reloadTimeTitle, reloadTimeUnits, mUpgraded);
 			
 			mProgress4.SetEnabled(false);
 			

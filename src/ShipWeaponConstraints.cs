@@ -28,7 +28,7 @@ public class ShipWeaponConstraints : MonoBehaviour
         MemoryStream serializationStream = new MemoryStream(asset.bytes);
         BinaryFormatter formatter = new BinaryFormatter();
         // The version number is read only to advance the stream.
-        int num = (int) formatter.Deserialize(serializationStream);
+        int version = (int) formatter.Deserialize(serializationStream);
         this.mMainGuns = (Dictionary<string, TurretClass[]>) formatter.Deserialize(serializationStream);
         this.mSecondGuns = (Dictionary<string, TurretClass[]>) formatter.Deserialize(serializationStream);
     }
@@ -116,50 +116,50 @@ public class ShipWeaponConstraints : MonoBehaviour
     /// </summary>
     public void SetTurretConstraints(ShipWeaponType weaponType, string shipName, int index, int spot, float angle)
     {
-        Dictionary<string, TurretClass[]> dictionary = null;
+        Dictionary<string, TurretClass[]> gunsByShip = null;
         if (weaponType == ShipWeaponType.MainGun)
         {
-            dictionary = this.mMainGuns;
+            gunsByShip = this.mMainGuns;
         }
         else if (weaponType == ShipWeaponType.SecondGun)
         {
-            dictionary = this.mSecondGuns;
+            gunsByShip = this.mSecondGuns;
         }
         else
         {
             CSLog.ThrowException("Wrong weapon type:" + ((int) weaponType));
         }
-        bool flag = false;
-        if (!dictionary.ContainsKey(shipName))
+        bool isNewSpot = false;
+        if (!gunsByShip.ContainsKey(shipName))
         {
             // A new ship gets an empty array, which the next step grows to index+1.
-            dictionary[shipName] = new TurretClass[0];
-            flag = true;
+            gunsByShip[shipName] = new TurretClass[0];
+            isNewSpot = true;
         }
-        if (index >= dictionary[shipName].Length)
+        if (index >= gunsByShip[shipName].Length)
         {
-            TurretClass[] classArray = dictionary[shipName];
-            dictionary[shipName] = new TurretClass[index + 1];
-            for (int i = 0; i < dictionary[shipName].Length; i++)
+            TurretClass[] oldClasses = gunsByShip[shipName];
+            gunsByShip[shipName] = new TurretClass[index + 1];
+            for (int i = 0; i < gunsByShip[shipName].Length; i++)
             {
                 // Existing classes are kept in place, and only the new slots get fresh objects.
-                dictionary[shipName][i] = (i >= classArray.Length) ? new TurretClass() : classArray[i];
+                gunsByShip[shipName][i] = (i >= oldClasses.Length) ? new TurretClass() : oldClasses[i];
             }
-            flag = true;
+            isNewSpot = true;
         }
-        if (spot >= dictionary[shipName][index].mSpots.Length)
+        if (spot >= gunsByShip[shipName][index].mSpots.Length)
         {
-            TurretData[] mSpots = dictionary[shipName][index].mSpots;
-            TurretData[] dataArray2 = new TurretData[spot + 1];
-            for (int j = 0; j < dataArray2.Length; j++)
+            TurretData[] oldSpots = gunsByShip[shipName][index].mSpots;
+            TurretData[] newSpots = new TurretData[spot + 1];
+            for (int j = 0; j < newSpots.Length; j++)
             {
-                dataArray2[j] = (j >= mSpots.Length) ? new TurretData() : mSpots[j];
+                newSpots[j] = (j >= oldSpots.Length) ? new TurretData() : oldSpots[j];
             }
-            dictionary[shipName][index].mSpots = dataArray2;
-            flag = true;
+            gunsByShip[shipName][index].mSpots = newSpots;
+            isNewSpot = true;
         }
-        TurretData data = dictionary[shipName][index].mSpots[spot];
-        if (flag)
+        TurretData data = gunsByShip[shipName][index].mSpots[spot];
+        if (isNewSpot)
         {
             data.mMinY = angle;
             data.mMaxY = angle;

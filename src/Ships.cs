@@ -209,8 +209,8 @@ public class Ships : MonoBehaviour
         }
 
         ShipData data = ShipsData.Instance.GetShipData(shipName);
-        ShipFlagCustomization flag = data.GetShipFlagCustomization();
-        List<ShipFlagCustomizationOption> flagList = flag.GetCustomizationList();
+        ShipFlagCustomization flagCustomization = data.GetShipFlagCustomization();
+        List<ShipFlagCustomizationOption> flagList = flagCustomization.GetCustomizationList();
         return flagList[MyMath.GetRandomInt(0, flagList.Count - 1)].GetName();
     }
 
@@ -222,9 +222,9 @@ public class Ships : MonoBehaviour
         }
 
         ShipData data = ShipsData.Instance.GetShipData(shipName);
-        ShipSignalCustomization flag = data.GetShipSignalCustomization();
-        List<ShipSignalCustomizationOption> flagList = flag.GetCustomizationList();
-        return flagList[MyMath.GetRandomInt(0, flagList.Count - 1)].GetName();
+        ShipSignalCustomization signalCustomization = data.GetShipSignalCustomization();
+        List<ShipSignalCustomizationOption> signalList = signalCustomization.GetCustomizationList();
+        return signalList[MyMath.GetRandomInt(0, signalList.Count - 1)].GetName();
     }
 
     string GetRandomCamouflage(string shipName)
@@ -235,9 +235,9 @@ public class Ships : MonoBehaviour
         }
 
         ShipData data = ShipsData.Instance.GetShipData(shipName);
-        ShipCamouflageCustomization flag = data.GetShipCamouflageCustomization();
-        List<ShipCamouflageCustomizationOption> flagList = flag.GetCustomizationList();
-        return flagList[MyMath.GetRandomInt(0, flagList.Count - 1)].GetName();
+        ShipCamouflageCustomization camouflageCustomization = data.GetShipCamouflageCustomization();
+        List<ShipCamouflageCustomizationOption> camouflageList = camouflageCustomization.GetCustomizationList();
+        return camouflageList[MyMath.GetRandomInt(0, camouflageList.Count - 1)].GetName();
     }
 
     public Ship GetMenuInstance(string shipName)
@@ -323,29 +323,29 @@ public class Ships : MonoBehaviour
 
     public Ship GetMultiplayerInstance(PhotonPlayer player, int viewID)
     {
-        ExitGames.Client.Photon.Hashtable hashtable = player.CustomProperties;
-        ShipSpecificationsLevel specifications = PhotonPlayerPropertiesHelper.GetSpecificationsLevel(hashtable);
-        string shipName = PhotonPlayerPropertiesHelper.GetShipName(hashtable);
-        int playerLevel = PhotonPlayerPropertiesHelper.GetPlayerLevel(hashtable);
+        ExitGames.Client.Photon.Hashtable playerProperties = player.CustomProperties;
+        ShipSpecificationsLevel specifications = PhotonPlayerPropertiesHelper.GetSpecificationsLevel(playerProperties);
+        string shipName = PhotonPlayerPropertiesHelper.GetShipName(playerProperties);
+        int playerLevel = PhotonPlayerPropertiesHelper.GetPlayerLevel(playerProperties);
         ShipTeam team = player.GetTeam() == PhotonNetwork.player.GetTeam() ? ShipTeam.PlayerTeam : ShipTeam.EnemyTeam;
-        int inTeamID = PhotonPlayerPropertiesHelper.GetPlayerInTeamID(hashtable);
-        int inGameID = PhotonPlayerPropertiesHelper.GetPlayerInGameID(hashtable);
+        int inTeamID = PhotonPlayerPropertiesHelper.GetPlayerInTeamID(playerProperties);
+        int inGameID = PhotonPlayerPropertiesHelper.GetPlayerInGameID(playerProperties);
         
         ShipGamePlayData data = new ShipGamePlayData();
         data.Init(player.NickName, playerLevel, team, player.IsLocal, inTeamID, inGameID);
 
         ShipCustomizationData customization = new ShipCustomizationData();
-        customization.Init(PhotonPlayerPropertiesHelper.GetFlag(hashtable), PhotonPlayerPropertiesHelper.GetSignal(hashtable), PhotonPlayerPropertiesHelper.GetCamouflage(hashtable));
+        customization.Init(PhotonPlayerPropertiesHelper.GetFlag(playerProperties), PhotonPlayerPropertiesHelper.GetSignal(playerProperties), PhotonPlayerPropertiesHelper.GetCamouflage(playerProperties));
 
-        ShipInitialShells initialShells = PhotonPlayerPropertiesHelper.GetShipInitialShells(hashtable);
-        ShipInitialTorpedoes initialTorpedos = PhotonPlayerPropertiesHelper.GetShipInitialTorpedoes(hashtable);
+        ShipInitialShells initialShells = PhotonPlayerPropertiesHelper.GetShipInitialShells(playerProperties);
+        ShipInitialTorpedoes initialTorpedos = PhotonPlayerPropertiesHelper.GetShipInitialTorpedoes(playerProperties);
 
         Ship prefabShip = Resources.Load<Ship>("Ships/Instances/" + shipName);
         Ship ship = Instantiate(prefabShip);
         ship.name = prefabShip.name;
         ship.GetComponent<PhotonView>().viewID = viewID;
         ship.Init(data, specifications, customization, initialShells, initialTorpedos, ShipState.Fighting);
-        PhotonPlayerPropertiesHelper.InstantiateWeapons(hashtable, ship);
+        PhotonPlayerPropertiesHelper.InstantiateWeapons(playerProperties, ship);
         ship.CollectAllRenderers();
         ship.LoadCustomization();
 

@@ -30,8 +30,8 @@ public class WorkShopShellsInfo : MonoBehaviour
 			{
 				mLastWorkShopShellButton = shellButton;
 				
-				string text0 = LanguageManager.Instance.GetTextValue(ShellTypeMethods.GetNameKey(shellButton.GetShellType())).ToUpper();
-				string text1 = LanguageManager.Instance.GetTextValue("Shells").ToUpper();
+				string topText = LanguageManager.Instance.GetTextValue(ShellTypeMethods.GetNameKey(shellButton.GetShellType())).ToUpper();
+				string bottomText = LanguageManager.Instance.GetTextValue("Shells").ToUpper();
 
 				// For these languages the two lines are swapped, so the word "Shells" goes on top.
 				switch(GameData.Instance.GetSettings().CurrentLanguage())
@@ -43,13 +43,13 @@ public class WorkShopShellsInfo : MonoBehaviour
 					case Language.IT:
 					case Language.FR:
 					{
-						Utils.Swap(ref text0, ref text1);
+						Utils.Swap(ref topText, ref bottomText);
 						break;
 					}
 				}
 
-				mTopText.text = text0;
-				mBottomText.text = text1;
+				mTopText.text = topText;
+				mBottomText.text = bottomText;
 			}
 		}
 		else
