@@ -49,10 +49,10 @@ public class TerrainCreator : MonoBehaviour
 	public void LoadTextures()
 	{
 		// Indexed [y, x], which gives 26 rows by 20 columns, the same order as mElevationData.
-		this.mTextures = new Texture[26, 20];
-		for (int i = 0; i < 26; i++)
+		this.mTextures = new Texture[mYTiles, mXTiles];
+		for (int i = 0; i < mYTiles; i++)
 		{
-			for (int j = 0; j < 20; j++)
+			for (int j = 0; j < mXTiles; j++)
 			{
 				this.mTextures[i, j] = Resources.Load<Texture>("Island11\\Area1_x" + j + "_y" + i);
 			}
@@ -65,7 +65,7 @@ public class TerrainCreator : MonoBehaviour
 		Texture2D heightMap = Resources.Load<Texture2D>("Island11\\Area1");
 		// The height map spans 20 tiles across, so with a width of 400 each tile covers 20 height
 		// samples. Any remainder from the division is dropped.
-		this.mTileSize = heightMap.width / 20;
+		this.mTileSize = heightMap.width / mXTiles;
 		this.mElevationData = new float[heightMap.height, heightMap.width];
 		for (int i = 0; i < heightMap.height; i++)
 		{
@@ -92,9 +92,9 @@ public class TerrainCreator : MonoBehaviour
 		}
 		this.mTerrainData = new List<TerrainRect>();
 		this.mAtlasItems = new List<AtlasItem>();
-		for (int i = 0; i < 26; i++)
+		for (int i = 0; i < mYTiles; i++)
 		{
-			for (int j = 0; j < 20; j++)
+			for (int j = 0; j < mXTiles; j++)
 			{
 				this.CreateTile(j, i);
 			}
@@ -190,8 +190,8 @@ public class TerrainCreator : MonoBehaviour
 								// The texture is oversampled by 1.41 (about √2) so rotated tiles
 								// still get enough texels. For example, a 100x60 px footprint
 								// becomes 141x84.
-								width = Mathf.FloorToInt((float)width * 1.41f);
-								height = Mathf.FloorToInt((float)height * 1.41f);
+								width = Mathf.FloorToInt((float)width * mAtlasItemsScale);
+								height = Mathf.FloorToInt((float)height * mAtlasItemsScale);
 								Texture2D output = new Texture2D(width, height);
 								TextureResizePro.ResizePro(terrainRect.texture, width, height, out output, true);
 								terrainRect.transform.GetComponent<MeshRenderer>().material.mainTexture = output;
@@ -242,8 +242,8 @@ public class TerrainCreator : MonoBehaviour
 	private IEnumerator InternalPack()
 	{
 		this.mPackedItems = new List<AtlasItem>();
-		this.mAtlasTexture = new Texture2D(2048, 2048, TextureFormat.RGB24, false);
-		int[,] occupied = new int[2048, 2048];
+		this.mAtlasTexture = new Texture2D(mAtlasWidth, mAtlasHeight, TextureFormat.RGB24, false);
+		int[,] occupied = new int[mAtlasHeight, mAtlasWidth];
 		Color32 background = new Color32(125, 134, 133, 0);
 		Color32[] pixels = this.mAtlasTexture.GetPixels32();
 		for (int i = 0; i < pixels.Length; i++)
@@ -251,9 +251,9 @@ public class TerrainCreator : MonoBehaviour
 			pixels[i] = background;
 		}
 		this.mAtlasTexture.SetPixels32(pixels);
-		for (int y = 0; y < 2048; y++)
+		for (int y = 0; y < mAtlasHeight; y++)
 		{
-			for (int x = 0; x < 2048; x++)
+			for (int x = 0; x < mAtlasWidth; x++)
 			{
 				occupied[y, x] = -1;
 			}
@@ -267,9 +267,9 @@ public class TerrainCreator : MonoBehaviour
 			int width = item.texture.width;
 			int height = item.texture.height;
 			bool placed = false;
-			for (int y = 0; y < 2048; y++)
+			for (int y = 0; y < mAtlasHeight; y++)
 			{
-				for (int x = 0; x < 2048; x++)
+				for (int x = 0; x < mAtlasWidth; x++)
 				{
 					// occupied holds, for each filled cell, the xMax of the item covering it.
 					// Jumping there skips the rest of that item's row, and the loop's x++ then
@@ -282,7 +282,7 @@ public class TerrainCreator : MonoBehaviour
 					{
 						int xMax = x + width - 1;
 						int yMax = y + height - 1;
-						if (xMax >= 2048 || yMax >= 2048)
+						if (xMax >= mAtlasWidth || yMax >= mAtlasHeight)
 						{
 							continue;
 						}
