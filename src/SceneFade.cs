@@ -68,10 +68,10 @@ public class SceneFade : MonoBehaviour
                 // The layer stays active only after a fade to black, so it blocks input until the
                 // next FadeOut.
                 mDarkLayer.gameObject.SetActive(mState == State.FadeIn);
-                // The callback runs before the state returns to Idle, so it may start another
-                // fade, which then replaces this state.
-                mEvents.Invoke();
+                // The state returns to Idle before the callback runs, so the callback may start
+                // another fade, which then replaces this state.
                 mState = State.Idle;
+                mEvents.Invoke();
             }
             else if (mState == State.FadeIn)
             {

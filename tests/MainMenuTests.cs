@@ -263,6 +263,11 @@ public class MainMenuTests : GameTest
         Assert.Equal("CUSTOMIZE_SCENE", Scene);
         Run("click CustomizeSceneController.OnBackTriggered", "frames 30", "click MainMenuSceneController.OnMarketTriggered", "frames 30");
         Assert.Equal("MARKET_SCENE", Scene);
+        // A fade started from another fade's callback runs to its end and calls its own callback.
+        bool faded = false;
+        SceneFade.Instance.FadeIn(() => SceneFade.Instance.FadeOut(() => faded = true));
+        Program.Frames(30);
+        Assert.True(faded);
     }
 
     [Fact]
